@@ -1,0 +1,872 @@
+internal partial class Module1
+{
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static bzq* JoystickRootAssign(bzq* root, Trimble.Ssi.Interfaces.Joystick.ISsiJoystick t)
+    {
+        // The slot holds a GCHandle value stored as a 32-bit int; it must come from one of the
+        // JoystickRootCreate overloads and must not have been freed, since a zeroed slot gives a
+        // handle whose Target throws InvalidOperationException.
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        // GCHandle is a struct, but setting Target on the copy changes the shared handle table
+        // entry, so the native slot sees the new object without being rewritten.
+        o.Target = (object)t;
+        return root;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static void JoystickRootFree(bzq* root)
+    {
+        // After Free the slot is set to 0; freeing the same slot again casts 0 to a GCHandle, and
+        // Free on that throws InvalidOperationException.
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Free();
+        *(int*)root = 0;
+    }
+    internal unsafe static bzq* JoystickRootCreate(bzq* root, Trimble.Ssi.Interfaces.Joystick.ISsiJoystick t)
+    {
+        // A normal (unpinned) handle keeps the joystick reachable while only native code holds the
+        // slot; it stays alive until JoystickRootFree runs.
+        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(t);
+        *(int*)root = (int)intPtr.ToPointer();
+        return root;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static bzq* JoystickRootCreate(bzq* root)
+    {
+        // Allocating with a null target reserves the handle now; the object is supplied later
+        // through JoystickRootAssign.
+        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)intPtr.ToPointer();
+        return root;
+    }
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static Trimble.Ssi.Interfaces.TotalStation.ISsiTrackLight TrackLightRootGet(bzr* root)
+    {
+        // Same slot rules as the joystick root: created by TrackLightRootCreate, assigned later,
+        // and cleared to 0 by TrackLightRootFree.
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
+        // The cast throws InvalidCastException if the slot was assigned an object of another type,
+        // and returns null while nothing has been assigned yet.
+        return (Trimble.Ssi.Interfaces.TotalStation.ISsiTrackLight)gCHandle.Target;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static bzr* TrackLightRootAssign(bzr* root, Trimble.Ssi.Interfaces.TotalStation.ISsiTrackLight t)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Target = (object)t;
+        return root;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static void TrackLightRootFree(bzr* root)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Free();
+        *(int*)root = 0;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static bzr* TrackLightRootCreate(bzr* root)
+    {
+        // Created with a null target; TrackLightRootGet returns null until TrackLightRootAssign is
+        // called.
+        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)intPtr.ToPointer();
+        return root;
+    }
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static Trimble.Ssi.Interfaces.TotalStation.ISsiIdleAngles IdleAnglesRootGet(bzs* root)
+    {
+        // Same create, assign, get and free pattern as the other roots, for the idle angles
+        // object.
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
+        return (Trimble.Ssi.Interfaces.TotalStation.ISsiIdleAngles)gCHandle.Target;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static bzs* IdleAnglesRootAssign(bzs* root, Trimble.Ssi.Interfaces.TotalStation.ISsiIdleAngles t)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Target = (object)t;
+        return root;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static void IdleAnglesRootFree(bzs* root)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Free();
+        *(int*)root = 0;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static bzs* IdleAnglesRootCreate(bzs* root)
+    {
+        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)intPtr.ToPointer();
+        return root;
+    }
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static Trimble.Ssi.Interfaces.Servo.ISsiServo ServoRootGet(bzt* root)
+    {
+        // Same create, assign, get and free pattern as the other roots, for the servo object.
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
+        return (Trimble.Ssi.Interfaces.Servo.ISsiServo)gCHandle.Target;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static bzt* ServoRootAssign(bzt* root, Trimble.Ssi.Interfaces.Servo.ISsiServo t)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Target = (object)t;
+        return root;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static void ServoRootFree(bzt* root)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Free();
+        *(int*)root = 0;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static bzt* ServoRootCreate(bzt* root)
+    {
+        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)intPtr.ToPointer();
+        return root;
+    }
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static tiltDelegate TiltCallbackRootGet(bzu* root)
+    {
+        // Holding the delegate in a handle keeps it from being collected while native code may
+        // still call back through it.
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
+        return (tiltDelegate)gCHandle.Target;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static bzu* TiltCallbackRootAssign(bzu* root, tiltDelegate t)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Target = (object)t;
+        return root;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static void TiltCallbackRootFree(bzu* root)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Free();
+        *(int*)root = 0;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static bzu* TiltCallbackRootCreate(bzu* root)
+    {
+        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)intPtr.ToPointer();
+        return root;
+    }
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static Trimble.Ssi.Interfaces.Tilt.ISsiTilt TiltRootGet(bzv* root)
+    {
+        // Same create, assign, get and free pattern as the other roots, for the tilt object.
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
+        return (Trimble.Ssi.Interfaces.Tilt.ISsiTilt)gCHandle.Target;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static bzv* TiltRootAssign(bzv* root, Trimble.Ssi.Interfaces.Tilt.ISsiTilt t)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Target = (object)t;
+        return root;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static void TiltRootFree(bzv* root)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Free();
+        *(int*)root = 0;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static bzv* TiltRootCreate(bzv* root)
+    {
+        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)intPtr.ToPointer();
+        return root;
+    }
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static Trimble.Ssi.Interfaces.Gnss.ReceiverFiles.ReceiverFileListContainer ReceiverFilesRootGet(bzw* root)
+    {
+        // Same create, assign, get and free pattern as the other roots, for the receiver file list
+        // container.
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
+        return (Trimble.Ssi.Interfaces.Gnss.ReceiverFiles.ReceiverFileListContainer)gCHandle.Target;
+    }
+    [System.Security.SecurityCritical]
+    [System.Diagnostics.DebuggerStepThrough]
+    internal unsafe static bzw* ReceiverFilesRootAssign(bzw* root, Trimble.Ssi.Interfaces.Gnss.ReceiverFiles.ReceiverFileListContainer t)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Target = (object)t;
+        return root;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static void ReceiverFilesRootFree(bzw* root)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Free();
+        *(int*)root = 0;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static bzw* ReceiverFilesRootCreate(bzw* root)
+    {
+        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)intPtr.ToPointer();
+        return root;
+    }
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterExternalRadioSettings ExternalRadioRootGet(bzx* root)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
+        return (Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterExternalRadioSettings)gCHandle.Target;
+    }
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterExternalRadioSettings ExternalRadioRootDeref(bzx* root)
+    {
+        // ExternalRadioRootDeref does exactly the same thing as ExternalRadioRootGet.
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
+        return (Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterExternalRadioSettings)gCHandle.Target;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static bzx* ExternalRadioRootAssign(bzx* root, Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterExternalRadioSettings t)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Target = (object)t;
+        return root;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static void ExternalRadioRootFree(bzx* root)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Free();
+        *(int*)root = 0;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static bzx* ExternalRadioRootCreate(bzx* root)
+    {
+        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)intPtr.ToPointer();
+        return root;
+    }
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterInternalRadioSettings InternalRadioRootGet(bzy* root)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
+        return (Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterInternalRadioSettings)gCHandle.Target;
+    }
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterInternalRadioSettings InternalRadioRootDeref(bzy* root)
+    {
+        // InternalRadioRootDeref does exactly the same thing as InternalRadioRootGet.
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
+        return (Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterInternalRadioSettings)gCHandle.Target;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static bzy* InternalRadioRootAssign(bzy* root, Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterInternalRadioSettings t)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Target = (object)t;
+        return root;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static void InternalRadioRootFree(bzy* root)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Free();
+        *(int*)root = 0;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static bzy* InternalRadioRootCreate(bzy* root)
+    {
+        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)intPtr.ToPointer();
+        return root;
+    }
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static positioningDelegate PositioningCallbackRootGet(bzz* root)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
+        return (positioningDelegate)gCHandle.Target;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static bzz* PositioningCallbackRootAssign(bzz* root, positioningDelegate t)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Target = (object)t;
+        return root;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static void PositioningCallbackRootFree(bzz* root)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Free();
+        *(int*)root = 0;
+    }
+    internal unsafe static bzz* PositioningCallbackRootCreate(bzz* root, positioningDelegate t)
+    {
+        // Unlike the null-target overload, this one holds the delegate from the start, so no
+        // Assign call is needed before it is read.
+        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(t);
+        *(int*)root = (int)intPtr.ToPointer();
+        return root;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static bzz* PositioningCallbackRootCreate(bzz* root)
+    {
+        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)intPtr.ToPointer();
+        return root;
+    }
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static connectDelegate ConnectCallbackRootGet(caa* root)
+    {
+        // Same create, assign, get and free pattern as the other roots, for the connect callback
+        // delegate.
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
+        return (connectDelegate)gCHandle.Target;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static caa* ConnectCallbackRootAssign(caa* root, connectDelegate t)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Target = (object)t;
+        return root;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static void ConnectCallbackRootFree(caa* root)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Free();
+        *(int*)root = 0;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static caa* ConnectCallbackRootCreate(caa* root)
+    {
+        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)intPtr.ToPointer();
+        return root;
+    }
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static CTrimbleSensor SensorRootGet(cab* root)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
+        return (CTrimbleSensor)gCHandle.Target;
+    }
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static CTrimbleSensor SensorRootDeref(cab* root)
+    {
+        // SensorRootDeref does exactly the same thing as SensorRootGet.
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
+        return (CTrimbleSensor)gCHandle.Target;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static cab* SensorRootAssign(cab* root, CTrimbleSensor t)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Target = (object)t;
+        return root;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static void SensorRootFree(cab* root)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Free();
+        *(int*)root = 0;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static cab* SensorRootCreate(cab* root)
+    {
+        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)intPtr.ToPointer();
+        return root;
+    }
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static Trimble.Ssi.ISensor SsiSensorRootGet(cac* root)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
+        return (Trimble.Ssi.ISensor)gCHandle.Target;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static cac* SsiSensorRootAssign(cac* root, Trimble.Ssi.ISensor t)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Target = (object)t;
+        return root;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal unsafe static void SsiSensorRootFree(cac* root)
+    {
+        nint num = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        o.Free();
+        *(int*)root = 0;
+    }
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecuritySafeCritical]
+    internal unsafe static cac* SsiSensorRootCreate(cac* root)
+    {
+        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)intPtr.ToPointer();
+        return root;
+    }
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal unsafe static bool StringEquals(ATL.gi* str1, sbyte* psz2)
+    {
+        // gzo returns 0 for equal strings, so any nonzero result means the strings differ.
+        return gzo(str1, psz2) == 0;
+    }
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal unsafe static bool SentryIsOk(std.asw.sentry* self)
+    {
+        // The byte at offset 4 is the sentry's ok flag; any nonzero value counts as true.
+        return *(sbyte*)((nint)self + 4) != 0;
+    }
+    internal unsafe static long StreamPositionToOffset(std.awd* self)
+    {
+        // The position is the sum of the two 64-bit fields at offsets 0 and 8.
+        return *(long*)((nint)self + 8) + *(long*)self;
+    }
+    internal unsafe static std.cav* PointVectorAllocator(std.bzi* self)
+    {
+        return (std.cav*)self;
+    }
+    /// <summary>
+    /// tagPOINT holds only plain values, so there is nothing to release for the range.
+    /// </summary>
+    internal unsafe static void PointVectorOrphanRange(std.bzi* self, tagPOINT* first, tagPOINT* last)
+    {
+    }
+    internal unsafe static uint PointVectorSize(std.bzi* self)
+    {
+        // The end pointer at offset 8 minus the begin pointer at offset 0 gives a byte count, and
+        // each tagPOINT is 8 bytes; for example, begin 0x1000 and end 0x1028 span 40 bytes, which
+        // is 5 points.
+        return (uint)(*(int*)((nint)self + 8) - *(int*)self >> 3);
+    }
+    internal unsafe static uint PointVectorMaxSize(std.bzi* self)
+    {
+        // 536870911 is the largest count whose byte size, count * 8 = 4294967288, still fits in a
+        // uint.
+        return 536870911u;
+    }
+    internal unsafe static std.bzo* PlyPointVectorAllocator(std.caw* self)
+    {
+        return (std.bzo*)self;
+    }
+    internal unsafe static void PlyPointVectorOrphanRange(std.bzd* self, PlyPoint* _First, PlyPoint* _Last)
+    {
+    }
+    internal unsafe static void FileBufferSetBack(std.bzp* self)
+    {
+        std.bzp* ptr = (std.bzp*)((nint)self + 60);
+        // Offset 60 is a one-byte buffer inside the object; the current get area is saved at
+        // offsets 80 and 84 only if it is not already that buffer, so a second call does not
+        // overwrite the saved area with the one-byte one.
+        if ((nint)gzk((std.atg*)self) != (nint)ptr)
+        {
+            *(int*)((nint)self + 80) = gzk((std.atg*)self);
+            *(int*)((nint)self + 84) = gzh((std.atg*)self);
+        }
+        // The get area becomes the single byte from offset 60 up to offset 61.
+        haa((std.atg*)self, (sbyte*)ptr, (sbyte*)ptr, (sbyte*)((nint)self + 61));
+    }
+    internal unsafe static void FileBufferResetBack(std.bzp* self)
+    {
+        // The get area is restored only while it still points at the one-byte buffer at offset 60;
+        // otherwise nothing changes.
+        if ((nint)gzk((std.atg*)self) == (nint)self + 60)
+        {
+            int num = *(int*)((nint)self + 80);
+            // The saved value from offset 80 is used for both the first and the next pointer, and
+            // the end comes from offset 84.
+            haa((std.atg*)self, num, num, *(int*)((nint)self + 84));
+        }
+    }
+    internal unsafe static void FileBufferInitConverter(std.bzp* self, std.ath* _Newcvt)
+    {
+        // When gxz reports true for the converter, offset 56 is cleared and gzz is skipped, so no
+        // converter is kept.
+        if (gxz((std.codecvt_base*)_Newcvt))
+        {
+            *(int*)((nint)self + 56) = 0;
+            return;
+        }
+        *(int*)((nint)self + 56) = (int)_Newcvt;
+        // gzz is called only after the converter is stored at offset 56.
+        gzz((std.atg*)self);
+    }
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal unsafe static bool FileBufferIsOpen(std.bzp* self)
+    {
+        // The object counts as open whenever the handle field at offset 76 is nonzero.
+        return *(int*)((nint)self + 76) != 0;
+    }
+    internal static int CharTraitsEof()
+    {
+        return -1;
+    }
+    internal unsafe static int CharTraitsNotEof(int* _Meta)
+    {
+        // The eof value -1 maps to 0, so the result never equals CharTraitsEof.
+        int num = *_Meta;
+        if (num != -1)
+            return num;
+        else
+            return 0;
+    }
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal unsafe static bool CharTraitsEqualIntType(int* _Left, int* _Right)
+    {
+        return *_Left == *_Right;
+    }
+    internal unsafe static int CharTraitsToIntType(sbyte* _Ch)
+    {
+        // The char is widened through byte so that values of 0x80 and above do not turn negative;
+        // for example, 0xFF becomes 255 rather than -1, which would match eof.
+        return (byte)(*_Ch);
+    }
+    internal unsafe static ATL.IAtlStringMgr* GetStringManager()
+    {
+        return AfxGetStringManager();
+    }
+    internal unsafe static std.cav* PointVectorValueAllocator(std.caz* self)
+    {
+        return (std.cav*)self;
+    }
+    internal unsafe static std.cav* PointVectorAllocatorRef(std.bzi* self)
+    {
+        return (std.cav*)self;
+    }
+    internal unsafe static void PointVectorDestroyRange(std.bzi* self, tagPOINT* _First, tagPOINT* _Last)
+    {
+    }
+    internal unsafe static void PointVectorMoveRange(std.bzi* self, tagPOINT* _First, tagPOINT* _Last, tagPOINT* _Dest)
+    {
+        UninitializedMovePoints(_First, _Last, _Dest, (std.cav*)self);
+    }
+    internal unsafe static uint PointAllocatorMaxSize(std.cav* allocator)
+    {
+        return 536870911u;
+    }
+    internal unsafe static tagPOINT* PointAllocatorAllocate(std.cav* allocator, uint _Count)
+    {
+        // A count above the limit calls edz before the multiplication below could overflow a uint.
+        if (_Count > 536870911u)
+            edz();
+        uint num = _Count * 8u;
+        void* result;
+        // Requests of 4096 bytes or more go through fme, and smaller ones go through new.
+        if (num >= 4096u)
+        {
+            result = fme(num);
+        }
+        else
+        {
+            // A count of 0 allocates nothing and returns null.
+            if (num != 0u)
+                result = @new(num);
+            else
+                result = null;
+        }
+        return (tagPOINT*)result;
+    }
+    internal unsafe static std.cav* PointVectorValueAllocatorRef(std.caz* self)
+    {
+        return (std.cav*)self;
+    }
+    /// <summary>
+    /// The copy uses the same move helper as PointVectorMoveRange; the tag argument is ignored.
+    /// </summary>
+    internal unsafe static void PointVectorCopyRange(std.bzi* self, tagPOINT* _First, tagPOINT* _Last, tagPOINT* _Dest, std.eo tag)
+    {
+        UninitializedMovePoints(_First, _Last, _Dest, (std.cav*)self);
+    }
+    internal unsafe static int BeamArrayGetSize(bzf* self)
+    {
+        // The element count is stored at offset 8, and the data pointer is at offset 4.
+        return *(int*)((nint)self + 8);
+    }
+    internal unsafe static void BeamArrayRemoveAll(bzf* self)
+    {
+        // This resizes the array to 0 through gqp.
+        gqp(self, 0, -1);
+    }
+    internal unsafe static CTrimbleVisionDialog.Beam* BeamArrayElementAt(bzf* self, int nIndex)
+    {
+        // The index must be in the range [0, size); each Beam is 8 bytes from the data pointer, so
+        // index 3 is 24 bytes in.
+        if (nIndex >= 0 && nIndex < *(int*)((nint)self + 8))
+            return (CTrimbleVisionDialog.Beam*)((nint)(nIndex * 8) + *(int*)((nint)self + 4));
+        // This throws, so the null return below is reached only if the throw returns.
+        AfxThrowInvalidArgException();
+        return null;
+    }
+    internal unsafe static CTrimbleVisionDialog.Beam* BeamArrayGetAt(bzf* self, int nIndex)
+    {
+        if (nIndex >= 0 && nIndex < *(int*)((nint)self + 8))
+            return (CTrimbleVisionDialog.Beam*)((nint)(nIndex * 8) + *(int*)((nint)self + 4));
+        AfxThrowInvalidArgException();
+        return null;
+    }
+    internal unsafe static int BeamArrayAdd(bzf* self, CTrimbleVisionDialog.Beam* newElement)
+    {
+        // The current size is the index where the new element goes, so the return value is the new
+        // element's index.
+        int num = *(int*)((nint)self + 8);
+        gqq(self, num, newElement);
+        return num;
+    }
+    internal unsafe static void BeamArraySerialize(bzf* self, CArchive* archive)
+    {
+        // When bit 0 of the archive mode word at offset 24 is clear, the count is written;
+        // otherwise it is read, and the array is resized to that count before the elements are
+        // transferred.
+        if ((*(int*)((nint)archive + 24) & 1) == 0)
+            gxd(archive, (uint)(*(int*)((nint)self + 8)));
+        else
+        {
+            uint num = gxc(archive);
+            gqp(self, (int)num, -1);
+        }
+        // The elements are transferred only after the count step, so on load the storage already
+        // holds the right number of elements.
+        gqu(archive, *(int*)((nint)self + 4), *(int*)((nint)self + 8));
+    }
+    internal unsafe static int CameraIdArrayGetSize(cbe* self)
+    {
+        return *(int*)((nint)self + 8);
+    }
+    internal unsafe static int CameraIdArrayIsEmpty(cbe* self)
+    {
+        // The result is an int, 1 for empty and 0 otherwise, rather than a bool.
+        if (*(int*)((nint)self + 8) != 0)
+            return 0;
+        return 1;
+    }
+    internal unsafe static CTrimbleVisionDialog.CameraId* CameraIdArrayElementAt(cbe* self, int nIndex)
+    {
+        // The index must be in the range [0, size); each CameraId is 4 bytes from the data
+        // pointer.
+        if (nIndex >= 0 && nIndex < *(int*)((nint)self + 8))
+            return (CTrimbleVisionDialog.CameraId*)((nint)(nIndex * 4) + *(int*)((nint)self + 4));
+        AfxThrowInvalidArgException();
+        return null;
+    }
+    internal unsafe static int CameraIdArrayAdd(cbe* self, CTrimbleVisionDialog.CameraId* newElement)
+    {
+        int num = *(int*)((nint)self + 8);
+        gqs(self, num, newElement);
+        return num;
+    }
+    internal unsafe static void CameraIdArraySerialize(cbe* self, CArchive* archive)
+    {
+        // This follows the same count-then-elements order as BeamArraySerialize, using gqr for
+        // resizing and gqv for the elements.
+        if ((*(int*)((nint)archive + 24) & 1) == 0)
+            gxd(archive, (uint)(*(int*)((nint)self + 8)));
+        else
+        {
+            uint num = gxc(archive);
+            gqr(self, (int)num, -1);
+        }
+        gqv(archive, *(int*)((nint)self + 4), *(int*)((nint)self + 8));
+    }
+    internal unsafe static double* ForwardDouble(double* _Arg)
+    {
+        return _Arg;
+    }
+    internal unsafe static PlyPoint* PlyPointAddress(PlyPoint* _Ptr)
+    {
+        return _Ptr;
+    }
+    internal unsafe static void ConstructPlyPoint(std.bzo* allocator, PlyPoint* _Ptr, double* x, double* y, double* z)
+    {
+        // The PlyPoint layout is x, y and z as doubles at offsets 0, 8 and 16, then three color
+        // bytes at offsets 24 to 26, which are zeroed here.
+        double num = *y;
+        double num2 = *z;
+        *(double*)_Ptr = *x;
+        *(double*)((nint)_Ptr + 8) = num;
+        *(double*)((nint)_Ptr + 16) = num2;
+        *(sbyte*)((nint)_Ptr + 24) = 0;
+        *(sbyte*)((nint)_Ptr + 25) = 0;
+        *(sbyte*)((nint)_Ptr + 26) = 0;
+    }
+    internal unsafe static byte* ForwardByte(byte* _Arg)
+    {
+        return _Arg;
+    }
+    internal unsafe static void ConstructColoredPlyPoint(std.bzo* allocator, PlyPoint* _Ptr, double* x, double* y, double* z, byte* red, byte* green, byte* blue)
+    {
+        // All inputs are read before any field is written, so the result stays correct even if an
+        // argument points into the target.
+        byte b2 = *blue;
+        byte b3 = *green;
+        byte b4 = *red;
+        double num = *z;
+        double num2 = *y;
+        *(double*)_Ptr = *x;
+        *(double*)((nint)_Ptr + 8) = num2;
+        *(double*)((nint)_Ptr + 16) = num;
+        *(sbyte*)((nint)_Ptr + 24) = (sbyte)b4;
+        *(sbyte*)((nint)_Ptr + 25) = (sbyte)b3;
+        *(sbyte*)((nint)_Ptr + 26) = (sbyte)b2;
+    }
+    internal unsafe static tagPOINT* PointAddress(tagPOINT* _Ptr)
+    {
+        return _Ptr;
+    }
+    internal unsafe static tagPOINT* ForwardPoint(tagPOINT* _Arg)
+    {
+        return _Arg;
+    }
+    internal unsafe static tagPOINT* UncheckedPoint(tagPOINT* _Ptr)
+    {
+        return _Ptr;
+    }
+    internal unsafe static std.caz* InitPointVectorStorage(std.caz* self, std._Zero_then_variadic_args_t tag)
+    {
+        *(int*)self = 0;
+        *(int*)((nint)self + 4) = 0;
+        *(int*)((nint)self + 8) = 0;
+        // All three pointers, at offsets 0, 4 and 8, start at 0, which gives an empty vector with
+        // no storage.
+        return self;
+    }
+    internal unsafe static std.caw* InitPlyPointVectorStorage(std.caw* self, std._Zero_then_variadic_args_t tag)
+    {
+        *(int*)self = 0;
+        *(int*)((nint)self + 4) = 0;
+        *(int*)((nint)self + 8) = 0;
+        return self;
+    }
+    internal unsafe static void DestroyPlyPointRange(PlyPoint* _First, PlyPoint* _Last, std.bzo* _Al)
+    {
+    }
+    internal unsafe static std.ath* ForwardConverter(std.ath* _Val)
+    {
+        return _Val;
+    }
+    internal unsafe static std.bzp* ForwardFileBuffer(std.bzp* _Val)
+    {
+        return _Val;
+    }
+    internal unsafe static void DestroyPointRange(tagPOINT* _First, tagPOINT* _Last, std.cav* _Al)
+    {
+    }
+    internal unsafe static tagPOINT* UninitializedMovePoints(tagPOINT* _First, tagPOINT* _Last, tagPOINT* _Dest, std.cav* _Al)
+    {
+        gqz(_First, _Last, _Dest);
+        // The return value is _Dest advanced by the number of points moved; for example, 5 points
+        // moved to 0x2000 return 0x2028.
+        return (tagPOINT*)((((nint)_Last - (nint)_First) >> 3) * 8 + (nint)_Dest);
+    }
+    internal unsafe static tagPOINT* UnwrapPointIterator(tagPOINT** _It)
+    {
+        return *_It;
+    }
+    internal unsafe static tagPOINT* PointBackoutRelease(std.cbh* self)
+    {
+        // Setting first equal to last marks the range as released, so the range held by the guard
+        // is empty.
+        int num = *(int*)((nint)self + 4);
+        *(int*)self = num;
+        return (tagPOINT*)num;
+    }
+    internal unsafe static void PointBackoutDestroy(std.cbh* self)
+    {
+    }
+    internal unsafe static std.cbh* PointBackoutInit(std.cbh* self, tagPOINT* _Dest, std.cav* _Al_)
+    {
+        *(int*)self = (int)_Dest;
+        *(int*)((nint)self + 4) = (int)_Dest;
+        *(int*)((nint)self + 8) = (int)_Al_;
+        return self;
+    }
+    internal unsafe static std._Facet_base* FacetPointerRelease(std.bfr* self)
+    {
+        // The slot is cleared and its old value returned, so ownership of the facet passes to the
+        // caller.
+        int num = *(int*)self;
+        *(int*)self = 0;
+        return (std._Facet_base*)num;
+    }
+}

@@ -1,0 +1,1143 @@
+using System;
+
+internal partial class Module1
+{
+    /// <summary>
+    /// Advances a list position. The current node's first word is its next link, which becomes the
+    /// new position. The element starts 8 bytes into the node. A null next link leaves the position
+    /// at null, which ends the walk.
+    /// </summary>
+    internal unsafe static uint* fkp(bcu* a, __POSITION** rPosition)
+    {
+        var CNode = (bcu.CNode*)*(int*)rPosition;
+        *(int*)rPosition = *(int*)CNode;
+        return (uint*)((nint)CNode + 8);
+    }
+
+    /// <summary>
+    /// Destroys every element of the list block, then frees the block itself.
+    /// </summary>
+    internal unsafe static void fkq(mr* a, QListData.Data* d)
+    {
+        // The word at offset 8 is the begin index and the word at offset 12 is the end index.
+        // Element slots are 4 bytes wide and start at offset 16. For example, begin 2 and end 5
+        // destroy the slots at offsets 24, 28 and 32.
+        fnq(a, (mr.Node*)(((nint)(*(int*)((nint)d + 8)) * 4) + (nint)d + 16), (mr.Node*)(((nint)(*(int*)((nint)d + 12)) * 4) + (nint)d + 16));
+        // The block is freed only after the elements are destroyed, because the elements live
+        // inside it.
+        guy(d);
+    }
+    
+    /// <summary>
+    /// Copies a map subtree into `d` by recursion, so stack depth grows with tree height. The key
+    /// is at offset 12, the value at offset 16, the left child at offset 4 and the right child at
+    /// offset 8.
+    /// </summary>
+    internal unsafe static ayc* fkv(ayc* a, awi* d)
+    {
+        ayc* copy = fji(d, (QString*)((nint)a + 12), (QVariant*)((nint)a + 16), 0, false);
+        gur((QMapNodeBase*)copy, guq((QMapNodeBase*)a));
+        int left = *(int*)((nint)a + 4);
+        if ((uint)left != 0u)
+        {
+            ayc* leftCopy = fkv((ayc*)((uint)left), d);
+            *(int*)((nint)copy + 4) = (int)leftCopy;
+            // Each copied child is linked back to its new parent, never to the parent in the
+            // source tree.
+            gus((QMapNodeBase*)leftCopy, (QMapNodeBase*)copy);
+        }
+        else
+        {
+            *(int*)((nint)copy + 4) = 0;
+        }
+
+        int right = *(int*)((nint)a + 8);
+        if ((uint)right != 0u)
+        {
+            ayc* rightCopy = fkv((ayc*)((uint)right), d);
+            *(int*)((nint)copy + 8) = (int)rightCopy;
+            gus((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
+        }
+        else
+        {
+            *(int*)((nint)copy + 8) = 0;
+        }
+
+        return copy;
+    }
+
+    internal unsafe static void fkw(sbyte** _Left, sbyte** _Right)
+    {
+        sbyte* temp = *_Left;
+        *_Left = *_Right;
+        *_Right = temp;
+    }
+
+    /// <summary>
+    /// Reads or writes `nCount` 4-byte values through the archive. A null buffer is allowed only
+    /// when `nCount` is zero.
+    /// </summary>
+    internal unsafe static void fkx(CArchive* ar, uint* pElements, int nCount)
+    {
+        if (nCount != 0 && pElements == null)
+        {
+            AfxThrowInvalidArgException();
+        }
+
+        // Bit 0 of the word at offset 24 selects the direction. When it is clear the values are
+        // written, and when it is set they are read.
+        if ((*(int*)((nint)ar + 24) & 1) == 0)
+        {
+            uint remaining = (uint)nCount;
+            uint* ptr = pElements;
+            if (remaining > 0u)
+            {
+                do
+                {
+                    // Chunks are capped at 536870911 values so that `chunk * 4` still fits in 32
+                    // bits (536870911 * 4 = 2147483644).
+                    uint chunk = (remaining >= 536870911u) ? 536870911u : remaining;
+                    gxb(ar, (void*)ptr, chunk * 4u);
+                    remaining -= chunk;
+                    ptr += chunk;
+                }
+                while (remaining > 0u);
+            }
+        }
+        else
+        {
+            uint remaining = (uint)nCount;
+            uint* ptr = pElements;
+            if (remaining > 0u)
+            {
+                do
+                {
+                    uint chunk = (remaining >= 536870911u) ? 536870911u : remaining;
+                    uint bytes = chunk * 4u;
+                    // A read that returns fewer bytes than asked throws an archive exception with
+                    // code 3.
+                    if (gxa(ar, (void*)ptr, bytes) != bytes)
+                    {
+                        AfxThrowArchiveException(3, 0);
+                        return;
+                    }
+
+                    remaining -= chunk;
+                    ptr += chunk;
+                }
+                while (remaining > 0u);
+            }
+        }
+    }
+
+    internal static unsafe std.awv* fkz(std.awv* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal unsafe static std.bep* fla(std.bep* a, std._One_then_variadic_args_t tag, std.aww* _Val1, std._One_then_variadic_args_t* tagArg, std.awv* allocator)
+    {
+        *(int*)a = 0;
+        *(int*)((nint)a + 4) = 0;
+        return a;
+    }
+
+    internal unsafe static std.avr* flc(std.avr** _Val, std.avr** _New_val)
+    {
+        std.avr* old = *_Val;
+        *_Val = *_New_val;
+        return old;
+    }
+
+    internal unsafe static void fld(std.awv* _Al, std.avr* _Ptr)
+    {
+        Module1.delete((void*)_Ptr, (uint)32);
+    }
+
+    internal unsafe static void fle(std.awv* _Al, std.avr* _Ptr)
+    {
+        Module1.delete((void*)_Ptr, (uint)32);
+    }
+
+    /// <summary>
+    /// True only when the bound node is not the end marker (byte 13 is zero) and `_Keyval` is not
+    /// less than the bound's key at offset 16.
+    /// </summary>
+    internal unsafe static bool flg(std.bga* a, std.bfe* _Bound, CPLString* _Keyval)
+    {
+        return *(sbyte*)((nint)_Bound + 13) == 0 && !fou((std.ir*)_Keyval, (std.ir*)((nint)_Bound + 16));
+    }
+
+    internal unsafe static std.ben* flh(std.ben* a, std.bfe** _Val1, bool* _Val2)
+    {
+        *(int*)a = *(int*)_Val1;
+        *(bool*)((nint)a + 4) = *_Val2;
+        return a;
+    }
+
+    internal static unsafe CPLString* fli(CPLString* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal unsafe static std.bgv* flj(std.bgv* a, CPLString* _Swaparg)
+    {
+        *(int*)a = (int)_Swaparg;
+        return a;
+    }
+
+    internal static unsafe std.jb* flk(std.jb* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal unsafe static std.ben* flm(std.ben* a, std.bfe** _Val1, bool* _Val2)
+    {
+        *(int*)a = *(int*)_Val1;
+        *(bool*)((nint)a + 4) = *_Val2;
+        return a;
+    }
+
+    internal static unsafe std.axn* fln(std.axn* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal unsafe static GDALColorEntry* flo(GDALColorEntry* _First, GDALColorEntry* _Last, GDALColorEntry* _Dest, std.axn* _Al)
+    {
+        foj(_First, _Last, _Dest);
+        return (GDALColorEntry*)(((((nint)_Last - (nint)_First) >> 3) * 8) + (nint)_Dest);
+    }
+
+    internal unsafe static GDALColorEntry* flp(GDALColorEntry** _It)
+    {
+        return *_It;
+    }
+
+    internal static unsafe std.axq* flq(std.axq* _Arg)
+    {
+        return _Arg;
+    }
+
+    /// <summary>
+    /// Returns the index of the first byte at or after `_Start_at` that is not in the needle set,
+    /// or uint.MaxValue if there is none. With an empty needle, `_Start_at` itself is returned.
+    /// </summary>
+    internal unsafe static uint fgn(sbyte* _Haystack, uint _Hay_size, uint _Start_at, sbyte* _Needle, uint _Needle_size, std.en tag)
+    {
+        if (_Start_at < _Hay_size)
+        {
+            sbyte* end = _Haystack + (int)_Hay_size;
+            for (sbyte* ptr = _Haystack + (int)_Start_at; ptr < end; ptr++)
+            {
+                bool found = false;
+                for (uint i = 0u; i < _Needle_size; i++)
+                {
+                    if (_Needle[i] == *ptr)
+                    {
+                        found = true;
+                        break;
+                    }
+                }
+
+                if (!found)
+                {
+                    return (uint)(ptr - _Haystack);
+                }
+            }
+        }
+
+        return uint.MaxValue;
+    }
+
+    /// <summary>
+    /// Returns the index of the first byte at or after `_Start_at` that is in the needle set. An
+    /// empty needle, or a start at or past the end, gives uint.MaxValue.
+    /// </summary>
+    internal unsafe static uint fgr(sbyte* _Haystack, uint _Hay_size, uint _Start_at, sbyte* _Needle, uint _Needle_size, std.en tag)
+    {
+        if (_Needle_size != 0u && _Start_at < _Hay_size)
+        {
+            sbyte* end = _Haystack + (int)_Hay_size;
+            for (sbyte* ptr = _Haystack + (int)_Start_at; ptr < end; ptr++)
+            {
+                for (uint i = 0u; i < _Needle_size; i++)
+                {
+                    if (_Needle[i] == *ptr)
+                    {
+                        return (uint)(ptr - _Haystack);
+                    }
+                }
+            }
+        }
+
+        return uint.MaxValue;
+    }
+
+    internal static unsafe uint* flr(uint* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal unsafe static sbyte** fls(sbyte** _Val)
+    {
+        return _Val;
+    }
+
+    internal unsafe static void* flt(sbyte** _It)
+    {
+        return (void*)_It;
+    }
+
+    internal unsafe static sbyte** flu(sbyte** _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static unsafe std.atr* flv(std.atr* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal unsafe static sbyte** flw(sbyte** _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static unsafe std.atr* flx(std.atr* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static unsafe std.atr* fly(std.atr* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal unsafe static void flz(GDALColorEntry** _First, GDALColorEntry** _Last)
+    {
+    }
+
+    /// <summary>
+    /// Replaces the array contents with [_First, _Last). The buffer is reallocated only when the
+    /// count exceeds the current capacity. The end pointer at offset 4 is then set past the last
+    /// copied entry.
+    /// </summary>
+    internal unsafe static void fma(std.ato* a, GDALColorEntry* _First, GDALColorEntry* _Last, std.forward_iterator_tag tag)
+    {
+        uint count = (uint)(int)(((nint)_Last - (nint)_First) >> 3);
+        GDALColorEntry** ptr = (GDALColorEntry**)((nint)a + 4);
+        if (count > (uint)((*(int*)((nint)a + 8) - *(int*)a) >> 3))
+        {
+            fnf(a, count);
+        }
+
+        GDALColorEntry* first = *(GDALColorEntry**)a;
+        *ptr = foj(_First, _Last, first);
+    }
+
+    internal unsafe static char** fmb(char** _Val)
+    {
+        return _Val;
+    }
+
+    internal unsafe static void* fmc(char** _It)
+    {
+        return (void*)_It;
+    }
+
+    internal unsafe static char** fmd(char** _Arg)
+    {
+        return _Arg;
+    }
+
+    /// <summary>
+    /// Allocates `_Bytes` on a 32-byte boundary. The 35 extra bytes cover up to 31 bytes of padding
+    /// plus a 4-byte slot for the raw block address.
+    /// </summary>
+    internal unsafe static void* fme(uint _Bytes)
+    {
+        uint _Nbytes = _Bytes + 35u;
+        // If adding 35 wraps past the 32-bit limit, `edz` is called.
+        if (_Nbytes <= _Bytes)
+        {
+            edz();
+        }
+
+        uint block = (uint)Module1.@new(_Nbytes);
+        if (block != 0u)
+        {
+            // For example, a raw block at 0x1000 gives (0x1023 & ~31) = 0x1020. The raw address is
+            // then stored at 0x101C, just below the returned pointer.
+            void* ptr = (void*)((block + 35u) & 4294967264u);
+            *(int*)((nint)ptr - 4) = (int)block;
+            return ptr;
+        }
+
+        _invalid_parameter_noinfo_noreturn();
+        return null;
+    }
+
+    internal unsafe static void fmf(std.avr** _Obj, std.avr** a)
+    {
+        *(int*)_Obj = *(int*)a;
+    }
+
+    internal unsafe static char** fmg(char** _Arg)
+    {
+        return _Arg;
+    }
+
+    internal unsafe static void fmh(std.bfe** _Obj)
+    {
+    }
+
+    internal static unsafe std.bgz* fmi(std.bgz* _Val)
+    {
+        return _Val;
+    }
+
+    internal unsafe static std.bfe* fmk(std.bfe** _Val, void** _New_val)
+    {
+        std.bfe* old = *_Val;
+        *(int*)_Val = *(int*)_New_val;
+        return old;
+    }
+
+    internal unsafe static int* fml(std.bhb* _Source)
+    {
+        return (int*)_Source;
+    }
+
+    internal unsafe static int* fmm(std.bhb* _Source)
+    {
+        return (int*)_Source;
+    }
+
+    /// <summary>
+    /// 134217727 is the largest count whose size in 32-byte units fits in 32 bits (134217727 * 32 =
+    /// 4294967264).
+    /// </summary>
+    internal unsafe static uint fmn(uint _Count)
+    {
+        if (_Count > 134217727u)
+        {
+            edz();
+        }
+
+        return _Count * 32u;
+    }
+
+    internal static unsafe std.bfz* fmo(std.bfz* _Val)
+    {
+        return _Val;
+    }
+
+    /// <summary>
+    /// Copies the word at offset 4 into offset 0 and returns it.
+    /// </summary>
+    internal unsafe static GDALColorEntry* fmt(std.bhi* a)
+    {
+        int value = *(int*)((IntPtr)a + 4);
+        *(int*)a = value;
+        return (GDALColorEntry*)value;
+    }
+
+    internal unsafe static void fmu(std.bhi* a)
+    {
+    }
+
+    /// <summary>
+    /// The first and last pointers both start at `_Dest`, and the allocator goes at offset 8.
+    /// </summary>
+    internal unsafe static std.bhi* fmv(std.bhi* a, GDALColorEntry* _Dest, std.axn* _Al_)
+    {
+        *(int*)a = (int)_Dest;
+        *(int*)((IntPtr)a + 4) = (int)_Dest;
+        *(int*)((IntPtr)a + 8) = (int)_Al_;
+        return a;
+    }
+
+    internal unsafe static bgr* fmy(QHashData.Node* node)
+    {
+        return (bgr*)node;
+    }
+
+    internal unsafe static std.avs* fnb(std.avs* a)
+    {
+        *((int*)a) = 0;
+        *(int*)((IntPtr)a + 4) = 0;
+        return a;
+    }
+
+    internal unsafe static bool fnd(std.biy* a, CPLString* _Left, CPLString* _Right)
+    {
+        return fou((std.ir*)_Left, (std.ir*)_Right);
+    }
+
+    internal unsafe static std.bfz* hgt(std.bga* a)
+    {
+        return (std.bfz*)a;
+    }
+
+    internal unsafe static std.biy* fne(std.bga* a)
+    {
+        return (std.biy*)a;
+    }
+
+    /// <summary>
+    /// The holder is cleared before the allocation, so it holds null if the allocation throws.
+    /// </summary>
+    internal unsafe static void fng(std.bfd* a)
+    {
+        *(int*)((IntPtr)a + 4) = 0;
+        *(int*)((IntPtr)a + 4) = (int)fnm((std.bgb*)*(int*)a, 1u);
+    }
+
+    internal unsafe static std.bfd* fnh(std.bfd* a, std.bgb* _Al_)
+    {
+        *(int*)a = (int)_Al_;
+        *((int*)a + 1) = 0;
+        return a;
+    }
+
+    internal static unsafe std.biy* fni(std.bjb* _Coll)
+    {
+        return (std.biy*)_Coll;
+    }
+
+    /// <summary>
+    /// Computes a new capacity for an array of 8-byte entries. It grows by half the current
+    /// capacity, or to `_Newsize` if that is larger, and is capped at 536870911. For example,
+    /// capacity 10 becomes 15, or 20 if 20 is asked for.
+    /// </summary>
+    internal unsafe static uint fnk(std.ato* a, uint _Newsize)
+    {
+        uint capacity = (uint)((*(int*)((nint)a + 8) - *(int*)a) >> 3);
+        uint half = capacity >> 1;
+        // This check comes before the addition so that `half + capacity` cannot go past the cap.
+        if (capacity > 536870911u - half)
+        {
+            return 536870911u;
+        }
+
+        uint grown = half + capacity;
+        uint result;
+        if (grown >= _Newsize)
+        {
+            result = grown;
+        }
+        else
+        {
+            result = _Newsize;
+        }
+
+        return result;
+    }
+
+    internal unsafe static uint fnl(std.ato* a)
+    {
+        return 536870911u;
+    }
+
+    /// <summary>
+    /// Allocates `_Count` nodes of 44 bytes each. 97612893 is the largest count whose byte size
+    /// still fits in 32 bits.
+    /// </summary>
+    internal unsafe static std.bfe* fnm(std.bgb* a, uint _Count)
+    {
+        if (_Count > 97612893u)
+        {
+            edz();
+        }
+
+        uint bytes = _Count * 44u;
+        void* block;
+        // Requests of 4096 bytes or more go through the 32-byte aligned allocator. A request of
+        // zero bytes returns null without allocating.
+        if (bytes >= 4096u)
+        {
+            block = fme(bytes);
+        }
+        else if (bytes != 0u)
+        {
+            block = @new(bytes);
+        }
+        else
+        {
+            block = null;
+        }
+
+        return (std.bfe*)block;
+    }
+
+    internal unsafe static uint fnn(std.ato* a)
+    {
+        return (uint)((*(int*)((IntPtr)a + 8) - *(int*)a) >> 3);
+    }
+
+    internal unsafe static uint fno(std.axn* _Al)
+    {
+        return 536870911u;
+    }
+
+    /// <summary>
+    /// Destroys the 4-byte slots in reverse order, from just before `to` back down to `from`. When
+    /// `from` equals `to`, nothing is destroyed.
+    /// </summary>
+    internal unsafe static void fnq(mr* a, mr.Node* from, mr.Node* to)
+    {
+        if (from != to)
+        {
+            do
+            {
+                to = (mr.Node*)((IntPtr)to - 4);
+                gun((QString*)to);
+            }
+            while (to != from);
+        }
+    }
+
+    internal unsafe static std.ayr* fnr(std.ayr* a, std._One_then_variadic_args_t tag, std.awv* _Val1)
+    {
+        *(int*)a = 0;
+        *(int*)((IntPtr)a + 4) = 0;
+        return a;
+    }
+
+    internal static unsafe std.aww* fns(std.aww* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static unsafe std._One_then_variadic_args_t* fnt(std._One_then_variadic_args_t* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static unsafe std.alq* fnv(std.alq* _Val)
+    {
+        return _Val;
+    }
+
+    internal unsafe static void fnw(std.awv* _Al, std.alq* _Ptr)
+    {
+    }
+
+    internal unsafe static void fnx(std.avr** _Obj)
+    {
+    }
+
+    internal static unsafe CPLString* fny(std.bgz* _Val)
+    {
+        return (CPLString*)_Val;
+    }
+
+    internal static unsafe std.bfe** fnz(std.bfe** _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static unsafe bool* foa(bool* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal unsafe static std.bgv* fob(std.bgv* a, CPLString* _This_arg)
+    {
+        *(int*)a = (int)_This_arg;
+        return a;
+    }
+
+    internal static unsafe std.piecewise_construct_t* foc(std.piecewise_construct_t* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static unsafe std.bgv* fod(std.bgv* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static unsafe std.jb* foe(std.jb* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal unsafe static void fog(std.bfe** _Obj, std.bfe** a)
+    {
+        *(int*)_Obj = *(int*)a;
+    }
+
+    internal static unsafe std.bfe** foh(std.bfe** _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static unsafe GDALColorEntry* foi(GDALColorEntry* _Ptr)
+    {
+        return _Ptr;
+    }
+
+    /// <summary>
+    /// Uses memmove, so the source and destination ranges may overlap. The return value is `_Dest`
+    /// plus the byte length of the range.
+    /// </summary>
+    internal unsafe static GDALColorEntry* foj(GDALColorEntry* _First, GDALColorEntry* _Last, GDALColorEntry* _Dest)
+    {
+        uint byteCount = (uint)(int)((nint)_Last - (nint)_First);
+        memmove((void*)_Dest, (void*)_First, byteCount);
+        return (GDALColorEntry*)((int)byteCount + (nint)_Dest);
+    }
+
+    internal unsafe static GDALColorEntry* fok(GDALColorEntry** _Val)
+    {
+        return *_Val;
+    }
+
+    internal unsafe static int fom(GDALColorEntry* _First, GDALColorEntry* _Last)
+    {
+        return (int)(((nint)_Last - (nint)_First) >> 3);
+    }
+
+    internal static unsafe GDALColorEntry* fon(GDALColorEntry* _Ptr)
+    {
+        return _Ptr;
+    }
+
+    /// <summary>
+    /// The offset is scaled by the 8-byte entry size in 64-bit arithmetic before it becomes a
+    /// pointer.
+    /// </summary>
+    internal unsafe static GDALColorEntry* foo(GDALColorEntry* _First, int _Off)
+    {
+        return (GDALColorEntry*)((long)_Off * 8L + (long)((ulong)((nint)_First)));
+    }
+
+    internal unsafe static GDALColorEntry* fop(GDALColorEntry* _First, GDALColorEntry* _Last, GDALColorEntry* _Dest)
+    {
+        return foj(_First, _Last, _Dest);
+    }
+
+    internal unsafe static std.avr** foq(std.avr** _Val)
+    {
+        return _Val;
+    }
+
+    internal unsafe static void* fos(std.avr** _It)
+    {
+        return (void*)_It;
+    }
+
+    internal unsafe static std.avr** fot(std.avr** _Arg)
+    {
+        return _Arg;
+    }
+
+    internal unsafe static bool fou(std.ir* _Left, std.ir* _Right)
+    {
+        return ((evb(_Left, _Right) < 0) ? true : false);
+    }
+
+    internal static unsafe std.bfz* fov(std.bfz* _Val)
+    {
+        return _Val;
+    }
+
+    internal unsafe static uint fow(uint _Count)
+    {
+        if (_Count > 97612893u)
+        {
+            edz();
+        }
+
+        return _Count * 44u;
+    }
+
+    internal unsafe static std.avr* foy(std.fo* a, std.alq* _Val, std.fo._Copy_tag copyTag, std.en tag)
+    {
+        return fpr((std.awv*)a, *(std.avr**)a, _Val);
+    }
+
+    /// <summary>
+    /// Frees a whole subtree. The right side is handled by recursion and the left side by the loop.
+    /// A node whose byte at offset 13 is nonzero ends the walk and is not freed.
+    /// </summary>
+    internal unsafe static void foz(std.avs* a, std.awv* _Al, std.avr* _Rootnode)
+    {
+        while (*(sbyte*)((IntPtr)_Rootnode + 13) == 0)
+        {
+            foz(a, _Al, *(std.avr**)((IntPtr)_Rootnode + 8));
+            std.avr* ptr = _Rootnode;
+            _Rootnode = *(std.avr**)_Rootnode;
+            Module1.delete((void*)ptr, (uint)32);
+        }
+    }
+
+    internal unsafe static std.bgv* fpa(std.bgv* a, std._Exact_args_t tag, CPLString* _This_arg)
+    {
+        *(int*)a = (int)_This_arg;
+        return a;
+    }
+
+    internal static unsafe void* fpb(std.bgz* _It)
+    {
+        return (void*)_It;
+    }
+
+    internal static unsafe std.bfe** fpd(std.bfe** _Val)
+    {
+        return _Val;
+    }
+
+    internal static unsafe void* fpe(std.bfe** _It)
+    {
+        return (void*)_It;
+    }
+
+    internal static unsafe std.bfe** fpf(std.bfe** _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static unsafe GDALColorEntry* fpg(GDALColorEntry* _Arg)
+    {
+        return _Arg;
+    }
+
+    /// <summary>
+    /// Moves the pointer by `_Off` entries of 8 bytes each. A negative offset moves it backwards.
+    /// </summary>
+    internal unsafe static void fpi(GDALColorEntry** _Where, int _Off)
+    {
+        *(int*)_Where = *(int*)_Where + _Off * 8;
+    }
+
+    internal unsafe static std.avr* fpk(std.fo* a, std.alq* _Val)
+    {
+        return fpr((std.awv*)a, *(std.avr**)a, _Val);
+    }
+
+    internal unsafe static std.jb* fpl(std.jb* a, std._Exact_args_t tag)
+    {
+        return a;
+    }
+
+    internal unsafe static std.bjf* fpm(std.bjf* a, CPLString* _Arg)
+    {
+        *(int*)a = (int)_Arg;
+        return a;
+    }
+
+    internal static unsafe CPLString* fpo(std.bgv* _Tuple)
+    {
+        return *(CPLString**)_Tuple;
+    }
+
+    internal static unsafe void* fpp(GDALColorEntry* _It)
+    {
+        return (void*)_It;
+    }
+
+    internal static unsafe std.alq* fpq(std.alq* _Arg)
+    {
+        return _Arg;
+    }
+
+    internal static unsafe std.bgv* fps(std.bgv* _Arg)
+    {
+        return _Arg;
+    }
+
+    /// <summary>
+    /// Frees the 32-byte node only if the holder still owns it.
+    /// </summary>
+    internal unsafe static void fpt(std.bjg* a)
+    {
+        std.avr* node = *(std.avr**)((IntPtr)a + 4);
+        if (node != null)
+        {
+            Module1.delete((void*)node, (uint)32);
+        }
+    }
+
+    /// <summary>
+    /// The holder is cleared before the allocation, so it holds null if the allocation throws.
+    /// </summary>
+    internal unsafe static void fpu(std.bjg* a)
+    {
+        *(int*)((IntPtr)a + 4) = 0;
+        *(int*)((IntPtr)a + 4) = (int)fjn(*(std.awv**)a, 1u);
+    }
+
+    /// <summary>
+    /// Hands the node to the caller and clears the holder, so the holder will not free it later.
+    /// </summary>
+    internal unsafe static std.avr* fpv(std.bjg* a)
+    {
+        std.avr* result = *(std.avr**)((IntPtr)a + 4);
+        *(int*)((IntPtr)a + 4) = 0;
+        return result;
+    }
+
+    internal unsafe static std.bjg* fpw(std.bjg* a, std.awv* _Al_)
+    {
+        *(int*)a = (int)_Al_;
+        *((int*)a + 1) = 0;
+        return a;
+    }
+
+    internal unsafe static void fpz(std.avr** _Obj, std.avr** a)
+    {
+        *(int*)_Obj = *(int*)a;
+    }
+
+    internal unsafe static std.avr* fqa(std.avr** _Val, void** _New_val)
+    {
+        std.avr* old = *_Val;
+        *(int*)_Val = *(int*)_New_val;
+        return old;
+    }
+
+    internal unsafe static void* fqb(std.alq* _It)
+    {
+        return (void*)_It;
+    }
+
+    internal unsafe static std.avr** fqc(std.avr** _Arg)
+    {
+        return _Arg;
+    }
+
+    internal unsafe static void* @new(uint size, void* _Where, ad.__clr_placement_new_t tag)
+    {
+        return _Where;
+    }
+
+    internal unsafe static void delete(void* block, void* _Where, ad.__clr_placement_new_t tag)
+    {
+    }
+
+    internal unsafe static sbyte* _tcsncpy(sbyte* _Dst, sbyte* _Source, uint _Count)
+    {
+        return (sbyte*)_mbsnbcpy((byte*)_Dst, (byte*)_Source, _Count);
+    }
+
+    internal unsafe static int _tcscmp(sbyte* _s1, sbyte* _s2)
+    {
+        return _mbscmp((byte*)_s1, (byte*)_s2);
+    }
+
+    /// <summary>
+    /// Calls the ANSI variant.
+    /// </summary>
+    internal unsafe static int GetObject(void* h, int c, void* pv)
+    {
+        return GetObjectA(h, c, pv);
+    }
+
+    /// <summary>
+    /// Calls the ANSI variant.
+    /// </summary>
+    internal unsafe static int SendMessage(HWND__* hWnd, uint Msg, uint wParam, int lParam)
+    {
+        return SendMessageA(hWnd, Msg, wParam, lParam);
+    }
+
+    /// <summary>
+    /// Codes 0 and 80 are returned as they are. Code 12 throws a memory exception. Every other code
+    /// throws an invalid-argument exception.
+    /// </summary>
+    internal static int AfxCrtErrorCheck(int error)
+    {
+        switch (error)
+        {
+            case 0:
+            case 80:
+                return error;
+            case 12:
+                AfxThrowMemoryException();
+                return error;
+            case 22:
+            case 34:
+                AfxThrowInvalidArgException();
+                return error;
+            default:
+                AfxThrowInvalidArgException();
+                return 0;
+        }
+    }
+
+    /// <summary>
+    /// Applies the same error mapping to the result of `fqd`.
+    /// </summary>
+    internal unsafe static void fqe(void* _S1, uint _S1max, void* _S2, uint _N)
+    {
+        switch (fqd(_S1, _S1max, _S2, _N))
+        {
+            case 0:
+            case 80:
+                break;
+            case 12:
+                AfxThrowMemoryException();
+                break;
+            default:
+                AfxThrowInvalidArgException();
+                break;
+        }
+    }
+
+    internal unsafe static ATL.CTime* frm(ATL.CTime* a, long time)
+    {
+        *(long*)a = time;
+        return a;
+    }
+
+    internal unsafe static CPoint* frp(CPoint* a, int initX, int initY)
+    {
+        *(int*)a = initX;
+        *(int*)((IntPtr)a + 4) = initY;
+        return a;
+    }
+
+    internal unsafe static CRect* dyh(CRect* a, int l, int initY, int r, int b)
+    {
+        *(int*)a = l;
+        *(int*)((IntPtr)a + 4) = initY;
+        *(int*)((IntPtr)a + 8) = r;
+        *(int*)((IntPtr)a + 12) = b;
+        return a;
+    }
+
+    /// <summary>
+    /// Width is right minus left.
+    /// </summary>
+    internal unsafe static int frr(CRect* a)
+    {
+        return *((int*)a + 2) - *(int*)a;
+    }
+
+    /// <summary>
+    /// Height is bottom minus top.
+    /// </summary>
+    internal unsafe static int frs(CRect* a)
+    {
+        return *((int*)a + 3) - *((int*)a + 1);
+    }
+
+    internal static unsafe tagRECT* frt(CRect* a)
+    {
+        return (tagRECT*)a;
+    }
+
+    internal unsafe static int fru(CObArray* a)
+    {
+        return *((int*)a + 2);
+    }
+
+    /// <summary>
+    /// With an empty array this returns -1.
+    /// </summary>
+    internal unsafe static int frv(CObArray* a)
+    {
+        return *((int*)a + 2) - 1;
+    }
+
+    /// <summary>
+    /// Appends the element at index equal to the current count, and returns that index.
+    /// </summary>
+    internal unsafe static int frx(CObArray* a, CObject* newElement)
+    {
+        int index = *((int*)a + 2);
+        heg(a, index, newElement);
+        return index;
+    }
+
+    internal unsafe static int fry(CStringArray* a)
+    {
+        return *((int*)a + 2) - 1;
+    }
+
+    /// <summary>
+    /// Out-of-range indices throw. An in-range index gives the data pointer in slot 1 plus 4 bytes
+    /// per element.
+    /// </summary>
+    internal unsafe static ATL.gi* frz(CStringArray* a, int nIndex)
+    {
+        if (nIndex >= 0 && nIndex < *((int*)a + 2))
+        {
+            return (ATL.gi*)((long)((long)nIndex * 4L + *((int*)a + 1)));
+        }
+
+        AfxThrowInvalidArgException();
+        return null;
+    }
+
+    internal unsafe static void* fsa(uint nSize)
+    {
+        return Module1.@new(nSize);
+    }
+
+    internal unsafe static void fsf()
+    {
+        // Registers `fsg` to run at process exit.
+        _atexit_m((delegate*<void>)(&fsg));
+    }
+
+    internal unsafe static void fsh()
+    {
+        dzq();
+    }
+
+    internal unsafe static CWinApp* AfxGetApp()
+    {
+        return *(CWinApp**)((IntPtr)AfxGetModuleState() + 4);
+    }
+
+    internal unsafe static void* fsj(CGdiObject* a)
+    {
+        // A null object yields a null handle.
+        return (a != null) ? *(void**)((IntPtr)a + 4) : null;
+    }
+
+    internal unsafe static int fss(CBrush* a, int nIndex, uint crColor)
+    {
+        var hBrush = CreateHatchBrush(nIndex, crColor);
+        return hal((CGdiObject*)a, (void*)hBrush);
+    }
+
+    internal unsafe static int fsw(CFont* a, tagLOGFONTA* lpLogFont)
+    {
+        var hObject = CreateFontIndirectA(lpLogFont);
+        return hal((CGdiObject*)a, (void*)hObject);
+    }
+
+    internal static unsafe CBitmap* fsx(HBITMAP__* hBitmap)
+    {
+        return (CBitmap*)hak((void*)hBitmap);
+    }
+
+    internal unsafe static int ftb(CRgn* a, int x1, int initY1, int x2, int y2)
+    {
+        var hObject = CreateRectRgn(x1, initY1, x2, y2);
+        return hal((CGdiObject*)a, (void*)hObject);
+    }
+
+    /// <summary>
+    /// A null object yields a null handle.
+    /// </summary>
+    internal unsafe static HDC__* ftc(CDC* a)
+    {
+        return (a != null) ? *(HDC__**)((IntPtr)a + 4) : null;
+    }
+
+    /// <summary>
+    /// A null `pDC` passes a null handle, so the new memory DC is compatible with the screen.
+    /// </summary>
+    internal unsafe static int ftd(CDC* a, CDC* pDC)
+    {
+        HDC__* pDC2 = (pDC != null) ? *(HDC__**)((IntPtr)pDC + 4) : null;
+        var dc = CreateCompatibleDC(pDC2);
+        return hbj(a, dc);
+    }
+}
