@@ -333,6 +333,18 @@ internal partial class CTrimbleSensor : ITrimbleSensor
     public virtual ISsiReceiverFiles getReceiverFilesInterface() =>
         _receiverFiles;
     //----------------------------Fin retour--------------------------------
+
+    public static void GetBatterieLevel(IPowerSource powerSource) => throw new NotImplementedException();
+
+    public void OnBeginStartTracking() => throw new NotImplementedException();
+
+    public static unsafe void OnNewTiltValue(object sender, TiltValuesChangedEventArgs e, CRecepThreadInfo* RecepInfo) => throw new NotImplementedException();
+
+    public void OnSearch() => throw new NotImplementedException();
+
+    public static void UpdateTarget(ITarget target) => throw new NotImplementedException();
+
+    public static unsafe void UpdateViseeRecue(IPositioningObservations observations, CRecepThreadInfo* RecepInfo) => throw new NotImplementedException();
 }
 #endregion
 
@@ -537,6 +549,9 @@ class tiltDelegate
 
     //OnTiltStateChanged
     public void OnTiltStateChanged(object sender, TiltStateChangedEventArgs e) {}
+
+    //OnTiltChanged
+    public void OnTiltChanged(object sender, TiltChangedEventArgs e) => throw new NotImplementedException();
 }
 #endregion
 

@@ -163,7 +163,7 @@ internal partial class Module1
 
     internal static unsafe CWnd* CWnd_GetParent(CWnd* self)
     {
-        return hdg(GetParent(*(int*)((byte*)self + 32)));
+        return FromHandle(GetParent(*(int*)((byte*)self + 32)));
     }
 
     internal static unsafe void CWnd_OnKeyDown(CWnd* self, uint nChar, uint nRepCnt, uint nFlags)
@@ -590,7 +590,7 @@ internal partial class Module1
 
     internal static unsafe void XBubbleData_Attach(XBubbleData* self, CDialog* pDialog, int id)
     {
-        int num = *(int*)((byte*)hdo((CWnd*)pDialog, id) + 32);
+        int num = *(int*)((byte*)GetDlgItem((CWnd*)pDialog, id) + 32);
         *(int*)self = num;
         // The window handle is stored in the first field. A pointer to this object goes in
         // GWL_USERDATA (-21) so the control can find its data. The object must stay alive as long
@@ -814,17 +814,17 @@ internal partial class Module1
         // controls (SW_SHOW = 5) and hides the rest (SW_HIDE = 0). No selection (-1) counts as
         // nonzero and shows the second group.
         int num = SendMessageA(*(int*)((byte*)self + 400), 327u, 0u, 0);
-        hdr(hdo((CWnd*)self, 4304), (num == 0) ? 5 : 0);
-        hdr(hdo((CWnd*)self, 4989), (num == 0) ? 5 : 0);
-        hdr(hdo((CWnd*)self, 11391), (num == 0) ? 5 : 0);
-        hdr(hdo((CWnd*)self, 4519), (num != 0) ? 5 : 0);
-        hdr(hdo((CWnd*)self, 3292), (num != 0) ? 5 : 0);
-        hdr(hdo((CWnd*)self, 11209), (num != 0) ? 5 : 0);
-        hdr(hdo((CWnd*)self, 4520), (num != 0) ? 5 : 0);
-        hdr(hdo((CWnd*)self, 59126), (num != 0) ? 5 : 0);
-        hdr(hdo((CWnd*)self, 59127), (num != 0) ? 5 : 0);
-        hdr(hdo((CWnd*)self, 59128), (num != 0) ? 5 : 0);
-        hdr(hdo((CWnd*)self, 59129), (num != 0) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 4304), (num == 0) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 4989), (num == 0) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 11391), (num == 0) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 4519), (num != 0) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 3292), (num != 0) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 11209), (num != 0) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 4520), (num != 0) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 59126), (num != 0) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 59127), (num != 0) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 59128), (num != 0) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 59129), (num != 0) ? 5 : 0);
     }
 
     internal static unsafe AFX_MSGMAP* CGPSTrimbleBaseDialog_GetMessageMap(CGPSTrimbleBaseDialog* self)
@@ -847,19 +847,19 @@ internal partial class Module1
         // Selection 1 shows the first four controls and selection 2 shows the next seven. Any
         // other selection, including none (-1), hides all eleven.
         int num = (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 1) ? 5 : 0;
-        hdr(hdo((CWnd*)self, 4582), num);
+        ShowWindow(GetDlgItem((CWnd*)self, 4582), num);
         // Each line asks the combo box again. A change of selection during these calls could leave
         // the groups mixed.
-        hdr(hdo((CWnd*)self, 2820), (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 1) ? 5 : 0);
-        hdr(hdo((CWnd*)self, 4583), (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 1) ? 5 : 0);
-        hdr(hdo((CWnd*)self, 2807), (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 1) ? 5 : 0);
-        hdr(hdo((CWnd*)self, 4576), (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 2) ? 5 : 0);
-        hdr(hdo((CWnd*)self, 4573), (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 2) ? 5 : 0);
-        hdr(hdo((CWnd*)self, 4577), (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 2) ? 5 : 0);
-        hdr(hdo((CWnd*)self, 4574), (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 2) ? 5 : 0);
-        hdr(hdo((CWnd*)self, 4578), (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 2) ? 5 : 0);
-        hdr(hdo((CWnd*)self, 4575), (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 2) ? 5 : 0);
-        hdr(hdo((CWnd*)self, 4572), (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 2) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 2820), (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 1) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 4583), (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 1) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 2807), (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 1) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 4576), (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 2) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 4573), (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 2) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 4577), (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 2) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 4574), (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 2) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 4578), (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 2) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 4575), (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 2) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 4572), (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 2) ? 5 : 0);
     }
 
     internal static unsafe void CGPSTrimbleEnregistrerPosDialog_OnSelChange(CGPSTrimbleEnregistrerPosDialog* self)
@@ -887,11 +887,11 @@ internal partial class Module1
         // Order matters. The flag at 488 is set first, then tilt streaming stops, then the 1500 ms
         // wait runs. During the wait the handler is still attached. It is removed only after the
         // wait, and then the dialog closes.
-        glb((bzv*)((byte*)self + 496)).StopStreamingTiltValues();
+        TiltRootGet((bzv*)((byte*)self + 496)).StopStreamingTiltValues();
         Sleep(1500u);
         // The handler is removed with a new delegate for the same object and method. Delegate
         // equality matches that pair, so the subscription made earlier is removed.
-        glb((bzv*)((byte*)self + 496)).TiltChanged -= new System.EventHandler<Trimble.Ssi.Interfaces.Tilt.TiltChangedEventArgs>(gkx((bzu*)((byte*)self + 500)).OnTiltChanged);
+        TiltRootGet((bzv*)((byte*)self + 496)).TiltChanged -= new System.EventHandler<Trimble.Ssi.Interfaces.Tilt.TiltChangedEventArgs>(TiltCallbackRootGet((bzu*)((byte*)self + 500)).OnTiltChanged);
         hbb((GDialog*)self);
     }
 
@@ -899,9 +899,9 @@ internal partial class Module1
     {
         *(bool*)((byte*)self + 488) = true;
         // Same shutdown order as OnOK. Only the last call, which closes the dialog, differs.
-        glb((bzv*)((byte*)self + 496)).StopStreamingTiltValues();
+        TiltRootGet((bzv*)((byte*)self + 496)).StopStreamingTiltValues();
         Sleep(1500u);
-        glb((bzv*)((byte*)self + 496)).TiltChanged -= new System.EventHandler<Trimble.Ssi.Interfaces.Tilt.TiltChangedEventArgs>(gkx((bzu*)((byte*)self + 500)).OnTiltChanged);
+        TiltRootGet((bzv*)((byte*)self + 496)).TiltChanged -= new System.EventHandler<Trimble.Ssi.Interfaces.Tilt.TiltChangedEventArgs>(TiltCallbackRootGet((bzu*)((byte*)self + 500)).OnTiltChanged);
         hba((GDialog*)self);
     }
 
@@ -916,7 +916,7 @@ internal partial class Module1
         // A nonzero state selects control ID 6502 and zero selects 6503. The choice is passed as
         // wParam to control 6502, and the state is kept at offset 316.
         int wParam = (((int)tracklightState != 0) ? 6502 : 6503);
-        SendMessageA(*(int*)((byte*)hdo((CWnd*)self, 6502) + 32), 1129u, (uint)wParam, 0);
+        SendMessageA(*(int*)((byte*)GetDlgItem((CWnd*)self, 6502) + 32), 1129u, (uint)wParam, 0);
     }
 
     internal static unsafe void CJoystickTrimble5600Dialog_OnSearch(CJoystickTrimble5600Dialog* self)
@@ -924,7 +924,7 @@ internal partial class Module1
         // WM_COMMAND with IDCANCEL is posted, not sent. The dialog therefore closes only after the
         // search below has been started and this handler has returned.
         PostMessageA(*(int*)((byte*)self + 32), 273u, 2u, 0);
-        gmb((cab*)((byte*)self + 296)).OnSearch();
+        SensorRootGet((JoystickControlHandle*)((byte*)self + 296)).OnSearch();
     }
 
     internal static unsafe AFX_MSGMAP* CJoystickTrimble5600Dialog_GetMessageMap(CJoystickTrimble5600Dialog* self)
@@ -943,17 +943,59 @@ internal partial class Module1
         switch (nChar)
         {
         case 40u:
-            geq(self, DirectionPreset.Down);
+            DirectionHardButton(self, DirectionPreset.Down);
             break;
         case 39u:
-            geq(self, DirectionPreset.Right);
+            DirectionHardButton(self, DirectionPreset.Right);
             break;
         case 37u:
-            geq(self, DirectionPreset.Left);
+            DirectionHardButton(self, DirectionPreset.Left);
             break;
         case 38u:
-            geq(self, DirectionPreset.Up);
+            DirectionHardButton(self, DirectionPreset.Up);
             break;
         }
     }
+
+    internal static unsafe AFX_MSGMAP* fzb() => throw new System.NotImplementedException();
+
+    internal static unsafe AFX_MSGMAP* fzk() => throw new System.NotImplementedException();
+
+    internal static unsafe AFX_MSGMAP* fzt() => throw new System.NotImplementedException();
+
+    internal static unsafe AFX_MSGMAP* gax() => throw new System.NotImplementedException();
+
+    internal static unsafe AFX_MSGMAP* gbx() => throw new System.NotImplementedException();
+
+    internal static unsafe AFX_MSGMAP* gcg() => throw new System.NotImplementedException();
+
+    internal static unsafe AFX_MSGMAP* gcq() => throw new System.NotImplementedException();
+
+    internal static unsafe AFX_MSGMAP* gda() => throw new System.NotImplementedException();
+
+    internal static unsafe AFX_MSGMAP* gdm() => throw new System.NotImplementedException();
+
+    internal static unsafe AFX_MSGMAP* gdy() => throw new System.NotImplementedException();
+
+    internal static unsafe BitmapRegistry* dvw;
+
+    internal static unsafe void fwz(GDialog* self) => throw new System.NotImplementedException();
+
+    internal static unsafe void fxc(XEntity* self) => throw new System.NotImplementedException();
+
+    internal static unsafe void fzx(CChoixTargetTrimble* self, int ch) => throw new System.NotImplementedException();
+
+    internal static unsafe void gan(CChoixTargetTrimble* self, int item) => throw new System.NotImplementedException();
+
+    internal static unsafe sbyte* GetString(int id, bool flag) => throw new System.NotImplementedException();
+
+    internal static unsafe int haz(GDialog* self) => throw new System.NotImplementedException();
+
+    internal static unsafe void hba(GDialog* self) => throw new System.NotImplementedException();
+
+    internal static unsafe void hbb(GDialog* self) => throw new System.NotImplementedException();
+
+    internal static unsafe void hhc(GEntryFieldCluster* self, int id, int value) => throw new System.NotImplementedException();
+
+    internal static unsafe int XMessageBox(int type, sbyte* text) => throw new System.NotImplementedException();
 }

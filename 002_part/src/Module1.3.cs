@@ -78,7 +78,7 @@ internal partial class Module1
 
 	internal unsafe static void OnHorizontal(CJoystickTrimbleDialog* dialog)
 	{
-		GetJoystickControl((JoystickControlHandle*)((byte*)dialog + 296)).OnHorizontal();
+		SensorRootGet((JoystickControlHandle*)((byte*)dialog + 296)).OnHorizontal();
 	}
 
 	internal unsafe static void SetTrackLightState(CJoystickTrimbleDialog* dialog, TrackLightState tracklightState)
@@ -95,7 +95,7 @@ internal partial class Module1
 		// Posts a command with id 2 to close the dialog before the search starts; since it is
 		// posted, the close runs only after this handler returns.
 		PostMessageA(*(int*)((byte*)dialog + 32), 273u, 2u, 0);
-		GetJoystickControl((JoystickControlHandle*)((byte*)dialog + 296)).OnSearch();
+		SensorRootGet((JoystickControlHandle*)((byte*)dialog + 296)).OnSearch();
 	}
 
 	internal unsafe static AFX_MSGMAP* GetMessageMap(CJoystickTrimbleDialog* dialog)
@@ -906,7 +906,7 @@ internal partial class Module1
 			if (GetCurrentPosition(streamBuffer) != character)
 			{
 				*character = (sbyte)_Meta;
-				SetBackBuffer(buffer);
+				FileBufferSetBack(buffer);
 				return _Meta;
 			}
 		}
@@ -949,4 +949,24 @@ internal partial class Module1
 		GCHandle gcHandle = (GCHandle)intPtr;
 		return (ISsiJoystick)gcHandle.Target;
 	}
+
+	internal static unsafe AFX_MSGMAP* JoystickDialogMessageMap() => throw new NotImplementedException();
+
+	internal static unsafe AFX_MSGMAP* SearchDialogMessageMap() => throw new NotImplementedException();
+
+	internal static unsafe AFX_MSGMAP* VideoCtrlMessageMap() => throw new NotImplementedException();
+
+	internal static unsafe AFX_MSGMAP* VisionDialogMessageMap() => throw new NotImplementedException();
+
+	internal static unsafe void DirectionHardButton(CJoystickTrimbleDialog* dialog, DirectionPreset preset) => throw new NotImplementedException();
+
+	internal static unsafe void RedrawImageMemory(CTrimbleVisionDialog* dialog) => throw new NotImplementedException();
+
+	internal static unsafe void RotateCamera(CTrimbleVisionDialog* dialog, double hAngle, double vAngle) => throw new NotImplementedException();
+
+	internal static unsafe void SetButtons(CTrimbleVisionDialog* dialog) => throw new NotImplementedException();
+
+	internal static unsafe void StopRedrawImageMemory(CTrimbleVisionDialog* dialog) => throw new NotImplementedException();
+
+	internal static unsafe void UpdateSnapFocusList(CTrimbleVisionDialog* dialog, int index) => throw new NotImplementedException();
 }

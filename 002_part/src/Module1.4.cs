@@ -2,7 +2,7 @@ internal partial class Module1
 {
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static bzq* JoystickRootAssign(bzq* root, Trimble.Ssi.Interfaces.Joystick.ISsiJoystick t)
+    internal unsafe static JoystickHandle* JoystickRootAssign(JoystickHandle* root, Trimble.Ssi.Interfaces.Joystick.ISsiJoystick t)
     {
         // The slot holds a GCHandle value stored as a 32-bit int; it must come from one of the
         // JoystickRootCreate overloads and must not have been freed, since a zeroed slot gives a
@@ -16,7 +16,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static void JoystickRootFree(bzq* root)
+    internal unsafe static void JoystickRootFree(JoystickHandle* root)
     {
         // After Free the slot is set to 0; freeing the same slot again casts 0 to a GCHandle, and
         // Free on that throws InvalidOperationException.
@@ -25,7 +25,7 @@ internal partial class Module1
         o.Free();
         *(int*)root = 0;
     }
-    internal unsafe static bzq* JoystickRootCreate(bzq* root, Trimble.Ssi.Interfaces.Joystick.ISsiJoystick t)
+    internal unsafe static JoystickHandle* JoystickRootCreate(JoystickHandle* root, Trimble.Ssi.Interfaces.Joystick.ISsiJoystick t)
     {
         // A normal (unpinned) handle keeps the joystick reachable while only native code holds the
         // slot; it stays alive until JoystickRootFree runs.
@@ -35,7 +35,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
-    internal unsafe static bzq* JoystickRootCreate(bzq* root)
+    internal unsafe static JoystickHandle* JoystickRootCreate(JoystickHandle* root)
     {
         // Allocating with a null target reserves the handle now; the object is supplied later
         // through JoystickRootAssign.
@@ -414,14 +414,14 @@ internal partial class Module1
         return root;
     }
     [System.Security.SecuritySafeCritical]
-    internal unsafe static CTrimbleSensor SensorRootGet(cab* root)
+    internal unsafe static CTrimbleSensor SensorRootGet(JoystickControlHandle* root)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
         return (CTrimbleSensor)gCHandle.Target;
     }
     [System.Security.SecuritySafeCritical]
-    internal unsafe static CTrimbleSensor SensorRootDeref(cab* root)
+    internal unsafe static CTrimbleSensor SensorRootDeref(JoystickControlHandle* root)
     {
         // SensorRootDeref does exactly the same thing as SensorRootGet.
         nint num = new System.IntPtr(*(int*)root);
@@ -430,7 +430,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static cab* SensorRootAssign(cab* root, CTrimbleSensor t)
+    internal unsafe static JoystickControlHandle* SensorRootAssign(JoystickControlHandle* root, CTrimbleSensor t)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -439,7 +439,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static void SensorRootFree(cab* root)
+    internal unsafe static void SensorRootFree(JoystickControlHandle* root)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -448,7 +448,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
-    internal unsafe static cab* SensorRootCreate(cab* root)
+    internal unsafe static JoystickControlHandle* SensorRootCreate(JoystickControlHandle* root)
     {
         System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
         *(int*)root = (int)intPtr.ToPointer();
@@ -504,77 +504,77 @@ internal partial class Module1
         // The position is the sum of the two 64-bit fields at offsets 0 and 8.
         return *(long*)((nint)self + 8) + *(long*)self;
     }
-    internal unsafe static std.cav* PointVectorAllocator(std.bzi* self)
+    internal unsafe static std.cav* PointVectorAllocator(std.PointVector* self)
     {
         return (std.cav*)self;
     }
     /// <summary>
     /// tagPOINT holds only plain values, so there is nothing to release for the range.
     /// </summary>
-    internal unsafe static void PointVectorOrphanRange(std.bzi* self, tagPOINT* first, tagPOINT* last)
+    internal unsafe static void PointVectorOrphanRange(std.PointVector* self, tagPOINT* first, tagPOINT* last)
     {
     }
-    internal unsafe static uint PointVectorSize(std.bzi* self)
+    internal unsafe static uint PointVectorSize(std.PointVector* self)
     {
-        // The end pointer at offset 8 minus the begin pointer at offset 0 gives a byte count, and
+        // The end pointer at offset 4 minus the begin pointer at offset 0 gives a byte count, and
         // each tagPOINT is 8 bytes; for example, begin 0x1000 and end 0x1028 span 40 bytes, which
         // is 5 points.
-        return (uint)(*(int*)((nint)self + 8) - *(int*)self >> 3);
+        return (uint)(*(int*)((nint)self + 4) - *(int*)self >> 3);
     }
-    internal unsafe static uint PointVectorMaxSize(std.bzi* self)
+    internal unsafe static uint PointVectorMaxSize(std.PointVector* self)
     {
         // 536870911 is the largest count whose byte size, count * 8 = 4294967288, still fits in a
         // uint.
         return 536870911u;
     }
-    internal unsafe static std.bzo* PlyPointVectorAllocator(std.caw* self)
+    internal unsafe static std.bzo* PlyPointVectorAllocator(std.PlyPointVector* self)
     {
         return (std.bzo*)self;
     }
-    internal unsafe static void PlyPointVectorOrphanRange(std.bzd* self, PlyPoint* _First, PlyPoint* _Last)
+    internal unsafe static void PlyPointVectorOrphanRange(std.PlyPointVector* self, PlyPoint* _First, PlyPoint* _Last)
     {
     }
-    internal unsafe static void FileBufferSetBack(std.bzp* self)
+    internal unsafe static void FileBufferSetBack(std.FileBuffer* self)
     {
-        std.bzp* ptr = (std.bzp*)((nint)self + 60);
+        std.FileBuffer* ptr = (std.FileBuffer*)((nint)self + 60);
         // Offset 60 is a one-byte buffer inside the object; the current get area is saved at
         // offsets 80 and 84 only if it is not already that buffer, so a second call does not
         // overwrite the saved area with the one-byte one.
-        if ((nint)gzk((std.atg*)self) != (nint)ptr)
+        if ((nint)gzk((std.StreamBuffer*)self) != (nint)ptr)
         {
-            *(int*)((nint)self + 80) = gzk((std.atg*)self);
-            *(int*)((nint)self + 84) = gzh((std.atg*)self);
+            *(int*)((nint)self + 80) = gzk((std.StreamBuffer*)self);
+            *(int*)((nint)self + 84) = gzh((std.StreamBuffer*)self);
         }
         // The get area becomes the single byte from offset 60 up to offset 61.
-        haa((std.atg*)self, (sbyte*)ptr, (sbyte*)ptr, (sbyte*)((nint)self + 61));
+        haa((std.StreamBuffer*)self, (sbyte*)ptr, (sbyte*)ptr, (sbyte*)((nint)self + 61));
     }
-    internal unsafe static void FileBufferResetBack(std.bzp* self)
+    internal unsafe static void FileBufferResetBack(std.FileBuffer* self)
     {
         // The get area is restored only while it still points at the one-byte buffer at offset 60;
         // otherwise nothing changes.
-        if ((nint)gzk((std.atg*)self) == (nint)self + 60)
+        if ((nint)gzk((std.StreamBuffer*)self) == (nint)self + 60)
         {
             int num = *(int*)((nint)self + 80);
             // The saved value from offset 80 is used for both the first and the next pointer, and
             // the end comes from offset 84.
-            haa((std.atg*)self, num, num, *(int*)((nint)self + 84));
+            haa((std.StreamBuffer*)self, num, num, *(int*)((nint)self + 84));
         }
     }
-    internal unsafe static void FileBufferInitConverter(std.bzp* self, std.ath* _Newcvt)
+    internal unsafe static void FileBufferInitConverter(std.FileBuffer* self, std.ath* _Newcvt)
     {
         // When gxz reports true for the converter, offset 56 is cleared and gzz is skipped, so no
         // converter is kept.
-        if (gxz((std.codecvt_base*)_Newcvt))
+        if (AlwaysNoConversion((std.codecvt_base*)_Newcvt))
         {
             *(int*)((nint)self + 56) = 0;
             return;
         }
         *(int*)((nint)self + 56) = (int)_Newcvt;
         // gzz is called only after the converter is stored at offset 56.
-        gzz((std.atg*)self);
+        InitStreamBuffer((std.StreamBuffer*)self);
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal unsafe static bool FileBufferIsOpen(std.bzp* self)
+    internal unsafe static bool FileBufferIsOpen(std.FileBuffer* self)
     {
         // The object counts as open whenever the handle field at offset 76 is nonzero.
         return *(int*)((nint)self + 76) != 0;
@@ -611,14 +611,14 @@ internal partial class Module1
     {
         return (std.cav*)self;
     }
-    internal unsafe static std.cav* PointVectorAllocatorRef(std.bzi* self)
+    internal unsafe static std.cav* PointVectorAllocatorRef(std.PointVector* self)
     {
         return (std.cav*)self;
     }
-    internal unsafe static void PointVectorDestroyRange(std.bzi* self, tagPOINT* _First, tagPOINT* _Last)
+    internal unsafe static void PointVectorDestroyRange(std.PointVector* self, tagPOINT* _First, tagPOINT* _Last)
     {
     }
-    internal unsafe static void PointVectorMoveRange(std.bzi* self, tagPOINT* _First, tagPOINT* _Last, tagPOINT* _Dest)
+    internal unsafe static void PointVectorMoveRange(std.PointVector* self, tagPOINT* _First, tagPOINT* _Last, tagPOINT* _Dest)
     {
         UninitializedMovePoints(_First, _Last, _Dest, (std.cav*)self);
     }
@@ -655,7 +655,7 @@ internal partial class Module1
     /// <summary>
     /// The copy uses the same move helper as PointVectorMoveRange; the tag argument is ignored.
     /// </summary>
-    internal unsafe static void PointVectorCopyRange(std.bzi* self, tagPOINT* _First, tagPOINT* _Last, tagPOINT* _Dest, std.eo tag)
+    internal unsafe static void PointVectorCopyRange(std.PointVector* self, tagPOINT* _First, tagPOINT* _Last, tagPOINT* _Dest, std.eo tag)
     {
         UninitializedMovePoints(_First, _Last, _Dest, (std.cav*)self);
     }
@@ -811,7 +811,7 @@ internal partial class Module1
         // no storage.
         return self;
     }
-    internal unsafe static std.caw* InitPlyPointVectorStorage(std.caw* self, std._Zero_then_variadic_args_t tag)
+    internal unsafe static std.PlyPointVector* InitPlyPointVectorStorage(std.PlyPointVector* self, std._Zero_then_variadic_args_t tag)
     {
         *(int*)self = 0;
         *(int*)((nint)self + 4) = 0;
@@ -825,7 +825,7 @@ internal partial class Module1
     {
         return _Val;
     }
-    internal unsafe static std.bzp* ForwardFileBuffer(std.bzp* _Val)
+    internal unsafe static std.FileBuffer* ForwardFileBuffer(std.FileBuffer* _Val)
     {
         return _Val;
     }
