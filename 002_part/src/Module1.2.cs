@@ -675,6 +675,8 @@ internal partial class Module1
         return fzb();
     }
 
+    internal static unsafe AFX_MSGMAP* fzb() => ThisMessageMap();
+
     internal static unsafe void CTemperaturePressionDialog_Compute(CTemperaturePressionDialog* self)
     {
         *(double*)((byte*)self + 328) = *(double*)((byte*)self + 320) - *(double*)((byte*)self + 312) * *(double*)((byte*)self + 304) / (*(double*)((byte*)self + 296) + 273.13);
@@ -690,10 +692,14 @@ internal partial class Module1
         return fzk();
     }
 
+    internal static unsafe AFX_MSGMAP* fzk() => ThisMessageMap();
+
     internal static unsafe AFX_MSGMAP* CConfigureTargetTrimble_GetMessageMap(CConfigureTargetTrimble* self)
     {
         return fzt();
     }
+
+    internal static unsafe AFX_MSGMAP* fzt() => ThisMessageMap();
 
     internal static unsafe void CChoixTargetTrimble_GetSelection(CChoixTargetTrimble* self)
     {
@@ -795,6 +801,8 @@ internal partial class Module1
         return gax();
     }
 
+    internal static unsafe AFX_MSGMAP* gax() => ThisMessageMap();
+
     internal static unsafe void CSensorStatut_Release(CSensorStatut* self)
     {
         guu((ATL.gi*)((byte*)self + 4));
@@ -832,6 +840,8 @@ internal partial class Module1
         return gbx();
     }
 
+    internal static unsafe AFX_MSGMAP* gbx() => ThisMessageMap();
+
     internal static unsafe int CGPSTrimbleRTKDialog_Close(CGPSTrimbleRTKDialog* self)
     {
         return hdn((CWnd*)self);
@@ -841,6 +851,8 @@ internal partial class Module1
     {
         return gcg();
     }
+
+    internal static unsafe AFX_MSGMAP* gcg() => ThisMessageMap();
 
     internal static unsafe void CGPSTrimbleEnregistrerPosDialog_UpdateControls(CGPSTrimbleEnregistrerPosDialog* self)
     {
@@ -872,6 +884,8 @@ internal partial class Module1
         return gcq();
     }
 
+    internal static unsafe AFX_MSGMAP* gcq() => ThisMessageMap();
+
     internal static unsafe void CGPSTrimbleFileSystemDialog_Reset(CGPSTrimbleFileSystemDialog* self)
     {
     }
@@ -880,6 +894,8 @@ internal partial class Module1
     {
         return gda();
     }
+
+    internal static unsafe AFX_MSGMAP* gda() => ThisMessageMap();
 
     internal static unsafe void CNivelleTrimbleDialog_OnOK(CNivelleTrimbleDialog* self)
     {
@@ -910,6 +926,8 @@ internal partial class Module1
         return gdm();
     }
 
+    internal static unsafe AFX_MSGMAP* gdm() => ThisMessageMap();
+
     internal static unsafe void CJoystickTrimble5600Dialog_SetTrackLight(CJoystickTrimble5600Dialog* self, Trimble.Ssi.Interfaces.TotalStation.TrackLightState tracklightState)
     {
         *(int*)((byte*)self + 316) = (int)tracklightState;
@@ -931,6 +949,8 @@ internal partial class Module1
     {
         return gdy();
     }
+
+    internal static unsafe AFX_MSGMAP* gdy() => ThisMessageMap();
 
     internal static unsafe void CJoystickTrimbleDialog_OnKeyDown(CJoystickTrimbleDialog* self, uint nChar, uint nRepCnt, uint nFlags)
     {
@@ -957,26 +977,6 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe AFX_MSGMAP* fzb() => throw new System.NotImplementedException();
-
-    internal static unsafe AFX_MSGMAP* fzk() => throw new System.NotImplementedException();
-
-    internal static unsafe AFX_MSGMAP* fzt() => throw new System.NotImplementedException();
-
-    internal static unsafe AFX_MSGMAP* gax() => throw new System.NotImplementedException();
-
-    internal static unsafe AFX_MSGMAP* gbx() => throw new System.NotImplementedException();
-
-    internal static unsafe AFX_MSGMAP* gcg() => throw new System.NotImplementedException();
-
-    internal static unsafe AFX_MSGMAP* gcq() => throw new System.NotImplementedException();
-
-    internal static unsafe AFX_MSGMAP* gda() => throw new System.NotImplementedException();
-
-    internal static unsafe AFX_MSGMAP* gdm() => throw new System.NotImplementedException();
-
-    internal static unsafe AFX_MSGMAP* gdy() => throw new System.NotImplementedException();
-
     internal static unsafe BitmapRegistry* dvw;
 
     internal static unsafe void fwz(GDialog* self) => throw new System.NotImplementedException();
@@ -991,9 +991,24 @@ internal partial class Module1
 
     internal static unsafe int haz(GDialog* self) => throw new System.NotImplementedException();
 
-    internal static unsafe void hba(GDialog* self) => throw new System.NotImplementedException();
+    /// <summary>
+    /// GDialog::OnCancel: the dialog ends with IDCANCEL.
+    /// </summary>
+    internal static unsafe void hba(GDialog* self)
+    {
+        EndDialog(*(int*)((byte*)self + 32), 2);
+    }
 
-    internal static unsafe void hbb(GDialog* self) => throw new System.NotImplementedException();
+    /// <summary>
+    /// GDialog::OnOK: the dialog ends with IDOK once its values validate; otherwise it stays open.
+    /// </summary>
+    internal static unsafe void hbb(GDialog* self)
+    {
+        if (GDialog_Validate(self) != 0)
+        {
+            EndDialog(*(int*)((byte*)self + 32), 1);
+        }
+    }
 
     internal static unsafe void hhc(GEntryFieldCluster* self, int id, int value) => throw new System.NotImplementedException();
 

@@ -103,6 +103,8 @@ internal partial class Module1
 		return JoystickDialogMessageMap();
 	}
 
+	internal static unsafe AFX_MSGMAP* JoystickDialogMessageMap() => ThisMessageMap();
+
 	internal unsafe static PlyPoint* ConstructPlyPoint(PlyPoint* point, double _x, double _y, double _z, byte _r, byte _g, byte _b)
 	{
 		*(double*)point = _x;
@@ -127,6 +129,8 @@ internal partial class Module1
 	{
 		return VideoCtrlMessageMap();
 	}
+
+	internal static unsafe AFX_MSGMAP* VideoCtrlMessageMap() => ThisMessageMap();
 
 	internal unsafe static CTrimbleVisionDialog.Beam* ConstructBeam(CTrimbleVisionDialog.Beam* beam)
 	{
@@ -264,6 +268,8 @@ internal partial class Module1
 	{
 		return VisionDialogMessageMap();
 	}
+
+	internal static unsafe AFX_MSGMAP* VisionDialogMessageMap() => ThisMessageMap();
 
 	internal unsafe static void PreSubclassWindow(VideoCtrl* control)
 	{
@@ -467,6 +473,8 @@ internal partial class Module1
 	{
 		return SearchDialogMessageMap();
 	}
+
+	internal static unsafe AFX_MSGMAP* SearchDialogMessageMap() => ThisMessageMap();
 
 	[SecuritySafeCritical]
 	internal unsafe static searchDelegate GetSearchDelegate(SearchDelegateHandle* handle)
@@ -949,14 +957,6 @@ internal partial class Module1
 		GCHandle gcHandle = (GCHandle)intPtr;
 		return (ISsiJoystick)gcHandle.Target;
 	}
-
-	internal static unsafe AFX_MSGMAP* JoystickDialogMessageMap() => throw new NotImplementedException();
-
-	internal static unsafe AFX_MSGMAP* SearchDialogMessageMap() => throw new NotImplementedException();
-
-	internal static unsafe AFX_MSGMAP* VideoCtrlMessageMap() => throw new NotImplementedException();
-
-	internal static unsafe AFX_MSGMAP* VisionDialogMessageMap() => throw new NotImplementedException();
 
 	internal static unsafe void DirectionHardButton(CJoystickTrimbleDialog* dialog, DirectionPreset preset) => throw new NotImplementedException();
 

@@ -1,4 +1,61 @@
+using System;
+using Trimble.Ssi.Connection;
+
+/// <summary>
+/// Plays the native side's part: lays out the application object, its document and the main
+/// receiver info in native memory, then connects the main instrument through CTrimbleSensor and
+/// shows what the program's window received.
+/// </summary>
 internal static class Program
 {
-    private static int Main() => 0;
+    // The program's own message for instrument notifications (WM_USER + 100).
+    private const uint InstrumentMessage = 0x0400 + 100;
+
+    private static unsafe int Main()
+    {
+        // The application object holds its document at +0xBAC; the main receiver info is embedded
+        // in the document at +0xB90, the localisation one at +0x38E8.
+        byte* app = (byte*)Module1.@new(0xC00);
+        byte* doc = (byte*)Module1.@new(0x5000);
+        *(int*)(app + 0xBAC) = (int)doc;
+        // As CWinApp's constructor does, the module state learns the application object.
+        *(int*)((byte*)Module1.AfxGetModuleState() + 4) = (int)app;
+
+        int mainWindow = Module1.CreateWindowExA(0, "Main", "Main window", 0x10000000u, 0, 0, 800, 600, 0, 0, 0, 0);
+        CRecepThreadInfo* recepInfo = (CRecepThreadInfo*)(doc + 0xB90);
+        *(int*)((byte*)recepInfo + 0x1128) = mainWindow;
+        *(int*)((byte*)recepInfo + 0x1358) = (int)InstrumentMessage;
+
+        var instrument = new SimulatedInstrument();
+        var sensor = new CTrimbleSensor();
+        sensor.m_sensor = instrument;
+        sensor.SetRecepThreadInfo(recepInfo);
+        instrument.ConnectionStateChanged += CTrimbleSensor.OnMainConnectionStateChanged;
+
+        instrument.Connect();
+
+        Console.WriteLine("Messages posted to the program's window:");
+        while (Module1.PeekMessageA(out WindowMessage message, mainWindow))
+        {
+            if (message.Message == InstrumentMessage)
+                Console.WriteLine("  instrument notification, wParam {0} ({1})", message.WParam, NotificationName(message.WParam));
+        }
+        short state = *(short*)((byte*)recepInfo + 0x1448);
+        Console.WriteLine("Receiver info connection state (+0x1448): {0} ({1})", state, (ConnectionState)state);
+        return 0;
+    }
+
+    // The wParam table of CTrimbleSensor.OnConnectionStateChanged.
+    private static string NotificationName(uint wParam)
+    {
+        switch (wParam)
+        {
+            case 0: return "Connected";
+            case 1: return "Disconnected";
+            case 2: return "Disconnecting";
+            case 3: return "Connecting";
+            case 4: return "Busy";
+            default: return "other";
+        }
+    }
 }
