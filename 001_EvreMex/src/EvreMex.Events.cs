@@ -1,28 +1,95 @@
-using System;
 using System.Runtime.InteropServices;
 namespace EvreMex
 {
 	/// <summary>
-	/// Options for a device connection. No flag is named by the callers.
+	/// Options passed by value to IGenericDevice.Connect, Connect2 and ReConnect. The callers name
+	/// no flag, so only the empty set is declared.
 	/// </summary>
-	[Flags]
+	[System.Flags]
 	public enum DeviceConnectionFlags
 	{
 		None = 0
 	}
 
-	[ComImport()]
-	[Guid("00000000-0000-0000-0000-000000000000")]
-	[InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+	/// <summary>
+	/// The progress callback handed to Connect and ReConnect. No call shows its members or its
+	/// interface id; this id is our own.
+	/// </summary>
+	[System.Runtime.InteropServices.ComImport()]
+	[System.Runtime.InteropServices.Guid("72429537-C0EF-4BFE-A0E6-E60CABCEACEA")]
+	[System.Runtime.InteropServices.InterfaceType(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIUnknown)]
 	public interface _IProgressReport
 	{
 	}
 
-	[ComImport()]
-	[Guid("00000000-0000-0000-0000-000000000001")]
-	[InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+	/// <summary>
+	/// What ISurveyToolsServer.GetDeviceManager returns. No call shows its members or its
+	/// interface id; this id is our own.
+	/// </summary>
+	[System.Runtime.InteropServices.ComImport()]
+	[System.Runtime.InteropServices.Guid("D88367FE-A38E-4A82-AF56-6D3B75527619")]
+	[System.Runtime.InteropServices.InterfaceType(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIUnknown)]
 	public interface DeviceManager
 	{
+	}
+
+	/// <summary>
+	/// The server's source interface: it calls one method per event on every advised sink. The id
+	/// is the one Init passes to FindConnectionPoint. Calls go by slot, so the methods keep the
+	/// provider's event order. No call shows parameters: the methods take none.
+	/// </summary>
+	[System.Runtime.InteropServices.ComImport()]
+	[System.Runtime.InteropServices.Guid("82D8731E-7CE1-497F-9356-9014CA4D470B")]
+	[System.Runtime.InteropServices.InterfaceType(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIUnknown)]
+	public interface _IGPSInterfaceEvents
+	{
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+		void DataUpdate();
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+		void SatsUpdate();
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+		void RefStationUpdate();
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+		void BatteryUpdate();
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+		void ModemResponse();
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+		void Packet();
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+		void DatumRTCMParametersUpdate();
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+		void DatumRTCMGridResidualsUpdate();
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+		void NtripError();
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+		void GPSTiltDataUpdate();
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+		void GPSReceiverFileListUpdate();
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+		void GPSSessionListUpdate();
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+		void GPSDataLoggingInfoUpdate();
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+		void GPSDataLoggingFileStream();
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+		void GNSSConnectionUpdate();
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+		void NtripByteCount();
 	}
 
 	public delegate void _IGPSInterfaceEvents_DataUpdateEventHandler();
@@ -57,6 +124,11 @@ namespace EvreMex
 
 	public delegate void _IGPSInterfaceEvents_NtripByteCountEventHandler();
 
+	/// <summary>
+	/// The managed face of the source interface: one event per method, joined to the server by
+	/// _IGPSInterfaceEvents_EventProvider.
+	/// </summary>
+	[System.Runtime.InteropServices.ComEventInterface(typeof(EvreMex._IGPSInterfaceEvents), typeof(EvreMex._IGPSInterfaceEvents_EventProvider))]
 	public interface _IGPSInterfaceEvents_Event
 	{
 		event _IGPSInterfaceEvents_DataUpdateEventHandler DataUpdate;
@@ -77,8 +149,15 @@ namespace EvreMex
 		event _IGPSInterfaceEvents_NtripByteCountEventHandler NtripByteCount;
 	}
 
-	public sealed class _IGPSInterfaceEvents_SinkHelper
+	/// <summary>
+	/// The sink advised for one handler of one event. The provider sets exactly one delegate field;
+	/// a call from the server for any other event finds its field unset and does nothing.
+	/// </summary>
+	public sealed class _IGPSInterfaceEvents_SinkHelper : _IGPSInterfaceEvents
 	{
+		/// <summary>
+		/// The cookie Advise handed out for this sink; Unadvise takes it back.
+		/// </summary>
 		public int m_dwCookie;
 		public _IGPSInterfaceEvents_DataUpdateEventHandler m_DataUpdateDelegate;
 		public _IGPSInterfaceEvents_SatsUpdateEventHandler m_SatsUpdateDelegate;
@@ -96,10 +175,122 @@ namespace EvreMex
 		public _IGPSInterfaceEvents_GPSDataLoggingFileStreamEventHandler m_GPSDataLoggingFileStreamDelegate;
 		public _IGPSInterfaceEvents_GNSSConnectionUpdateEventHandler m_GNSSConnectionUpdateDelegate;
 		public _IGPSInterfaceEvents_NtripByteCountEventHandler m_NtripByteCountDelegate;
+
+		public void DataUpdate()
+		{
+			if (m_DataUpdateDelegate != null)
+				m_DataUpdateDelegate();
+		}
+
+		public void SatsUpdate()
+		{
+			if (m_SatsUpdateDelegate != null)
+				m_SatsUpdateDelegate();
+		}
+
+		public void RefStationUpdate()
+		{
+			if (m_RefStationUpdateDelegate != null)
+				m_RefStationUpdateDelegate();
+		}
+
+		public void BatteryUpdate()
+		{
+			if (m_BatteryUpdateDelegate != null)
+				m_BatteryUpdateDelegate();
+		}
+
+		public void ModemResponse()
+		{
+			if (m_ModemResponseDelegate != null)
+				m_ModemResponseDelegate();
+		}
+
+		public void Packet()
+		{
+			if (m_PacketDelegate != null)
+				m_PacketDelegate();
+		}
+
+		public void DatumRTCMParametersUpdate()
+		{
+			if (m_DatumRTCMParametersUpdateDelegate != null)
+				m_DatumRTCMParametersUpdateDelegate();
+		}
+
+		public void DatumRTCMGridResidualsUpdate()
+		{
+			if (m_DatumRTCMGridResidualsUpdateDelegate != null)
+				m_DatumRTCMGridResidualsUpdateDelegate();
+		}
+
+		public void NtripError()
+		{
+			if (m_NtripErrorDelegate != null)
+				m_NtripErrorDelegate();
+		}
+
+		public void GPSTiltDataUpdate()
+		{
+			if (m_GPSTiltDataUpdateDelegate != null)
+				m_GPSTiltDataUpdateDelegate();
+		}
+
+		public void GPSReceiverFileListUpdate()
+		{
+			if (m_GPSReceiverFileListUpdateDelegate != null)
+				m_GPSReceiverFileListUpdateDelegate();
+		}
+
+		public void GPSSessionListUpdate()
+		{
+			if (m_GPSSessionListUpdateDelegate != null)
+				m_GPSSessionListUpdateDelegate();
+		}
+
+		public void GPSDataLoggingInfoUpdate()
+		{
+			if (m_GPSDataLoggingInfoUpdateDelegate != null)
+				m_GPSDataLoggingInfoUpdateDelegate();
+		}
+
+		public void GPSDataLoggingFileStream()
+		{
+			if (m_GPSDataLoggingFileStreamDelegate != null)
+				m_GPSDataLoggingFileStreamDelegate();
+		}
+
+		public void GNSSConnectionUpdate()
+		{
+			if (m_GNSSConnectionUpdateDelegate != null)
+				m_GNSSConnectionUpdateDelegate();
+		}
+
+		public void NtripByteCount()
+		{
+			if (m_NtripByteCountDelegate != null)
+				m_NtripByteCountDelegate();
+		}
 	}
 
 	internal sealed partial class _IGPSInterfaceEvents_EventProvider
 	{
-		private void ReleaseConnections() => throw new NotImplementedException();
+		/// <summary>
+		/// Ends every connection still advised, whatever its event, and releases the connection point,
+		/// so that a later add runs Init again. With nothing advised it does nothing.
+		/// </summary>
+		private void ReleaseConnections()
+		{
+			lock (this)
+			{
+				if (m_ConnectionPoint == null)
+					return;
+				foreach (_IGPSInterfaceEvents_SinkHelper sinkHelper in m_aEventSinkHelpers)
+					m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+				Marshal.ReleaseComObject(m_ConnectionPoint);
+				m_ConnectionPoint = null;
+				m_aEventSinkHelpers = null;
+			}
+		}
 	}
 }
