@@ -981,7 +981,24 @@ internal partial class Module1
 
     internal static unsafe void fwz(GDialog* self) => throw new System.NotImplementedException();
 
-    internal static unsafe void fxc(XEntity* self) => throw new System.NotImplementedException();
+    /// <summary>
+    /// How often each entity (by address) has been modified. Whoever shows or saves an entity
+    /// compares the count with the one it last saw to learn that the entity changed.
+    /// </summary>
+    internal static readonly System.Collections.Generic.Dictionary<int, int> entityModifications = new System.Collections.Generic.Dictionary<int, int>();
+
+    /// <summary>
+    /// XEntity's modified notification: counts one more change of the entity. Instrument events
+    /// call it from their own threads, hence the lock.
+    /// </summary>
+    internal static unsafe void fxc(XEntity* self)
+    {
+        lock (entityModifications)
+        {
+            entityModifications.TryGetValue((int)self, out int count);
+            entityModifications[(int)self] = count + 1;
+        }
+    }
 
     internal static unsafe void fzx(CChoixTargetTrimble* self, int ch) => throw new System.NotImplementedException();
 
