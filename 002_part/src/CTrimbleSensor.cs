@@ -334,17 +334,103 @@ internal partial class CTrimbleSensor : ITrimbleSensor
         _receiverFiles;
     //----------------------------Fin retour--------------------------------
 
-    public static void GetBatterieLevel(IPowerSource powerSource) => throw new NotImplementedException();
+    // The instrument's other notifications go to the same window and message as the connection
+    // states, with the wParam codes that OnConnectionStateChanged's table leaves free: new
+    // position 5, new tilt values 6, new target 7, battery level 8. The native handler must
+    // decode them with this same table.
 
-    public void OnBeginStartTracking() => throw new NotImplementedException();
+    //GetBatterieLevel
+    public static unsafe void GetBatterieLevel(IPowerSource powerSource) {
 
-    public static unsafe void OnNewTiltValue(object sender, TiltValuesChangedEventArgs e, CRecepThreadInfo* RecepInfo) => throw new NotImplementedException();
+        // The power source event passes its source unchecked; without one there is no level.
+        if (powerSource == null) {
+            return;
+        }
 
-    public void OnSearch() => throw new NotImplementedException();
+        CWinApp* cwinapp = (CWinApp*)*(int*)((int)Module1.AfxGetModuleState() + 4);
 
-    public static void UpdateTarget(ITarget target) => throw new NotImplementedException();
+        // Only the main sensor reports its power source (there is no localisation handler), so
+        // the main receiver info at 0xB90 is told. No native field is known for the level, so the
+        // percentage travels as the lParam.
+        CRecepThreadInfo* RecepInfo = (CRecepThreadInfo*)(*(int*)((int)cwinapp + 0xBAC) + 0xB90);
+        Module1.PostMessageA(*(int*)((int)RecepInfo + 0x1128), (uint)(*(int*)((int)RecepInfo + 0x1358)), 8,
+                             powerSource.Level);
+    }
 
-    public static unsafe void UpdateViseeRecue(IPositioningObservations observations, CRecepThreadInfo* RecepInfo) => throw new NotImplementedException();
+    //OnBeginStartTracking
+    public void OnBeginStartTracking() {
+
+        // The tracking interface must already be set, as the servo interface for OnHorizontal.
+        _tracking.StartTracking();
+    }
+
+    //OnNewTiltValue
+    public static unsafe void OnNewTiltValue(object sender, TiltValuesChangedEventArgs e, CRecepThreadInfo* RecepInfo) {
+
+        // No field of the receiver info is known to hold tilt values, so they travel with the
+        // message: two doubles (x, y) from operator new, whose address is the lParam. Once the
+        // message is posted the native handler owns the block and frees it with delete(p, 16).
+        double* tilt = (double*)Module1.@new(16);
+        tilt[0] = e.X;
+        tilt[1] = e.Y;
+        if (Module1.PostMessageA(*(int*)((int)RecepInfo + 0x1128), (uint)(*(int*)((int)RecepInfo + 0x1358)), 6,
+                                 (int)tilt) == 0) {
+            // No window took the message, so nobody else will free the block.
+            Module1.delete(tilt, 16);
+        }
+    }
+
+    //OnSearch                   <DEFTRI>
+    public void OnSearch() {
+
+        // Both joystick dialogs post their own close before calling this, so nothing of the dialog
+        // is used here: the search runs on the instrument, whatever becomes of the dialog.
+        _search.StartSearch();
+    }
+
+    //UpdateTarget
+    public static unsafe void UpdateTarget(ITarget target) {
+
+        CWinApp* cwinapp = (CWinApp*)*(int*)((int)Module1.AfxGetModuleState() + 4);
+
+        // Targets belong to the main sensor (there is no localisation handler), so the main
+        // receiver info at 0xB90 is told. No native field is known for the target, so its id
+        // travels as the lParam.
+        CRecepThreadInfo* RecepInfo = (CRecepThreadInfo*)(*(int*)((int)cwinapp + 0xBAC) + 0xB90);
+        Module1.PostMessageA(*(int*)((int)RecepInfo + 0x1128), (uint)(*(int*)((int)RecepInfo + 0x1358)), 7,
+                             target.Id);
+    }
+
+    //UpdateViseeRecue
+    public static unsafe void UpdateViseeRecue(IPositioningObservations observations, CRecepThreadInfo* RecepInfo) {
+
+        // The native side reads the visee under the receiver info's critical section, so it is
+        // written under the same lock and never seen half updated.
+        CSingleLock* singleLock = (CSingleLock*)Module1.@new(12);
+        Module1.CSingleLock_Construct(singleLock, Module1.CRecepThreadInfo_GetCriticalSection(RecepInfo), 1);
+        try {
+            CVisee* visee = Module1.CRecepThreadInfo_GetVisee(RecepInfo);
+            double* coordinates = Module1.CVisee_GetCoordinates(visee);
+            coordinates[0] = observations.X;
+            coordinates[1] = observations.Y;
+            coordinates[2] = observations.Z;
+
+            // CVisee_IsValid needs both doubles at +544 and +560 non-zero. They get the horizontal
+            // and vertical precision, 0.0 (unset) when the observation has none.
+            *(double*)((byte*)visee + 544) = observations.HorizontalPrecision ?? 0.0;
+            *(double*)((byte*)visee + 560) = observations.VerticalPrecision ?? 0.0;
+
+            // Bit 8 set means "not valid": it is cleared only for an observation with both values.
+            bool complete = observations.HorizontalPrecision.HasValue && observations.VerticalPrecision.HasValue;
+            Module1.CVisee_SetBit(visee, 8, complete ? 0 : 1);
+        }
+        finally {
+            Module1.CSingleLock_Release(singleLock);
+            Module1.delete(singleLock, 12);
+        }
+
+        Module1.PostMessageA(*(int*)((int)RecepInfo + 0x1128), (uint)(*(int*)((int)RecepInfo + 0x1358)), 5, 0);
+    }
 }
 #endregion
 

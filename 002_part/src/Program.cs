@@ -42,6 +42,26 @@ internal static class Program
         }
         short state = *(short*)((byte*)recepInfo + 0x1448);
         Console.WriteLine("Receiver info connection state (+0x1448): {0} ({1})", state, (ConnectionState)state);
+
+        // Once connected, the instrument sends one position: it goes into the receiver info's
+        // visee, and the window is told with wParam 5.
+        instrument.NewPositioningObservations += CTrimbleSensor.OnMainNewPositioningObservations;
+        instrument.X = 2600123.456;
+        instrument.Y = 1200456.789;
+        instrument.Z = 432.10;
+        instrument.HorizontalPrecision = 0.012;
+        instrument.VerticalPrecision = 0.020;
+        instrument.SendPosition();
+
+        while (Module1.PeekMessageA(out WindowMessage message, mainWindow))
+        {
+            if (message.Message == InstrumentMessage)
+                Console.WriteLine("  instrument notification, wParam {0}{1}", message.WParam, message.WParam == 5 ? " (new position)" : "");
+        }
+        CVisee* visee = Module1.CRecepThreadInfo_GetVisee(recepInfo);
+        double* coordinates = Module1.CVisee_GetCoordinates(visee);
+        Console.WriteLine("Received position in the visee (+0x1458): {0:F3} {1:F3} {2:F3}, valid {3}",
+                          coordinates[0], coordinates[1], coordinates[2], Module1.CVisee_IsValid(visee));
         return 0;
     }
 

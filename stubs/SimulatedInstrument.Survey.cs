@@ -1,0 +1,109 @@
+// Stand-in for the instrument behind the SDK: the simulated instrument's survey part (position, target, power, tracking, search, vertical turn).
+using System;
+using Trimble.Ssi.Connection;
+using Trimble.Ssi.Interfaces.Gnss.Positioning;
+using Trimble.Ssi.Interfaces.Power;
+using Trimble.Ssi.Interfaces.Servo;
+using Trimble.Ssi.Interfaces.TotalStation;
+using Trimble.Ssi.Interfaces.TotalStation.Search;
+using Trimble.Ssi.Interfaces.TotalStation.Targets;
+
+internal partial class SimulatedInstrument : ISsiPositioning, ISsiTargets, ISsiPower, ISsiTracking, ISsiSearch, ISsiServo
+{
+    private readonly Battery battery = new Battery();
+
+    /// <summary>Where the instrument stands, and how precisely it knows it (null: not known).</summary>
+    public double X, Y, Z;
+    public double? HorizontalPrecision, VerticalPrecision;
+
+    public event EventHandler<PositioningObservationEventArgs> NewPositioningObservations;
+    public event EventHandler<TargetChangedEventArgs> TargetChanged;
+
+    public ITarget SelectedTarget { get; private set; }
+    public bool IsTracking { get; private set; }
+    public bool IsSearching { get; private set; }
+    public double VerticalAngle { get; private set; }
+
+    public int BatteryLevel
+    {
+        get => battery.Level;
+        set => battery.Level = value;
+    }
+
+    /// <summary>Only a connected instrument tells which source powers it.</summary>
+    public IPowerSource CurrentPowerSource => ConnectionState == ConnectionState.Connected ? battery : null;
+
+    /// <summary>A connected instrument sends where it stands now; a disconnected one sends nothing.</summary>
+    public void SendPosition()
+    {
+        if (ConnectionState != ConnectionState.Connected)
+            return;
+        var observations = new Observations(X, Y, Z, HorizontalPrecision, VerticalPrecision);
+        NewPositioningObservations?.Invoke(this, new PositioningObservationEventArgs(observations));
+    }
+
+    /// <summary>The user picks target <paramref name="id"/> on the instrument.</summary>
+    public void SelectTarget(int id)
+    {
+        SelectedTarget = new Target(id);
+        TargetChanged?.Invoke(this, new TargetChangedEventArgs(SelectedTarget));
+    }
+
+    public void StartTracking() => IsTracking = true;
+
+    public void StartSearch() => IsSearching = true;
+
+    public ITurnToParameter CreateTurnToParameter(TurnToParameterType type)
+    {
+        switch (type)
+        {
+            case TurnToParameterType.VerticalAngle:
+                return new VerticalAngleParameter();
+            default:
+                throw new ArgumentOutOfRangeException(nameof(type));
+        }
+    }
+
+    public void TurnTo(ITurnToParameter parameter)
+    {
+        switch (parameter)
+        {
+            case ITurnToParameterVerticalAngle vertical:
+                VerticalAngle = vertical.VerticalAngle;
+                break;
+            default:
+                throw new ArgumentException("unknown turn", nameof(parameter));
+        }
+    }
+
+    private sealed class Battery : IPowerSource
+    {
+        public int Level { get; set; } = 100;
+    }
+
+    private sealed class Target : ITarget
+    {
+        public Target(int id) { Id = id; }
+        public int Id { get; }
+    }
+
+    private sealed class VerticalAngleParameter : ITurnToParameterVerticalAngle
+    {
+        public double VerticalAngle { get; set; }
+    }
+
+    private sealed class Observations : IPositioningObservations
+    {
+        public Observations(double x, double y, double z, double? horizontalPrecision, double? verticalPrecision)
+        {
+            X = x; Y = y; Z = z;
+            HorizontalPrecision = horizontalPrecision;
+            VerticalPrecision = verticalPrecision;
+        }
+        public double X { get; }
+        public double Y { get; }
+        public double Z { get; }
+        public double? HorizontalPrecision { get; }
+        public double? VerticalPrecision { get; }
+    }
+}
