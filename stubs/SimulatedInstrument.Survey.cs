@@ -19,7 +19,6 @@ internal partial class SimulatedInstrument : ISsiPositioning, ISsiTargets, ISsiP
     public event EventHandler<PositioningObservationEventArgs> NewPositioningObservations;
     public event EventHandler<TargetChangedEventArgs> TargetChanged;
 
-    public ITarget SelectedTarget { get; private set; }
     public bool IsTracking { get; private set; }
     public bool IsSearching { get; private set; }
     public double VerticalAngle { get; private set; }
@@ -45,8 +44,7 @@ internal partial class SimulatedInstrument : ISsiPositioning, ISsiTargets, ISsiP
     /// <summary>The user picks target <paramref name="id"/> on the instrument.</summary>
     public void SelectTarget(int id)
     {
-        SelectedTarget = new Target(id);
-        TargetChanged?.Invoke(this, new TargetChangedEventArgs(SelectedTarget));
+        TargetChanged?.Invoke(this, new TargetChangedEventArgs(new Target(id)));
     }
 
     public void StartTracking() => IsTracking = true;

@@ -423,8 +423,7 @@ internal partial class CTrimbleSensor : ITrimbleSensor
             // Bit 8 set means "not valid": it is cleared only for an observation with both values.
             bool complete = observations.HorizontalPrecision.HasValue && observations.VerticalPrecision.HasValue;
             Module1.CVisee_SetBit(visee, 8, complete ? 0 : 1);
-        }
-        finally {
+        } finally {
             Module1.CSingleLock_Release(singleLock);
             Module1.delete(singleLock, 12);
         }
