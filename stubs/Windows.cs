@@ -283,6 +283,23 @@ internal partial class Module1
 
     internal static int GetParent(int hWnd) => FindWindow(hWnd)?.Parent ?? 0;
 
+    /// <summary>
+    /// GW_CHILD (5): the first child window; GW_HWNDNEXT (2): the next sibling. Windows are in
+    /// the order they were made.
+    /// </summary>
+    internal static int GetWindow(int hWnd, uint uCmd)
+    {
+        lock (windows)
+        {
+            Window w = FindWindow(hWnd);
+            if (w == null || (uCmd != 5u && uCmd != 2u))
+                return 0;
+            int parent = uCmd == 5u ? hWnd : w.Parent;
+            int after = uCmd == 5u ? 0 : hWnd;
+            return windows.Values.Where(c => c.Parent == parent && c.Handle > after).Select(c => c.Handle).DefaultIfEmpty(0).Min();
+        }
+    }
+
     internal static int EnableWindow(int hWnd, int bEnable)
     {
         Window w = FindWindow(hWnd);

@@ -551,7 +551,26 @@ class tiltDelegate
     public void OnTiltStateChanged(object sender, TiltStateChangedEventArgs e) {}
 
     //OnTiltChanged
-    public void OnTiltChanged(object sender, TiltChangedEventArgs e) => throw new NotImplementedException();
+    public unsafe void OnTiltChanged(object sender, TiltChangedEventArgs e) {
+
+        // Once the dialog is closing (flag at 488) the values still streaming in are dropped.
+        if (*(bool*)((byte*)m_pDialog + 488))
+            return;
+
+        // The level bubble is the dialog's control that XBubbleData_Attach gave its data
+        // (GWL_USERDATA); GW_CHILD, then GW_HWNDNEXT, walk the dialog's controls.
+        for (int child = Module1.GetWindow(*(int*)((byte*)m_pDialog + 32), 5); child != 0; child = Module1.GetWindow(child, 2)) {
+
+            XBubbleData* bubble = (XBubbleData*)Module1.GetWindowLongA(child, -21);
+            if (bubble != null) {
+
+                Module1.XBubbleData_SetX(bubble, e.TiltX);
+                Module1.XBubbleData_SetY(bubble, e.TiltY);
+                Module1.XBubbleData_Redraw(bubble);
+                return;
+            }
+        }
+    }
 }
 #endregion
 

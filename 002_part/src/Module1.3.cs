@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Security;
 using Trimble.Ssi.Interfaces.Joystick;
+using Trimble.Ssi.Interfaces.Servo;
 using Trimble.Ssi.Interfaces.TotalStation;
 using Trimble.Ssi.Interfaces.TotalStation.Search;
 using Trimble.Ssi.Interfaces.Utilities.Frame;
@@ -35,6 +36,15 @@ internal partial class Module1
 	private const FocusMode AutoFocus = (FocusMode)1;
 
 	private const CaptureParameterType VideoDigitalZoomParameter = (CaptureParameterType)5;
+
+	/// <summary>
+	/// Moves the instrument one step in the preset direction through the joystick of the sensor
+	/// that the dialog holds at 296.
+	/// </summary>
+	internal unsafe static void DirectionHardButton(CJoystickTrimbleDialog* dialog, DirectionPreset preset)
+	{
+		SensorRootGet((JoystickControlHandle*)((byte*)dialog + 296)).getJoystickInterface().MoveDirection(preset);
+	}
 
 	internal unsafe static void OnButtonUpLeft(CJoystickTrimbleDialog* dialog)
 	{
@@ -302,6 +312,48 @@ internal partial class Module1
 	}
 
 	/// <summary>
+	/// Turns the instrument, and so the camera in its telescope, by the angles in radians from where
+	/// it points. The dialog reaches the instrument through its video feature at 1232, whose camera
+	/// feature gives the servo.
+	/// </summary>
+	internal unsafe static void RotateCamera(CTrimbleVisionDialog* dialog, double hAngle, double vAngle)
+	{
+		ISsiServo servo = ((ICameraFeature)GetVideoFeature((VideoFeatureHandle*)((byte*)dialog + 1232))).Servo;
+		ITurnToParameterRelativeAngles turn = (ITurnToParameterRelativeAngles)servo.CreateTurnToParameter(TurnToParameterType.RelativeAngles);
+		turn.HorizontalAngle = hAngle;
+		turn.VerticalAngle = vAngle;
+		servo.TurnTo(turn);
+	}
+
+	/// <summary>
+	/// The dialog window is told that the image memory changed, so it draws the stored images while
+	/// the camera turns.
+	/// </summary>
+	internal unsafe static void RedrawImageMemory(CTrimbleVisionDialog* dialog)
+	{
+		NotifyMemoryChanged(dialog);
+	}
+
+	/// <summary>
+	/// After the turn the video control at 296 is repainted at once, so the live picture replaces
+	/// the stored images.
+	/// </summary>
+	internal unsafe static void StopRedrawImageMemory(CTrimbleVisionDialog* dialog)
+	{
+		int video = *(int*)((byte*)dialog + 296 + 32);
+		InvalidateRect(video, null, 0);
+		UpdateWindow(video);
+	}
+
+	/// <summary>
+	/// Makes entry index the current one of the snap-focus list; the callers read it back at 1156.
+	/// </summary>
+	internal unsafe static void UpdateSnapFocusList(CTrimbleVisionDialog* dialog, int index)
+	{
+		*(int*)((byte*)dialog + 1156) = index;
+	}
+
+	/// <summary>
 	/// Index at 1156 stays within 0 and count - 1, where the count is at 1168; at the last entry
 	/// this returns without changing anything.
 	/// </summary>
@@ -453,6 +505,17 @@ internal partial class Module1
 		*(int*)((byte*)dialog + 1204) = 0;
 		ShowWindow(GetDlgItem((CWnd*)dialog, 11125), 0);
 		SetButtons(dialog);
+	}
+
+	/// <summary>
+	/// Brings the buttons in line with the dialog's state: the audio indicator shows only while
+	/// audio is on, and the snap-focus buttons follow the same rule as the selection handlers.
+	/// </summary>
+	internal unsafe static void SetButtons(CTrimbleVisionDialog* dialog)
+	{
+		ShowWindow(GetDlgItem((CWnd*)dialog, 11125), IsAudioActive(dialog) ? 5 : 0);
+		EnableWindow(GetDlgItem((CWnd*)dialog, 25314), (*(int*)((byte*)dialog + 1156) > 0) ? 1 : 0);
+		EnableWindow(GetDlgItem((CWnd*)dialog, 25313), (*(int*)((byte*)dialog + 1156) < *(int*)((byte*)dialog + 1168) - 1) ? 1 : 0);
 	}
 
 	internal unsafe static float GetDigitalZoomMagnification(CTrimbleVisionDialog* dialog)
@@ -957,16 +1020,4 @@ internal partial class Module1
 		GCHandle gcHandle = (GCHandle)intPtr;
 		return (ISsiJoystick)gcHandle.Target;
 	}
-
-	internal static unsafe void DirectionHardButton(CJoystickTrimbleDialog* dialog, DirectionPreset preset) => throw new NotImplementedException();
-
-	internal static unsafe void RedrawImageMemory(CTrimbleVisionDialog* dialog) => throw new NotImplementedException();
-
-	internal static unsafe void RotateCamera(CTrimbleVisionDialog* dialog, double hAngle, double vAngle) => throw new NotImplementedException();
-
-	internal static unsafe void SetButtons(CTrimbleVisionDialog* dialog) => throw new NotImplementedException();
-
-	internal static unsafe void StopRedrawImageMemory(CTrimbleVisionDialog* dialog) => throw new NotImplementedException();
-
-	internal static unsafe void UpdateSnapFocusList(CTrimbleVisionDialog* dialog, int index) => throw new NotImplementedException();
 }
