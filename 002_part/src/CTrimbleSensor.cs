@@ -564,8 +564,8 @@ class tiltDelegate
             XBubbleData* bubble = (XBubbleData*)Module1.GetWindowLongA(child, -21);
             if (bubble != null) {
 
-                Module1.XBubbleData_SetX(bubble, e.TiltX);
-                Module1.XBubbleData_SetY(bubble, e.TiltY);
+                Module1.XBubbleData_SetX(bubble, e.X);
+                Module1.XBubbleData_SetY(bubble, e.Y);
                 Module1.XBubbleData_Redraw(bubble);
                 return;
             }
