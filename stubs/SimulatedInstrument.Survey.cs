@@ -1,14 +1,13 @@
-// Stand-in for the instrument behind the SDK: the simulated instrument's survey part (position, target, power, tracking, search, vertical turn).
+// Stand-in for the instrument behind the SDK: the simulated instrument's survey part (position, target, power, tracking, search).
 using System;
 using Trimble.Ssi.Connection;
 using Trimble.Ssi.Interfaces.Gnss.Positioning;
 using Trimble.Ssi.Interfaces.Power;
-using Trimble.Ssi.Interfaces.Servo;
 using Trimble.Ssi.Interfaces.TotalStation;
 using Trimble.Ssi.Interfaces.TotalStation.Search;
 using Trimble.Ssi.Interfaces.TotalStation.Targets;
 
-internal partial class SimulatedInstrument : ISsiPositioning, ISsiTargets, ISsiPower, ISsiTracking, ISsiSearch, ISsiServo
+internal partial class SimulatedInstrument : ISsiPositioning, ISsiTargets, ISsiPower, ISsiTracking, ISsiSearch
 {
     private readonly Battery battery = new Battery();
 
@@ -21,7 +20,6 @@ internal partial class SimulatedInstrument : ISsiPositioning, ISsiTargets, ISsiP
 
     public bool IsTracking { get; private set; }
     public bool IsSearching { get; private set; }
-    public double VerticalAngle { get; private set; }
 
     public int BatteryLevel
     {
@@ -51,29 +49,6 @@ internal partial class SimulatedInstrument : ISsiPositioning, ISsiTargets, ISsiP
 
     public void StartSearch() => IsSearching = true;
 
-    public ITurnToParameter CreateTurnToParameter(TurnToParameterType type)
-    {
-        switch (type)
-        {
-            case TurnToParameterType.VerticalAngle:
-                return new VerticalAngleParameter();
-            default:
-                throw new ArgumentOutOfRangeException(nameof(type));
-        }
-    }
-
-    public void TurnTo(ITurnToParameter parameter)
-    {
-        switch (parameter)
-        {
-            case ITurnToParameterVerticalAngle vertical:
-                VerticalAngle = vertical.VerticalAngle;
-                break;
-            default:
-                throw new ArgumentException("unknown turn", nameof(parameter));
-        }
-    }
-
     private sealed class Battery : IPowerSource
     {
         public int Level { get; set; } = 100;
@@ -83,11 +58,6 @@ internal partial class SimulatedInstrument : ISsiPositioning, ISsiTargets, ISsiP
     {
         public Target(int id) { Id = id; }
         public int Id { get; }
-    }
-
-    private sealed class VerticalAngleParameter : ITurnToParameterVerticalAngle
-    {
-        public double VerticalAngle { get; set; }
     }
 
     private sealed class Observations : IPositioningObservations

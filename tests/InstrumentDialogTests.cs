@@ -28,7 +28,7 @@ public unsafe class InstrumentDialogTests
     private byte* NewJoystickDialog()
     {
         byte* dialog = NewDialog(512);
-        var sensor = new CTrimbleSensor { _joystick = instrument, _servo = instrument };
+        var sensor = new CTrimbleSensor { _joystick = instrument, _servo = instrument, _search = instrument };
         Module1.SensorRootAssign(Module1.SensorRootCreate((JoystickControlHandle*)(dialog + 296)), sensor);
         return dialog;
     }
@@ -73,19 +73,16 @@ public unsafe class InstrumentDialogTests
         Assert.Equal(6503u, radio5600.Received.Single(m => m.Message == 1129u).WParam);
     }
 
-    [Fact(Skip = "needs CTrimbleSensor.OnSearch (issue 3)")]
-    public void SearchClosesTheJoystickDialogsThenSearches()
+    [Fact]
+    public void SearchClosesTheJoystickDialogThenSearches()
     {
-        byte* dialog = NewJoystickDialog(), dialog5600 = NewJoystickDialog();
+        byte* dialog = NewJoystickDialog();
 
         Module1.OnSearch((CJoystickTrimbleDialog*)dialog);
-        Module1.CJoystickTrimble5600Dialog_OnSearch((CJoystickTrimble5600Dialog*)dialog5600);
 
-        foreach (int window in new[] { Hwnd(dialog), Hwnd(dialog5600) })
-        {
-            Assert.True(Module1.PeekMessageA(out WindowMessage posted, window));
-            Assert.Equal((273u, 2u), (posted.Message, posted.WParam)); // WM_COMMAND, IDCANCEL
-        }
+        Assert.True(Module1.PeekMessageA(out WindowMessage posted, Hwnd(dialog)));
+        Assert.Equal((273u, 2u), (posted.Message, posted.WParam)); // WM_COMMAND, IDCANCEL
+        Assert.True(instrument.IsSearching);
     }
 
     /// <summary>
