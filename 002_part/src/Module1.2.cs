@@ -684,7 +684,7 @@ internal partial class Module1
 
     internal static unsafe void CTemperaturePressionDialog_OnOK(CTemperaturePressionDialog* self)
     {
-        fwz((GDialog*)self);
+        hbb((GDialog*)self);
     }
 
     internal static unsafe AFX_MSGMAP* CTemperaturePressionDialog_GetMessageMap(CTemperaturePressionDialog* self)
@@ -977,19 +977,123 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe BitmapRegistry* dvw;
+    private static int bitmapRegistry;
 
-    internal static unsafe void fwz(GDialog* self) => throw new System.NotImplementedException();
+    /// <summary>
+    /// The program's one bitmap registry, made on first use. Its fields are not in this part of
+    /// the program, so it is an object of the registry type's own size.
+    /// </summary>
+    internal static unsafe BitmapRegistry* dvw
+    {
+        get
+        {
+            if (bitmapRegistry == 0)
+            {
+                System.Threading.Interlocked.CompareExchange(ref bitmapRegistry, (int)@new((uint)sizeof(BitmapRegistry)), 0);
+            }
+            return (BitmapRegistry*)bitmapRegistry;
+        }
+    }
 
     internal static unsafe void fxc(XEntity* self) => throw new System.NotImplementedException();
 
-    internal static unsafe void fzx(CChoixTargetTrimble* self, int ch) => throw new System.NotImplementedException();
+    /// <summary>
+    /// The keypad: a digit or '-' is typed in at the selection that GetSelection keeps at 300/304,
+    /// Back (8) removes that selection or else the character before the caret, and Clear (12)
+    /// empties the edit. The new caret is kept there for the next key.
+    /// </summary>
+    internal static unsafe void fzx(CChoixTargetTrimble* self, int ch)
+    {
+        int start = *(int*)((byte*)self + 300);
+        int end = *(int*)((byte*)self + 304);
+        if (ch == 12)
+        {
+            // EM_SETSEL from 0 to -1 selects all the text.
+            start = 0;
+            end = -1;
+        }
+        else if (ch == 8 && start == end && start > 0)
+        {
+            start--;
+        }
+        sbyte* text = (sbyte*)@new(2u);
+        if (ch != 8 && ch != 12)
+        {
+            *text = (sbyte)ch;
+        }
+        // EM_SETSEL, then EM_REPLACESEL (undoable, as typing is) with the character or with
+        // nothing.
+        SendMessageA(*(int*)((byte*)self + 344), 177u, (uint)start, end);
+        SendMessageA(*(int*)((byte*)self + 344), 194u, 1u, text);
+        delete(text, 2u);
+        CChoixTargetTrimble_GetSelection(self);
+    }
 
-    internal static unsafe void gan(CChoixTargetTrimble* self, int item) => throw new System.NotImplementedException();
+    /// <summary>
+    /// Chooses target number item: the edit shows the number, and the dialog ends through
+    /// GDialog's OK path.
+    /// </summary>
+    internal static unsafe void gan(CChoixTargetTrimble* self, int item)
+    {
+        SetWindowNumber(*(int*)((byte*)self + 344), item);
+        hbb((GDialog*)self);
+    }
 
-    internal static unsafe sbyte* GetString(int id, bool flag) => throw new System.NotImplementedException();
+    /// <summary>
+    /// Shows a number as a window's text, as SetDlgItemInt does.
+    /// </summary>
+    private static unsafe void SetWindowNumber(int hWnd, int value)
+    {
+        string digits = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        sbyte* text = (sbyte*)@new((uint)digits.Length + 1);
+        for (int i = 0; i < digits.Length; i++)
+        {
+            text[i] = (sbyte)digits[i];
+        }
+        SendMessageA(hWnd, 12u, 0u, text);
+        delete(text, (uint)digits.Length + 1);
+    }
 
-    internal static unsafe int haz(GDialog* self) => throw new System.NotImplementedException();
+    private static int emptyString;
+
+    /// <summary>
+    /// The program's string id. This part of the program holds no string table, so every id is
+    /// one the table lacks and gives the empty string, which stays valid for the whole run. The
+    /// flag is not used.
+    /// </summary>
+    internal static unsafe sbyte* GetString(int id, bool flag)
+    {
+        if (emptyString == 0)
+        {
+            System.Threading.Interlocked.CompareExchange(ref emptyString, (int)@new(1u), 0);
+        }
+        return (sbyte*)emptyString;
+    }
+
+    // GEntryFieldCluster's layout is not in this part of the program, so each cluster's field
+    // values are kept here, by the cluster's address.
+    private static readonly System.Collections.Generic.Dictionary<int, System.Collections.Generic.SortedDictionary<int, int>> entryFields =
+        new System.Collections.Generic.Dictionary<int, System.Collections.Generic.SortedDictionary<int, int>>();
+
+    /// <summary>
+    /// GDialog::OnInitDialog: each entry field of the dialog's cluster at 172 (inside GDialog,
+    /// since the derived dialogs keep their own fields from 296 on) shows its value in the dialog
+    /// item of its id. TRUE lets the focus go to the first control.
+    /// </summary>
+    internal static unsafe int haz(GDialog* self)
+    {
+        lock (entryFields)
+        {
+            if (entryFields.TryGetValue((int)self + 172, out var fields))
+            {
+                foreach (var field in fields)
+                {
+                    SetWindowNumber(GetDlgItem(*(int*)((byte*)self + 32), field.Key), field.Value);
+                }
+            }
+        }
+        return 1;
+    }
 
     /// <summary>
     /// GDialog::OnCancel: the dialog ends with IDCANCEL.
@@ -1010,7 +1114,28 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void hhc(GEntryFieldCluster* self, int id, int value) => throw new System.NotImplementedException();
+    /// <summary>
+    /// GEntryFieldCluster::SetValue: the cluster keeps the value of its entry field id until its
+    /// dialog shows it.
+    /// </summary>
+    internal static unsafe void hhc(GEntryFieldCluster* self, int id, int value)
+    {
+        lock (entryFields)
+        {
+            if (!entryFields.TryGetValue((int)self, out var fields))
+            {
+                entryFields[(int)self] = fields = new System.Collections.Generic.SortedDictionary<int, int>();
+            }
+            fields[id] = value;
+        }
+    }
 
-    internal static unsafe int XMessageBox(int type, sbyte* text) => throw new System.NotImplementedException();
+    /// <summary>
+    /// The program's message box, owned by no window: the text with the type's icon and buttons.
+    /// Answers the button pressed.
+    /// </summary>
+    internal static unsafe int XMessageBox(int type, sbyte* text)
+    {
+        return MessageBoxA(0, new string(text), null, (uint)type);
+    }
 }
