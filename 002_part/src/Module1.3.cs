@@ -207,7 +207,7 @@ internal partial class Module1
 		if ((int)last != *(int*)((byte*)points + 8))
 		{
 			PlyPoint** lastPointer = (PlyPoint**)((byte*)points + 4);
-			ConstructPlyPoint(*lastPointer, *x, *y, *z, *r, *g, *b);
+			ConstructPlyPoint((PlyPoint*)*(int*)lastPointer, *x, *y, *z, *r, *g, *b);
 			*(int*)lastPointer += 32;
 		}
 		else
