@@ -1,5 +1,9 @@
 using System;
+using System.Runtime.InteropServices;
+using System.Threading.Tasks;
 using Xunit;
+using Beam = CTrimbleVisionDialog.Beam;
+using CameraId = CTrimbleVisionDialog.CameraId;
 
 // Containers, files and strings as the native side lays them out: vectors begin +0/end +4/
 // capacity +8, CArray data +4/size +8, file buffer FILE* +76, archive mode +24.
@@ -79,5 +83,80 @@ public unsafe class ContainerTests
         Assert.True(Module1.PlyPointCount(v) == 0 && W(v, 8) == capacity);
         Module1.DestroyPlyPointVector(v);
         Assert.True(W(v, 0) == 0 && W(v, 4) == 0 && W(v, 8) == 0);
+    }
+
+    // An archive over a 16-byte buffer (start +0, position +4, end +8); storing while mode +24 is 0.
+    static CArchive* Archive()
+    {
+        var a = (int*)New(28);
+        a[0] = a[1] = (int)New(16);
+        a[2] = a[0] + 16;
+        return (CArchive*)a;
+    }
+
+    // Loads back what was stored: the data ends where storing stopped; mode bit 0 set.
+    static void Load(CArchive* ar)
+    {
+        var a = (int*)ar;
+        a[2] = a[1];
+        a[1] = a[0];
+        a[6] = 1;
+    }
+
+    [Fact]
+    public void VisionArraysStoreToAnArchiveAndLoadBack()
+    {
+        var beams = (bzf*)New(20);
+        var ids = (cbe*)New(20);
+        var b = (Beam*)New(8);
+        for (int i = 0; i < 40; i++)
+        {
+            Module1.ConstructBeam(b, i, -i);
+            Assert.Equal(i, Module1.BeamArrayAdd(beams, b));
+            Assert.Equal(i, Module1.CameraIdArrayAdd(ids, (CameraId*)b));
+        }
+        *(float*)Module1.BeamArrayElementAt(beams, 5) = 99f;
+        var ar = Archive();
+        Module1.BeamArraySerialize(beams, ar);
+        Module1.CameraIdArraySerialize(ids, ar);
+        Load(ar);
+        var beams2 = (bzf*)New(20);
+        var ids2 = (cbe*)New(20);
+        Module1.BeamArraySerialize(beams2, ar);
+        Module1.CameraIdArraySerialize(ids2, ar);
+        Assert.True(Module1.BeamArrayGetSize(beams2) == 40 && Module1.CameraIdArrayGetSize(ids2) == 40);
+        Assert.Equal(99f, *(float*)Module1.BeamArrayGetAt(beams2, 5));
+        Assert.Equal(-39f, *(float*)((byte*)Module1.BeamArrayGetAt(beams2, 39) + 4));
+        Assert.Equal(7f, *(float*)Module1.CameraIdArrayElementAt(ids2, 7));
+        Module1.BeamArrayRemoveAll(beams2);
+        Assert.True(Module1.BeamArrayGetSize(beams2) == 0 && W(beams2, 4) == 0);
+        Assert.Equal(1, Module1.CameraIdArrayIsEmpty((cbe*)New(20)));
+    }
+
+    [Fact]
+    public void VisionArraysRejectIndexesOutOfRange()
+    {
+        var beams = (bzf*)New(20);
+        Module1.BeamArrayAdd(beams, (Beam*)New(8));
+        Assert.Throws<CInvalidArgException>(() => Module1.BeamArrayGetAt(beams, 1));
+        Assert.Throws<CInvalidArgException>(() => Module1.BeamArrayElementAt(beams, -1));
+        Assert.Throws<CInvalidArgException>(() => Module1.CameraIdArrayElementAt((cbe*)New(20), 0));
+    }
+
+    [Fact]
+    public void FkxWritesAndReadsValuesAndAShortReadThrows()
+    {
+        var v = (uint*)New(40);
+        for (uint i = 0; i < 10; i++)
+            v[i] = i * 1000u;
+        var ar = Archive();
+        Module1.fkx(ar, v, 10);
+        Load(ar);
+        var back = (uint*)New(40);
+        Module1.fkx(ar, back, 9);
+        Assert.Equal(8000u, back[8]);
+        var e = Assert.Throws<CArchiveException>(() => Module1.fkx(ar, back, 2));
+        Assert.Equal(3, e.Cause);
+        Assert.Throws<CInvalidArgException>(() => Module1.fkx(ar, null, 1));
     }
 }
