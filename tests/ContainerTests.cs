@@ -1,6 +1,11 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Runtime.Serialization;
 using Xunit;
 using Beam = CTrimbleVisionDialog.Beam;
 using CameraId = CTrimbleVisionDialog.CameraId;
@@ -158,5 +163,49 @@ public unsafe class ContainerTests
         var e = Assert.Throws<CArchiveException>(() => Module1.fkx(ar, back, 2));
         Assert.Equal(3, e.Cause);
         Assert.Throws<CInvalidArgException>(() => Module1.fkx(ar, null, 1));
+    }
+
+    // An object of an SDK interface, for the slots to hold.
+    class Stand : RealProxy
+    {
+        public Stand(Type t) : base(t) { }
+        public override IMessage Invoke(IMessage msg) => throw new NotSupportedException();
+    }
+
+    // Each slot family, found by its slot type: made empty it holds a live handle with no target;
+    // assigned (or made with a target) every getter gives the object back; freed it holds 0.
+    [Fact]
+    public void EveryHandleSlotCreatesAssignsGetsAndFrees()
+    {
+        var slotTypes = new[] { typeof(JoystickHandle), typeof(bzr), typeof(bzs), typeof(bzt), typeof(bzu), typeof(bzv), typeof(bzw), typeof(bzx), typeof(bzy), typeof(bzz), typeof(caa), typeof(JoystickControlHandle), typeof(cac), typeof(SearchDelegateHandle), typeof(SearchHandle), typeof(FrameHandle), typeof(VisionDelegateHandle), typeof(FocusFeatureHandle), typeof(VideoFeatureHandle), typeof(SensorHandle) };
+        int made = 0, got = 0;
+        foreach (var t in slotTypes)
+        {
+            var fs = typeof(Module1).GetMethods(BindingFlags.Static | BindingFlags.NonPublic).Where(m => m.GetParameters().FirstOrDefault()?.ParameterType == t.MakePointerType()).ToList();
+            var makes = fs.Where(m => m.ReturnType.IsPointer && (m.Name.Contains("Create") || m.Name.Contains("Alloc"))).ToList();
+            var assign = fs.Single(m => m.ReturnType.IsPointer && !makes.Contains(m));
+            var getters = fs.Where(m => !m.ReturnType.IsPointer && m.ReturnType != typeof(void)).ToList();
+            var free = fs.Single(m => m.ReturnType == typeof(void));
+            Type tt = assign.GetParameters()[1].ParameterType;
+            object target = tt.IsInterface ? new Stand(tt).GetTransparentProxy() : FormatterServices.GetUninitializedObject(tt);
+            got += getters.Count;
+            foreach (var make in makes)
+            {
+                made++;
+                int* slot = (int*)New(4);
+                object p = (IntPtr)slot;
+                make.Invoke(null, make.GetParameters().Length == 1 ? new[] { p } : new[] { p, target });
+                Assert.True(*slot != 0 && getters.Count > 0, t.Name);
+                if (make.GetParameters().Length == 1)
+                {
+                    Assert.All(getters, g => Assert.Null(g.Invoke(null, new[] { p })));
+                    assign.Invoke(null, new[] { p, target });
+                }
+                Assert.All(getters, g => Assert.Same(target, g.Invoke(null, new[] { p })));
+                free.Invoke(null, new[] { p });
+                Assert.Equal(0, *slot);
+            }
+        }
+        Assert.Equal((22, 25), (made, got));
     }
 }
