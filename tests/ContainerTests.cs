@@ -208,4 +208,124 @@ public unsafe class ContainerTests
         }
         Assert.Equal((22, 25), (made, got));
     }
+
+    [DllImport("libc")] static extern IntPtr tmpfile();
+    [DllImport("libc")] static extern void rewind(IntPtr f);
+    [DllImport("libc")] static extern int ftrylockfile(IntPtr f);
+    [DllImport("libc")] static extern void funlockfile(IntPtr f);
+
+    static int TryLockElsewhere(IntPtr f) => Task.Run(() =>
+    {
+        int busy = ftrylockfile(f);
+        if (busy == 0)
+            funlockfile(f);
+        return busy;
+    }).Result;
+
+    [Fact]
+    public void FilesAndTheFileBufferHandOnToLibc()
+    {
+        var f = (_iobuf*)New(8); // the program's FILE: a word holding libc's FILE*
+        IntPtr file = *(IntPtr*)f = tmpfile();
+        var b = (sbyte*)New(1);
+        Assert.True(Module1.FilePutByte((sbyte)'A', f) && Module1.FilePutByte(-1, f));
+        rewind(file);
+        Assert.True(Module1.FileGetByte(b, f) && *b == 'A');
+        Assert.True(Module1.FileGetByte(b, f) && *b == -1); // 0xFF is a byte, not the end
+        Assert.True(Module1.FileUngetByte(b, f) && Module1.FileGetByte(b, f) && *b == -1);
+        Assert.False(Module1.FileGetByte(b, f));
+
+        var fb = (std.FileBuffer*)New(88);
+        Assert.True(Module1.SetBuffer(fb, null, 0) == null && !Module1.FileBufferIsOpen(fb));
+        *(int*)((byte*)fb + 76) = (int)f;
+        Assert.True(Module1.SetBuffer(fb, (sbyte*)New(64), 1) == null); // a buffer needs 2 bytes
+        Assert.True(Module1.SetBuffer(fb, (sbyte*)New(64), 64) == fb && W(fb, 76) == (int)f);
+        Module1.Lock(fb);
+        Assert.NotEqual(0, TryLockElsewhere(file));
+        Module1.Unlock(fb);
+        Assert.Equal(0, TryLockElsewhere(file));
+
+        // Without a converter the character goes back to the FILE.
+        rewind(file);
+        Assert.Equal('x', Module1.PutBackFail(fb, 'x'));
+        Assert.True(Module1.FileGetByte(b, f) && *b == 'x');
+        // With one it waits in the one-byte store at +60; a second has no room.
+        var loc = (int*)New(4);
+        *loc = (int)New(12); // a facet that converts
+        Module1.InitConversion(fb, (std.locale*)loc);
+        Assert.Equal(*loc, W(fb, 56));
+        Assert.True(Module1.PutBackFail(fb, 'y') == 'y' && ((byte*)fb)[60] == 'y');
+        Assert.Equal(-1, Module1.PutBackFail(fb, 'z'));
+        Module1.FileBufferResetBack(fb);
+        Assert.Equal('z', Module1.PutBackFail(fb, 'z'));
+        *loc = 0; // the classic locale never converts
+        Module1.InitConversion(fb, (std.locale*)loc);
+        Assert.Equal(0, W(fb, 56));
+        Module1.FileBufferInitConverter(fb, (std.ath*)New(12));
+        Assert.NotEqual(0, W(fb, 56));
+
+        var stream = (std.InputFileStream*)New(136); // basic_ios at +120: locale +124, buffer +128
+        *(int*)((byte*)stream + 100) = (int)f;
+        *(int*)((byte*)stream + 124) = (int)New(4);
+        *(int*)((byte*)stream + 128) = (int)fb;
+        Assert.True(Module1.IsOpen(stream));
+        Module1.DestroyInputFileStream(stream);
+        Assert.True(W(stream, 124) == 0 && W(stream, 128) == 0);
+        int eof = -1, ch = 0xFF;
+        Assert.True(Module1.CharTraitsNotEof(&eof) == 0 && Module1.CharTraitsToIntType((sbyte*)&ch) == 255);
+    }
+
+    static sbyte* S(string s)
+    {
+        var p = New((uint)s.Length + 1);
+        for (int i = 0; i < s.Length; i++)
+            p[i] = (byte)s[i];
+        return (sbyte*)p;
+    }
+
+    [Fact]
+    public void StringsSearchCopyCompareAndMapErrors()
+    {
+        sbyte* h = S("abcabd"), ab = S("ab");
+        Assert.Equal(2u, Module1.fgn(h, 6, 0, ab, 2, default));
+        Assert.Equal(4u, Module1.fgn(h, 6, 4, ab, 0, default));
+        Assert.Equal(5u, Module1.fgr(h, 6, 3, S("dc"), 2, default));
+        Assert.Equal(uint.MaxValue, Module1.fgr(h, 6, 0, ab, 0, default));
+        var d = (sbyte*)New(8);
+        d[3] = 9;
+        Module1._tcsncpy(d, ab, 4);
+        Assert.True(d[1] == 'b' && d[3] == 0);
+        Assert.True(Module1._tcscmp(ab, h) < 0 && Module1._tcscmp(ab, d) == 0);
+        Module1.fqe(d, 8, h, 6);
+        Assert.True(d[5] == 'd');
+        Assert.Throws<CInvalidArgException>(() => Module1.fqe(d, 2, h, 6));
+        Assert.Equal(0, d[0]);
+        Assert.Throws<CInvalidArgException>(() => Module1.fqe(d, 8, null, 6));
+        Assert.Equal(80, Module1.AfxCrtErrorCheck(80));
+        Assert.Throws<CMemoryException>(() => Module1.AfxCrtErrorCheck(12));
+        Assert.Throws<CInvalidArgException>(() => Module1.AfxCrtErrorCheck(34));
+    }
+
+    [Fact]
+    public void CStringFieldsFillCompareAndEmpty()
+    {
+        var g = New(32); // seven CStrings, then a flag at +28
+        for (int i = 0; i < 7; i++)
+        {
+            var text = (byte*)Module1.gys((ATL.avg*)(g + 4 * i), 2);
+            text[0] = (byte)'s';
+            text[1] = (byte)('0' + i);
+            text[2] = 0;
+        }
+        g[28] = 1;
+        Assert.True(Module1.StringEquals((ATL.gi*)(g + 8), S("s2")) && !Module1.StringEquals((ATL.gi*)g, S("s2")));
+        Module1.GenericSensorProperties_Clear((GenericSensorProperties*)g);
+        for (int i = 0; i < 7; i++)
+            Assert.Equal(0, W(g, 4 * i));
+        Assert.True(g[28] == 0 && Module1.StringEquals((ATL.gi*)g, S("")));
+        var crs = New(92);
+        Assert.Equal(0, *Module1.CCRS_GetName((CCRS*)crs));
+        Module1.CSensorStatut_Release((CSensorStatut*)(crs + 84));
+        Assert.Equal(0, W(crs, 88));
+    }
 }
