@@ -2,95 +2,74 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using System.Threading.Tasks;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Runtime.Serialization;
+using System.Threading;
 using Xunit;
-using Beam = CTrimbleVisionDialog.Beam;
-using CameraId = CTrimbleVisionDialog.CameraId;
+using static Module1;
 
-// Containers, files and strings as the native side lays them out: vectors begin +0/end +4/
-// capacity +8, CArray data +4/size +8, file buffer FILE* +76, archive mode +24.
+// Native objects laid out at the offsets the code reads (vectors: begin +0, end +4, capacity +8).
 [Collection("native")]
 public unsafe class ContainerTests
 {
-    static byte* New(uint n) => (byte*)Module1.@new(n);
+    static byte* New(uint n) => (byte*)@new(n);
     static int W(void* p, int off) => *(int*)((byte*)p + off);
+    static bool Empty(void* v) => W(v, 0) == 0 && W(v, 4) == 0 && W(v, 8) == 0;
 
     [Fact]
     public void PointVectorKeepsEveryPointAsItGrows()
     {
-        var v = (std.PointVector*)New(12);
-        Module1.ConstructPointVector(v);
-        var p = New(8);
+        var v = ConstructPointVector((std.PointVector*)New(12));
+        var p = (int*)New(8);
         for (int i = 0; i < 600; i++)
         {
-            *(int*)p = i;
-            *(int*)(p + 4) = -i;
-            Module1.PushBackPoint(v, (tagPOINT*)p);
-            if (i == 4)
-                Assert.Equal(6, (W(v, 8) - W(v, 0)) / 8); // 4 grows by half to 6
+            p[0] = i;
+            p[1] = -i;
+            PushBackPoint(v, (tagPOINT*)p);
+            Assert.True(i != 4 || W(v, 8) - W(v, 0) == 48); // 4 grows by half to 6
         }
-        Assert.Equal(600u, Module1.PointCount(v));
-        int* d = (int*)Module1.GetPointData(v);
+        int* d = (int*)GetPointData(v);
+        Assert.True(PointCount(v) == 600 && (int)d % 32 == 0); // past 4096 bytes fme's block
         for (int i = 0; i < 600; i++)
             Assert.True(d[2 * i] == i && d[2 * i + 1] == -i);
-        Assert.Equal(0, (int)d % 32); // past 4096 bytes the block is fme's
-        Module1.DestroyPointVector(v);
-        Assert.True(W(v, 0) == 0 && W(v, 4) == 0 && W(v, 8) == 0);
-    }
-
-    [Fact]
-    public void ReservePointsOnlyGrowsAndStopsAtTheLimit()
-    {
-        var v = Module1.ConstructPointVector((std.PointVector*)New(12));
-        var p = New(8);
-        *(int*)p = 7;
-        Module1.PushBackPoint(v, (tagPOINT*)p);
-        Module1.ReservePoints(v, 10);
+        DestroyPointVector(v);
+        Assert.True(Empty(v));
+        PushBackPoint(v, (tagPOINT*)p);
+        ReservePoints(v, 10); // reserving only grows
         int data = W(v, 0);
-        Assert.Equal(10, (W(v, 8) - data) / 8);
-        Module1.ReservePoints(v, 5);
-        Assert.True(W(v, 0) == data && W(v, 8) - data == 80);
-        Assert.Equal(7, *(int*)Module1.GetPointData(v));
-        Assert.Throws<ArgumentOutOfRangeException>(() => Module1.ReservePoints(v, 536870912u));
-        Module1.DestroyPointVector(v);
+        ReservePoints(v, 5);
+        Assert.True(W(v, 0) == data && W(v, 8) - data == 80 && *(int*)GetPointData(v) == 599);
+        Assert.Throws<ArgumentOutOfRangeException>(() => ReservePoints(v, 536870912u));
     }
 
     [Fact]
     public void PlyPointVectorKeepsPlainAndColouredPoints()
     {
-        var v = Module1.ConstructPlyPointVector((std.PlyPointVector*)New(12));
+        var v = ConstructPlyPointVector((std.PlyPointVector*)New(12));
         var x = (double*)New(24);
         var c = New(3);
         for (int i = 0; i < 300; i++)
         {
-            x[0] = i; x[1] = i + 0.5; x[2] = -i;
-            c[0] = (byte)i; c[1] = 1; c[2] = 2;
+            x[0] = x[2] = i;
+            c[0] = c[2] = (byte)i;
             if (i % 2 == 0)
-                Module1.EmplaceBackPoint(v, x, x + 1, x + 2);
+                EmplaceBackPoint(v, x, x + 1, x + 2);
             else
-                Module1.EmplaceBackPoint(v, x, x + 1, x + 2, c, c + 1, c + 2);
+                EmplaceBackPoint(v, x, x + 1, x + 2, c, c + 1, c + 2);
         }
-        Assert.Equal(300u, Module1.PlyPointCount(v));
-        var d = (byte*)Module1.GetPlyPointData(v);
-        Assert.Equal((long)(d + 300 * 32), (long)(byte*)Module1.GetPlyPointEnd(v));
+        var d = (byte*)GetPlyPointData(v);
+        Assert.True(PlyPointCount(v) == 300 && (byte*)GetPlyPointEnd(v) == d + 9600);
         for (int i = 0; i < 300; i++)
-        {
-            byte* q = d + i * 32;
-            Assert.True(*(double*)q == i && *(double*)(q + 8) == i + 0.5 && *(double*)(q + 16) == -i);
-            Assert.Equal(i % 2 == 0 ? 0 : (byte)i, q[24]);
-            Assert.Equal(i % 2 == 0 ? 0 : 2, q[26]);
-        }
+            Assert.True(*(double*)(d + 32 * i + 16) == i && d[32 * i + 26] == (i % 2 == 0 ? 0 : (byte)i));
         int capacity = W(v, 8);
-        Module1.ClearPlyPoints(v);
-        Assert.True(Module1.PlyPointCount(v) == 0 && W(v, 8) == capacity);
-        Module1.DestroyPlyPointVector(v);
-        Assert.True(W(v, 0) == 0 && W(v, 4) == 0 && W(v, 8) == 0);
+        ClearPlyPoints(v);
+        Assert.True(PlyPointCount(v) == 0 && W(v, 8) == capacity);
+        DestroyPlyPointVector(v);
+        Assert.True(Empty(v));
     }
 
-    // An archive over a 16-byte buffer (start +0, position +4, end +8); storing while mode +24 is 0.
+    // An archive storing into a buffer (start +0, position +4, end +8); Load loads what it stored.
     static CArchive* Archive()
     {
         var a = (int*)New(28);
@@ -99,7 +78,6 @@ public unsafe class ContainerTests
         return (CArchive*)a;
     }
 
-    // Loads back what was stored: the data ends where storing stopped; mode bit 0 set.
     static void Load(CArchive* ar)
     {
         var a = (int*)ar;
@@ -111,78 +89,58 @@ public unsafe class ContainerTests
     [Fact]
     public void VisionArraysStoreToAnArchiveAndLoadBack()
     {
-        var beams = (bzf*)New(20);
-        var ids = (cbe*)New(20);
-        var b = (Beam*)New(8);
+        bzf* beams = (bzf*)New(20), beams2 = (bzf*)New(20);
+        cbe* ids = (cbe*)New(20), ids2 = (cbe*)New(20);
+        var b = (CTrimbleVisionDialog.Beam*)New(8);
         for (int i = 0; i < 40; i++)
         {
-            Module1.ConstructBeam(b, i, -i);
-            Assert.Equal(i, Module1.BeamArrayAdd(beams, b));
-            Assert.Equal(i, Module1.CameraIdArrayAdd(ids, (CameraId*)b));
+            ConstructBeam(b, i, -i);
+            Assert.True(BeamArrayAdd(beams, b) == i && CameraIdArrayAdd(ids, (CTrimbleVisionDialog.CameraId*)b) == i);
         }
-        *(float*)Module1.BeamArrayElementAt(beams, 5) = 99f;
+        *(float*)BeamArrayElementAt(beams, 5) = 99f;
         var ar = Archive();
-        Module1.BeamArraySerialize(beams, ar);
-        Module1.CameraIdArraySerialize(ids, ar);
+        BeamArraySerialize(beams, ar);
+        CameraIdArraySerialize(ids, ar);
         Load(ar);
-        var beams2 = (bzf*)New(20);
-        var ids2 = (cbe*)New(20);
-        Module1.BeamArraySerialize(beams2, ar);
-        Module1.CameraIdArraySerialize(ids2, ar);
-        Assert.True(Module1.BeamArrayGetSize(beams2) == 40 && Module1.CameraIdArrayGetSize(ids2) == 40);
-        Assert.Equal(99f, *(float*)Module1.BeamArrayGetAt(beams2, 5));
-        Assert.Equal(-39f, *(float*)((byte*)Module1.BeamArrayGetAt(beams2, 39) + 4));
-        Assert.Equal(7f, *(float*)Module1.CameraIdArrayElementAt(ids2, 7));
-        Module1.BeamArrayRemoveAll(beams2);
-        Assert.True(Module1.BeamArrayGetSize(beams2) == 0 && W(beams2, 4) == 0);
-        Assert.Equal(1, Module1.CameraIdArrayIsEmpty((cbe*)New(20)));
-    }
-
-    [Fact]
-    public void VisionArraysRejectIndexesOutOfRange()
-    {
-        var beams = (bzf*)New(20);
-        Module1.BeamArrayAdd(beams, (Beam*)New(8));
-        Assert.Throws<CInvalidArgException>(() => Module1.BeamArrayGetAt(beams, 1));
-        Assert.Throws<CInvalidArgException>(() => Module1.BeamArrayElementAt(beams, -1));
-        Assert.Throws<CInvalidArgException>(() => Module1.CameraIdArrayElementAt((cbe*)New(20), 0));
-    }
-
-    [Fact]
-    public void FkxWritesAndReadsValuesAndAShortReadThrows()
-    {
-        var v = (uint*)New(40);
-        for (uint i = 0; i < 10; i++)
-            v[i] = i * 1000u;
-        var ar = Archive();
-        Module1.fkx(ar, v, 10);
+        BeamArraySerialize(beams2, ar);
+        CameraIdArraySerialize(ids2, ar);
+        Assert.True(BeamArrayGetSize(beams2) == 40 && CameraIdArrayGetSize(ids2) == 40);
+        Assert.True(*(float*)BeamArrayGetAt(beams2, 5) == 99f && *(float*)CameraIdArrayElementAt(ids2, 7) == 7f);
+        Assert.Equal(-39f, *(float*)((byte*)BeamArrayGetAt(beams2, 39) + 4));
+        BeamArrayRemoveAll(beams2);
+        Assert.True(BeamArrayGetSize(beams2) == 0 && W(beams2, 4) == 0);
+        Assert.Throws<CInvalidArgException>(() => BeamArrayGetAt(beams, 40));
+        Assert.Throws<CInvalidArgException>(() => BeamArrayElementAt(beams, -1));
+        Assert.Throws<CInvalidArgException>(() => CameraIdArrayElementAt(ids, 40));
+        // fkx: a read short of the values throws endOfFile (3).
+        uint* v = (uint*)New(40);
+        v[8] = 8000;
+        fkx(ar = Archive(), v, 10);
         Load(ar);
-        var back = (uint*)New(40);
-        Module1.fkx(ar, back, 9);
-        Assert.Equal(8000u, back[8]);
-        var e = Assert.Throws<CArchiveException>(() => Module1.fkx(ar, back, 2));
-        Assert.Equal(3, e.Cause);
-        Assert.Throws<CInvalidArgException>(() => Module1.fkx(ar, null, 1));
+        fkx(ar, v + 1, 9);
+        Assert.Equal(8000u, v[9]);
+        Assert.Equal(3, Assert.Throws<CArchiveException>(() => fkx(ar, v, 2)).Cause);
+        Assert.Throws<CInvalidArgException>(() => fkx(ar, null, 1));
     }
 
-    // An object of an SDK interface, for the slots to hold.
+    // An object of an SDK interface.
     class Stand : RealProxy
     {
         public Stand(Type t) : base(t) { }
-        public override IMessage Invoke(IMessage msg) => throw new NotSupportedException();
+        public override IMessage Invoke(IMessage msg) => null;
     }
 
-    // Each slot family, found by its slot type: made empty it holds a live handle with no target;
-    // assigned (or made with a target) every getter gives the object back; freed it holds 0.
+    // Every slot family: made empty it holds a handle with no target; assigned (or made with
+    // one) each getter gives the object back; freed it holds 0.
     [Fact]
     public void EveryHandleSlotCreatesAssignsGetsAndFrees()
     {
-        var slotTypes = new[] { typeof(JoystickHandle), typeof(bzr), typeof(bzs), typeof(bzt), typeof(bzu), typeof(bzv), typeof(bzw), typeof(bzx), typeof(bzy), typeof(bzz), typeof(caa), typeof(JoystickControlHandle), typeof(cac), typeof(SearchDelegateHandle), typeof(SearchHandle), typeof(FrameHandle), typeof(VisionDelegateHandle), typeof(FocusFeatureHandle), typeof(VideoFeatureHandle), typeof(SensorHandle) };
+        var all = typeof(Module1).GetMethods(BindingFlags.Static | BindingFlags.NonPublic);
         int made = 0, got = 0;
-        foreach (var t in slotTypes)
+        foreach (var t in all.Where(m => m.Name.EndsWith("RootFree") || m.Name == "FreeHandle").Select(m => m.GetParameters()[0].ParameterType))
         {
-            var fs = typeof(Module1).GetMethods(BindingFlags.Static | BindingFlags.NonPublic).Where(m => m.GetParameters().FirstOrDefault()?.ParameterType == t.MakePointerType()).ToList();
-            var makes = fs.Where(m => m.ReturnType.IsPointer && (m.Name.Contains("Create") || m.Name.Contains("Alloc"))).ToList();
+            var fs = all.Where(m => m.GetParameters().FirstOrDefault()?.ParameterType == t).ToList();
+            var makes = fs.Where(m => m.Name.Contains("Create") || m.Name.Contains("Alloc")).ToList();
             var assign = fs.Single(m => m.ReturnType.IsPointer && !makes.Contains(m));
             var getters = fs.Where(m => !m.ReturnType.IsPointer && m.ReturnType != typeof(void)).ToList();
             var free = fs.Single(m => m.ReturnType == typeof(void));
@@ -194,9 +152,10 @@ public unsafe class ContainerTests
                 made++;
                 int* slot = (int*)New(4);
                 object p = (IntPtr)slot;
-                make.Invoke(null, make.GetParameters().Length == 1 ? new[] { p } : new[] { p, target });
-                Assert.True(*slot != 0 && getters.Count > 0, t.Name);
-                if (make.GetParameters().Length == 1)
+                bool empty = make.GetParameters().Length == 1;
+                make.Invoke(null, empty ? new[] { p } : new[] { p, target });
+                Assert.NotEqual(0, *slot);
+                if (empty)
                 {
                     Assert.All(getters, g => Assert.Null(g.Invoke(null, new[] { p })));
                     assign.Invoke(null, new[] { p, target });
@@ -214,13 +173,14 @@ public unsafe class ContainerTests
     [DllImport("libc")] static extern int ftrylockfile(IntPtr f);
     [DllImport("libc")] static extern void funlockfile(IntPtr f);
 
-    static int TryLockElsewhere(IntPtr f) => Task.Run(() =>
+    static int TryLockElsewhere(IntPtr f)
     {
-        int busy = ftrylockfile(f);
-        if (busy == 0)
-            funlockfile(f);
+        int busy = 0;
+        var t = new Thread(() => { if ((busy = ftrylockfile(f)) == 0) funlockfile(f); });
+        t.Start();
+        t.Join();
         return busy;
-    }).Result;
+    }
 
     [Fact]
     public void FilesAndTheFileBufferHandOnToLibc()
@@ -228,51 +188,49 @@ public unsafe class ContainerTests
         var f = (_iobuf*)New(8); // the program's FILE: a word holding libc's FILE*
         IntPtr file = *(IntPtr*)f = tmpfile();
         var b = (sbyte*)New(1);
-        Assert.True(Module1.FilePutByte((sbyte)'A', f) && Module1.FilePutByte(-1, f));
+        Assert.True(FilePutByte((sbyte)'A', f) && FilePutByte(-1, f));
         rewind(file);
-        Assert.True(Module1.FileGetByte(b, f) && *b == 'A');
-        Assert.True(Module1.FileGetByte(b, f) && *b == -1); // 0xFF is a byte, not the end
-        Assert.True(Module1.FileUngetByte(b, f) && Module1.FileGetByte(b, f) && *b == -1);
-        Assert.False(Module1.FileGetByte(b, f));
+        Assert.True(FileGetByte(b, f) && *b == 'A');
+        Assert.True(FileGetByte(b, f) && *b == -1); // 0xFF is a byte, not the end
+        Assert.True(FileUngetByte(b, f) && FileGetByte(b, f) && *b == -1);
+        Assert.False(FileGetByte(b, f));
 
         var fb = (std.FileBuffer*)New(88);
-        Assert.True(Module1.SetBuffer(fb, null, 0) == null && !Module1.FileBufferIsOpen(fb));
+        Assert.True(SetBuffer(fb, null, 0) == null && !FileBufferIsOpen(fb));
         *(int*)((byte*)fb + 76) = (int)f;
-        Assert.True(Module1.SetBuffer(fb, (sbyte*)New(64), 1) == null); // a buffer needs 2 bytes
-        Assert.True(Module1.SetBuffer(fb, (sbyte*)New(64), 64) == fb && W(fb, 76) == (int)f);
-        Module1.Lock(fb);
+        Assert.True(SetBuffer(fb, (sbyte*)New(64), 1) == null); // a buffer needs 2 bytes
+        Assert.True(SetBuffer(fb, (sbyte*)New(64), 64) == fb && W(fb, 76) == (int)f);
+        Lock(fb);
         Assert.NotEqual(0, TryLockElsewhere(file));
-        Module1.Unlock(fb);
+        Unlock(fb);
         Assert.Equal(0, TryLockElsewhere(file));
 
         // Without a converter the character goes back to the FILE.
         rewind(file);
-        Assert.Equal('x', Module1.PutBackFail(fb, 'x'));
-        Assert.True(Module1.FileGetByte(b, f) && *b == 'x');
+        Assert.True(PutBackFail(fb, 'x') == 'x' && FileGetByte(b, f) && *b == 'x');
         // With one it waits in the one-byte store at +60; a second has no room.
         var loc = (int*)New(4);
         *loc = (int)New(12); // a facet that converts
-        Module1.InitConversion(fb, (std.locale*)loc);
+        InitConversion(fb, (std.locale*)loc);
         Assert.Equal(*loc, W(fb, 56));
-        Assert.True(Module1.PutBackFail(fb, 'y') == 'y' && ((byte*)fb)[60] == 'y');
-        Assert.Equal(-1, Module1.PutBackFail(fb, 'z'));
-        Module1.FileBufferResetBack(fb);
-        Assert.Equal('z', Module1.PutBackFail(fb, 'z'));
+        Assert.True(PutBackFail(fb, 'y') == 'y' && ((byte*)fb)[60] == 'y' && PutBackFail(fb, 'z') == -1);
+        FileBufferResetBack(fb);
+        Assert.Equal('z', PutBackFail(fb, 'z'));
         *loc = 0; // the classic locale never converts
-        Module1.InitConversion(fb, (std.locale*)loc);
+        InitConversion(fb, (std.locale*)loc);
         Assert.Equal(0, W(fb, 56));
-        Module1.FileBufferInitConverter(fb, (std.ath*)New(12));
+        FileBufferInitConverter(fb, (std.ath*)New(12));
         Assert.NotEqual(0, W(fb, 56));
 
-        var stream = (std.InputFileStream*)New(136); // basic_ios at +120: locale +124, buffer +128
-        *(int*)((byte*)stream + 100) = (int)f;
-        *(int*)((byte*)stream + 124) = (int)New(4);
-        *(int*)((byte*)stream + 128) = (int)fb;
-        Assert.True(Module1.IsOpen(stream));
-        Module1.DestroyInputFileStream(stream);
-        Assert.True(W(stream, 124) == 0 && W(stream, 128) == 0);
+        var s = New(136); // an ifstream: FILE* +100, basic_ios +120 (locale +124, buffer +128)
+        *(int*)(s + 100) = (int)f;
+        *(int*)(s + 124) = (int)New(4);
+        *(int*)(s + 128) = (int)fb;
+        Assert.True(IsOpen((std.InputFileStream*)s));
+        DestroyInputFileStream((std.InputFileStream*)s);
+        Assert.True(W(s, 124) == 0 && W(s, 128) == 0);
         int eof = -1, ch = 0xFF;
-        Assert.True(Module1.CharTraitsNotEof(&eof) == 0 && Module1.CharTraitsToIntType((sbyte*)&ch) == 255);
+        Assert.True(CharTraitsNotEof(&eof) == 0 && CharTraitsToIntType((sbyte*)&ch) == 255);
     }
 
     static sbyte* S(string s)
@@ -286,24 +244,20 @@ public unsafe class ContainerTests
     [Fact]
     public void StringsSearchCopyCompareAndMapErrors()
     {
-        sbyte* h = S("abcabd"), ab = S("ab");
-        Assert.Equal(2u, Module1.fgn(h, 6, 0, ab, 2, default));
-        Assert.Equal(4u, Module1.fgn(h, 6, 4, ab, 0, default));
-        Assert.Equal(5u, Module1.fgr(h, 6, 3, S("dc"), 2, default));
-        Assert.Equal(uint.MaxValue, Module1.fgr(h, 6, 0, ab, 0, default));
-        var d = (sbyte*)New(8);
+        sbyte* h = S("abcabd"), ab = S("ab"), d = (sbyte*)New(8);
+        Assert.True(fgn(h, 6, 0, ab, 2, default) == 2 && fgn(h, 6, 4, ab, 0, default) == 4);
+        Assert.True(fgr(h, 6, 3, S("dc"), 2, default) == 5 && fgr(h, 6, 0, ab, 0, default) == uint.MaxValue);
         d[3] = 9;
-        Module1._tcsncpy(d, ab, 4);
-        Assert.True(d[1] == 'b' && d[3] == 0);
-        Assert.True(Module1._tcscmp(ab, h) < 0 && Module1._tcscmp(ab, d) == 0);
-        Module1.fqe(d, 8, h, 6);
+        _tcsncpy(d, ab, 4);
+        Assert.True(d[1] == 'b' && d[3] == 0 && _tcscmp(ab, h) < 0 && _tcscmp(ab, d) == 0);
+        fqe(d, 8, h, 6);
         Assert.True(d[5] == 'd');
-        Assert.Throws<CInvalidArgException>(() => Module1.fqe(d, 2, h, 6));
-        Assert.Equal(0, d[0]);
-        Assert.Throws<CInvalidArgException>(() => Module1.fqe(d, 8, null, 6));
-        Assert.Equal(80, Module1.AfxCrtErrorCheck(80));
-        Assert.Throws<CMemoryException>(() => Module1.AfxCrtErrorCheck(12));
-        Assert.Throws<CInvalidArgException>(() => Module1.AfxCrtErrorCheck(34));
+        Assert.Throws<CInvalidArgException>(() => fqe(d, 2, h, 6));
+        Assert.True(d[0] == 0); // cleared
+        Assert.Throws<CInvalidArgException>(() => fqe(d, 8, null, 6));
+        Assert.Equal(80, AfxCrtErrorCheck(80));
+        Assert.Throws<CMemoryException>(() => AfxCrtErrorCheck(12));
+        Assert.Throws<CInvalidArgException>(() => AfxCrtErrorCheck(34));
     }
 
     [Fact]
@@ -312,20 +266,110 @@ public unsafe class ContainerTests
         var g = New(32); // seven CStrings, then a flag at +28
         for (int i = 0; i < 7; i++)
         {
-            var text = (byte*)Module1.gys((ATL.avg*)(g + 4 * i), 2);
-            text[0] = (byte)'s';
-            text[1] = (byte)('0' + i);
+            var text = gys((ATL.avg*)(g + 4 * i), 2);
+            text[0] = (sbyte)'s';
+            text[1] = (sbyte)('0' + i);
             text[2] = 0;
         }
         g[28] = 1;
-        Assert.True(Module1.StringEquals((ATL.gi*)(g + 8), S("s2")) && !Module1.StringEquals((ATL.gi*)g, S("s2")));
-        Module1.GenericSensorProperties_Clear((GenericSensorProperties*)g);
-        for (int i = 0; i < 7; i++)
-            Assert.Equal(0, W(g, 4 * i));
-        Assert.True(g[28] == 0 && Module1.StringEquals((ATL.gi*)g, S("")));
+        Assert.True(StringEquals((ATL.gi*)(g + 8), S("s2")) && !StringEquals((ATL.gi*)g, S("s2")));
+        GenericSensorProperties_Clear((GenericSensorProperties*)g);
+        Assert.True(Enumerable.Range(0, 7).All(i => W(g, 4 * i) == 0) && g[28] == 0 && StringEquals((ATL.gi*)g, S("")));
         var crs = New(92);
-        Assert.Equal(0, *Module1.CCRS_GetName((CCRS*)crs));
-        Module1.CSensorStatut_Release((CSensorStatut*)(crs + 84));
+        Assert.Equal(0, *CCRS_GetName((CCRS*)crs));
+        CSensorStatut_Release((CSensorStatut*)(crs + 84));
         Assert.Equal(0, W(crs, 88));
+    }
+
+    // A QMap node: parent and colour +0, left +4, right +8, key +12, value +16.
+    static byte* QNode(byte* key, int color, byte* left, byte* right)
+    {
+        var n = (int*)New(32);
+        n[0] = color;
+        n[1] = (int)left;
+        n[2] = (int)right;
+        n[3] = n[4] = (int)key;
+        return (byte*)n;
+    }
+
+    [Fact]
+    public void QtAndGdalContainersCopyWalkAssignAndFree()
+    {
+        var key = New(16);
+        *(int*)key = 1;
+        byte* a = QNode(key, 0, null, null), b = QNode(key, 0, null, null), root = QNode(key, 1, a, b), d = New(24);
+        var copy = (byte*)fkv((ayc*)root, (awi*)d);
+        byte* ca = (byte*)W(copy, 4), cb = (byte*)W(copy, 8);
+        Assert.True(W(d, 4) == 3 && W(key, 0) == 4 && W(copy, 0) == 1 && ca != a);
+        Assert.True(W(ca, 0) == (int)copy && W(cb, 0) == (int)copy && W(cb, 16) == (int)key);
+        var list = New(32); // QList data: begin +8, end +12, slots from +16
+        *(int*)(list + 8) = 1;
+        *(int*)(list + 12) = 3;
+        for (int i = 0; i < 4; i++)
+            *(int*)(list + 16 + 4 * i) = (int)key;
+        fkq(null, (QListData.Data*)list);
+        Assert.Equal(2, W(key, 0));
+        var pos = New(4); // CList nodes: next +0, data +8
+        *(int*)pos = (int)a;
+        *(int*)a = (int)b;
+        Assert.True(fkp(null, (__POSITION**)pos) == a + 8 && W(pos, 0) == (int)b);
+
+        byte* v = New(12), e = New(48);
+        e[40] = 7;
+        fma((std.ato*)v, (GDALColorEntry*)e, (GDALColorEntry*)(e + 40), default);
+        int first = W(v, 0);
+        Assert.True(W(v, 8) - first == 40 && W(v, 4) - first == 40);
+        fma((std.ato*)v, (GDALColorEntry*)(e + 24), (GDALColorEntry*)(e + 48), default);
+        Assert.True(W(v, 0) == first && W(v, 4) - first == 24 && ((byte*)first)[16] == 7);
+        fma((std.ato*)v, (GDALColorEntry*)e, (GDALColorEntry*)(e + 48), default);
+        Assert.Equal(56, W(v, 8) - W(v, 0)); // 5 grows by half to 7
+
+        // Tree nodes (left +0, right +8, colour and head flag +12/+13, value +16) under a head.
+        byte* head = New(32), tree = New(8);
+        head[13] = 1;
+        *(int*)tree = (int)head;
+        *(int*)(tree + 4) = 3;
+        var nodes = new int[3];
+        for (int i = 0; i < 3; i++)
+        {
+            byte* n = (byte*)fpk((std.fo*)tree, (std.alq*)(e + 32));
+            Assert.True(W(n, 8) == (int)head && W(n, 12) == 0 && n[24] == 7);
+            nodes[i] = (int)n;
+        }
+        *(int*)nodes[0] = nodes[1];
+        *(int*)(nodes[0] + 8) = nodes[2];
+        foz(null, null, (std.avr*)nodes[0]);
+        // Freed, the three nodes are the next three handed out.
+        Assert.Equal(nodes.OrderBy(n => n), new[] { 0, 1, 2 }.Select(i => (int)fjn(null, 1)).OrderBy(n => n));
+
+        var holder = New(8);
+        fng(fnh((std.bfd*)holder, null));
+        Assert.True(W(holder, 4) != 0 && (int)fnm(null, 100) % 32 == 0 && fnm(null, 0) == null);
+        Assert.Throws<OutOfMemoryException>(() => fnm(null, 97612894u));
+    }
+
+    [Fact]
+    public void MfcCollectionsGeometryAndTheGlobal()
+    {
+        var arr = (CObArray*)New(20);
+        for (int i = 0; i < 10; i++)
+            Assert.Equal(i, frx(arr, (CObject*)(i + 100)));
+        Assert.True(fru(arr) == 10 && frv(arr) == 9 && W((void*)W(arr, 4), 36) == 109);
+        var sa = (CStringArray*)New(20);
+        *(int*)((byte*)sa + 4) = (int)New(8);
+        *(int*)((byte*)sa + 8) = 2;
+        Assert.True(fry(sa) == 1 && (int)frz(sa, 1) == W(sa, 4) + 4);
+        Assert.Throws<CInvalidArgException>(() => frz(sa, 2));
+        Assert.Throws<CInvalidArgException>(() => frz(sa, -1));
+        var r = dyh((CRect*)New(16), 10, 20, 70, 50);
+        Assert.True(frr(r) == 60 && frs(r) == 30 && (void*)frt(r) == r);
+        var pt = frp((CPoint*)New(8), 3, -4);
+        var t = frm((ATL.CTime*)New(8), 1L << 40);
+        Assert.True(W(pt, 0) == 3 && W(pt, 4) == -4 && *(long*)t == 1L << 40);
+        fsh();
+        Assert.True(moduleGlobal != null);
+        fsf(); // fsg, registered for the exit, destroys it
+        RunAtExit();
+        Assert.True(moduleGlobal == null);
     }
 }

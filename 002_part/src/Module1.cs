@@ -332,8 +332,8 @@ internal partial class Module1
             fnf(a, count);
         }
 
-        GDALColorEntry* first = *(GDALColorEntry**)a;
-        *ptr = foj(_First, _Last, first);
+        GDALColorEntry* first = (GDALColorEntry*)*(int*)a;
+        *(int*)ptr = (int)foj(_First, _Last, first);
     }
 
     internal unsafe static char** fmb(char** _Val)
@@ -756,7 +756,7 @@ internal partial class Module1
 
     internal unsafe static std.avr* foy(std.fo* a, std.alq* _Val, std.fo._Copy_tag copyTag, std.en tag)
     {
-        return fpr((std.awv*)a, *(std.avr**)a, _Val);
+        return fpr((std.awv*)a, (std.avr*)*(int*)a, _Val);
     }
 
     /// <summary>
@@ -767,9 +767,9 @@ internal partial class Module1
     {
         while (*(sbyte*)((IntPtr)_Rootnode + 13) == 0)
         {
-            foz(a, _Al, *(std.avr**)((IntPtr)_Rootnode + 8));
+            foz(a, _Al, (std.avr*)*(int*)((IntPtr)_Rootnode + 8));
             std.avr* ptr = _Rootnode;
-            _Rootnode = *(std.avr**)_Rootnode;
+            _Rootnode = (std.avr*)*(int*)_Rootnode;
             Module1.delete((void*)ptr, (uint)32);
         }
     }
@@ -815,7 +815,7 @@ internal partial class Module1
 
     internal unsafe static std.avr* fpk(std.fo* a, std.alq* _Val)
     {
-        return fpr((std.awv*)a, *(std.avr**)a, _Val);
+        return fpr((std.awv*)a, (std.avr*)*(int*)a, _Val);
     }
 
     internal unsafe static std.jb* fpl(std.jb* a, std._Exact_args_t tag)
@@ -854,7 +854,7 @@ internal partial class Module1
     /// </summary>
     internal unsafe static void fpt(std.bjg* a)
     {
-        std.avr* node = *(std.avr**)((IntPtr)a + 4);
+        std.avr* node = (std.avr*)*(int*)((IntPtr)a + 4);
         if (node != null)
         {
             Module1.delete((void*)node, (uint)32);
@@ -875,7 +875,7 @@ internal partial class Module1
     /// </summary>
     internal unsafe static std.avr* fpv(std.bjg* a)
     {
-        std.avr* result = *(std.avr**)((IntPtr)a + 4);
+        std.avr* result = (std.avr*)*(int*)((IntPtr)a + 4);
         *(int*)((IntPtr)a + 4) = 0;
         return result;
     }
