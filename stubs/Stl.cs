@@ -158,7 +158,7 @@ internal partial class Module1
         std.bjg* holder = (std.bjg*)@new(8u);
         fpw(holder, al);
         fpu(holder);
-        std.avr* node = *(std.avr**)((nint)holder + 4);
+        std.avr* node = (std.avr*)*(int*)((nint)holder + 4);
         memmove((void*)((nint)node + 16), val, 16u);
         *(int*)node = (int)myhead;
         *(int*)((nint)node + 4) = (int)myhead;
