@@ -100,18 +100,6 @@ internal partial class Module1
         }
     }
 
-    // The global that fsh initialises (dzq) and fsf registers for destruction (fsg) is not
-    // visible in the code: it is kept as one 4-byte native object, made through fsa.
-    internal static unsafe void* moduleGlobal;
-
-    internal static unsafe void dzq() => moduleGlobal = fsa(4u);
-
-    internal static unsafe void fsg()
-    {
-        delete(moduleGlobal, 4u);
-        moduleGlobal = null;
-    }
-
     // operator new hands out blocks from one arena reserved below 2 GiB, because the program keeps
     // pointers in 32-bit ints. Every block starts 16 bytes after a header that holds its rounded
     // size; freed blocks are kept per size and handed out again, cleared.

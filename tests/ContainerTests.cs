@@ -367,9 +367,9 @@ public unsafe class ContainerTests
         var t = frm((ATL.CTime*)New(8), 1L << 40);
         Assert.True(W(pt, 0) == 3 && W(pt, 4) == -4 && *(long*)t == 1L << 40);
         fsh();
-        Assert.True(moduleGlobal != null);
+        Assert.True(dvw != null && GetBitmapRegistry() == dvw);
         fsf(); // fsg, registered for the exit, destroys it
         RunAtExit();
-        Assert.True(moduleGlobal == null);
+        Assert.True(dvw == null);
     }
 }

@@ -240,9 +240,31 @@ public unsafe class SurveyDialogTests
         Assert.Equal(0, CVisee_IsValid(sighting));
         *(double*)(visee + 560) = -2.0;
         Assert.Equal(1, CVisee_IsValid(sighting));
-        *(int*)(visee + 276) = 256;
+        CVisee_SetBit(sighting, 8, 1);
         Assert.Equal(0, CVisee_IsValid(sighting));
         Assert.Equal(256, CVisee_HasFlag8(sighting));
+        CVisee_SetBit(sighting, 8, 0);
+        Assert.Equal(1, CVisee_IsValid(sighting));
+        Assert.Equal(2, entityModifications[(int)sighting]);
+    }
+
+    [Fact]
+    public void StationBitsNotifyEveryChangeAndTargetResetKeepsItsDefaults()
+    {
+        byte* station = (byte*)@new(344);
+        CStationTopo_SetBit((CStationTopo*)station, 15, 1);
+        CStationTopo_SetBit((CStationTopo*)station, 3, 1);
+        CStationTopo_SetBit((CStationTopo*)station, 15, 0);
+        CStationTopo_SetBit((CStationTopo*)station, 15, 0);
+        Assert.Equal(8, *(short*)(station + 340));
+        Assert.Equal(4, entityModifications[(int)station]);
+
+        byte* target = (byte*)@new(92);
+        gys((ATL.avg*)(target + 88), 4)[0] = (sbyte)'P';
+        CTarget_Reset((CTarget*)target);
+        Assert.Equal((3, 1, 2, 1, (short)1), (*(int*)(target + 4), *(int*)(target + 8), *(int*)(target + 12), *(int*)(target + 16), *(short*)(target + 72)));
+        Assert.Equal(5000.0, *(double*)(target + 64));
+        Assert.Equal(0, *(int*)(target + 88));
     }
 
     // A control of the dialog, joined to its MFC object as DDX_Control does.
@@ -338,7 +360,6 @@ public unsafe class SurveyDialogTests
         CWnd_OnKeyDown(wnd, 37, 1, 0);
         CWnd_OnKeyUp(wnd, 37, 1, 0);
         Assert.True(W(Of(button)).Enabled);
-        Assert.True(GetBitmapRegistry() != null && GetBitmapRegistry() == GetBitmapRegistry());
     }
 
     [Fact]

@@ -977,22 +977,21 @@ internal partial class Module1
         }
     }
 
-    private static int bitmapRegistry;
-
     /// <summary>
-    /// The program's one bitmap registry, made on first use. Its fields are not in this part of
-    /// the program, so it is an object of the registry type's own size.
+    /// The program's one bitmap registry: the global that the module's initialiser (fsh, through
+    /// dzq) makes and its exit destructor (fsg, registered by fsf) frees.
     /// </summary>
-    internal static unsafe BitmapRegistry* dvw
+    internal static unsafe BitmapRegistry* dvw;
+
+    internal static unsafe void dzq()
     {
-        get
-        {
-            if (bitmapRegistry == 0)
-            {
-                System.Threading.Interlocked.CompareExchange(ref bitmapRegistry, (int)@new((uint)sizeof(BitmapRegistry)), 0);
-            }
-            return (BitmapRegistry*)bitmapRegistry;
-        }
+        dvw = (BitmapRegistry*)fsa((uint)sizeof(BitmapRegistry));
+    }
+
+    internal static unsafe void fsg()
+    {
+        delete(dvw, (uint)sizeof(BitmapRegistry));
+        dvw = null;
     }
 
     /// <summary>

@@ -13,6 +13,11 @@ internal static class Program
 
     private static unsafe int Main()
     {
+        // As the C runtime's start-up does: the module's globals are made, and their destructors
+        // registered for the exit.
+        Module1.fsh();
+        Module1.fsf();
+
         // The application object holds its document at +0xBAC; the main receiver info is embedded
         // in the document at +0xB90, the localisation one at +0x38E8.
         byte* app = (byte*)Module1.@new(0xC00);
