@@ -40,11 +40,7 @@ internal static class Program
         instrument.Connect();
 
         Console.WriteLine("Messages posted to the program's window:");
-        while (Module1.PeekMessageA(out WindowMessage message, mainWindow))
-        {
-            if (message.Message == InstrumentMessage)
-                Console.WriteLine("  instrument notification, wParam {0} ({1})", message.WParam, NotificationName(message.WParam));
-        }
+        PrintNotifications(mainWindow);
         short state = *(short*)((byte*)recepInfo + 0x1448);
         Console.WriteLine("Receiver info connection state (+0x1448): {0} ({1})", state, (ConnectionState)state);
 
@@ -58,11 +54,7 @@ internal static class Program
         instrument.VerticalPrecision = 0.020;
         instrument.SendPosition();
 
-        while (Module1.PeekMessageA(out WindowMessage message, mainWindow))
-        {
-            if (message.Message == InstrumentMessage)
-                Console.WriteLine("  instrument notification, wParam {0}{1}", message.WParam, message.WParam == 5 ? " (new position)" : "");
-        }
+        PrintNotifications(mainWindow);
         CVisee* visee = Module1.CRecepThreadInfo_GetVisee(recepInfo);
         double* coordinates = Module1.CVisee_GetCoordinates(visee);
         Console.WriteLine("Received position in the visee (+0x1458): {0:F3} {1:F3} {2:F3}, valid {3}",
@@ -70,7 +62,16 @@ internal static class Program
         return 0;
     }
 
-    // The wParam table of CTrimbleSensor.OnConnectionStateChanged.
+    private static void PrintNotifications(int window)
+    {
+        while (Module1.PeekMessageA(out WindowMessage message, window))
+        {
+            if (message.Message == InstrumentMessage)
+                Console.WriteLine("  instrument notification, wParam {0} ({1})", message.WParam, NotificationName(message.WParam));
+        }
+    }
+
+    // The wParam table of CTrimbleSensor's notifications.
     private static string NotificationName(uint wParam)
     {
         switch (wParam)
@@ -80,6 +81,7 @@ internal static class Program
             case 2: return "Disconnecting";
             case 3: return "Connecting";
             case 4: return "Busy";
+            case 5: return "new position";
             default: return "other";
         }
     }
