@@ -8,6 +8,7 @@ using Xunit;
 /// The GPS event provider joined to the stand-in server's connection point container, as the
 /// program joins it.
 /// </summary>
+[Collection("native")]
 public class GpsInteropTests
 {
     private static readonly EventInfo[] events = typeof(_IGPSInterfaceEvents_Event).GetEvents();
