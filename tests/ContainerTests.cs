@@ -233,20 +233,12 @@ public unsafe class ContainerTests
         Assert.True(CharTraitsNotEof(&eof) == 0 && CharTraitsToIntType((sbyte*)&ch) == 255);
     }
 
-    static sbyte* S(string s)
-    {
-        var p = New((uint)s.Length + 1);
-        for (int i = 0; i < s.Length; i++)
-            p[i] = (byte)s[i];
-        return (sbyte*)p;
-    }
-
     [Fact]
     public void StringsSearchCopyCompareAndMapErrors()
     {
-        sbyte* h = S("abcabd"), ab = S("ab"), d = (sbyte*)New(8);
+        sbyte* h = NativeLayout.NativeString("abcabd"), ab = NativeLayout.NativeString("ab"), d = (sbyte*)New(8);
         Assert.True(fgn(h, 6, 0, ab, 2, default) == 2 && fgn(h, 6, 4, ab, 0, default) == 4);
-        Assert.True(fgr(h, 6, 3, S("dc"), 2, default) == 5 && fgr(h, 6, 0, ab, 0, default) == uint.MaxValue);
+        Assert.True(fgr(h, 6, 3, NativeLayout.NativeString("dc"), 2, default) == 5 && fgr(h, 6, 0, ab, 0, default) == uint.MaxValue);
         d[3] = 9;
         _tcsncpy(d, ab, 4);
         Assert.True(d[1] == 'b' && d[3] == 0 && _tcscmp(ab, h) < 0 && _tcscmp(ab, d) == 0);
@@ -272,9 +264,9 @@ public unsafe class ContainerTests
             text[2] = 0;
         }
         g[28] = 1;
-        Assert.True(StringEquals((ATL.gi*)(g + 8), S("s2")) && !StringEquals((ATL.gi*)g, S("s2")));
+        Assert.True(StringEquals((ATL.gi*)(g + 8), NativeLayout.NativeString("s2")) && !StringEquals((ATL.gi*)g, NativeLayout.NativeString("s2")));
         GenericSensorProperties_Clear((GenericSensorProperties*)g);
-        Assert.True(Enumerable.Range(0, 7).All(i => W(g, 4 * i) == 0) && g[28] == 0 && StringEquals((ATL.gi*)g, S("")));
+        Assert.True(Enumerable.Range(0, 7).All(i => W(g, 4 * i) == 0) && g[28] == 0 && StringEquals((ATL.gi*)g, NativeLayout.NativeString("")));
         var crs = New(92);
         Assert.Equal(0, *CCRS_GetName((CCRS*)crs));
         CSensorStatut_Release((CSensorStatut*)(crs + 84));

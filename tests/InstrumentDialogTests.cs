@@ -3,20 +3,13 @@ using System.Linq;
 using Trimble.Ssi.Interfaces.TotalStation;
 using Trimble.Ssi.Interfaces.Vision.Focus;
 using Xunit;
+using static NativeLayout;
 
 [Collection("native")]
 public unsafe class InstrumentDialogTests
 {
     private const double Step = SimulatedInstrument.JoystickStep;
     private readonly SimulatedInstrument instrument = new SimulatedInstrument();
-
-    /// <summary>A dialog object with its window, as CDialog_Create makes it.</summary>
-    private static byte* NewDialog(uint size)
-    {
-        byte* dialog = (byte*)Module1.@new(size);
-        Assert.Equal(1, Module1.CDialog_Create((CDialog*)dialog, 100u, null));
-        return dialog;
-    }
 
     private static int Hwnd(byte* self) => *(int*)(self + 32);
 

@@ -6,14 +6,6 @@ using static NativeLayout;
 [Collection("native")]
 public unsafe class SurveyDialogTests
 {
-    // A dialog object whose window the native side made, as CDialog::Create does.
-    private static byte* NewDialog(uint size)
-    {
-        byte* dialog = (byte*)@new(size);
-        Assert.Equal(1, CDialog_Create((CDialog*)dialog, 100, null));
-        return dialog;
-    }
-
     // A control of the dialog's template, shown.
     private static int Item(byte* dialog, int id, string className = "Static") =>
         CreateWindowExA(0, className, "", 0x10000000u, 0, 0, 0, 0, Of(dialog), id, 0, 0);
@@ -276,14 +268,6 @@ public unsafe class SurveyDialogTests
         return control;
     }
 
-    private static sbyte* Text(string text)
-    {
-        sbyte* native = (sbyte*)@new((uint)text.Length + 1);
-        for (int i = 0; i < text.Length; i++)
-            native[i] = (sbyte)text[i];
-        return native;
-    }
-
     [Fact]
     public void ControlWrappersWorkOnTheirWindows()
     {
@@ -298,12 +282,12 @@ public unsafe class SurveyDialogTests
 
         CButton_SetCheck(button, 1);
         Assert.Equal(1, CButton_GetCheck(button));
-        Assert.Equal(1, CListBox_AddString(list, Text("b")) + CListBox_AddString(list, Text("a")));
+        Assert.Equal(1, CListBox_AddString(list, NativeString("b")) + CListBox_AddString(list, NativeString("a")));
         CListBox_SetCurSel(list, 1);
         Assert.Equal(1, CListBox_GetCurSel(list));
-        CComboBox_AddString(combo, Text("North"));
-        CComboBox_AddString(combo, Text("East"));
-        Assert.Equal(1, CComboBox_SetCurSel(combo, CComboBox_FindStringExact(combo, -1, Text("east"))));
+        CComboBox_AddString(combo, NativeString("North"));
+        CComboBox_AddString(combo, NativeString("East"));
+        Assert.Equal(1, CComboBox_SetCurSel(combo, CComboBox_FindStringExact(combo, -1, NativeString("east"))));
         Assert.Equal(1, CComboBox_GetCurSel(combo));
 
         W(Of(edit)).Text = "12345";
@@ -315,7 +299,7 @@ public unsafe class SurveyDialogTests
         Assert.Equal(1, W(Of(edit)).Modified);
 
         foreach (string item in new[] { "a", "b", "c" })
-            CListCtrl_InsertItem(listView, 9, Text(item), 0);
+            CListCtrl_InsertItem(listView, 9, NativeString(item), 0);
         W(Of(listView)).SelectedItems.UnionWith(new[] { 0, 2 });
         var walked = new System.Collections.Generic.List<int>();
         __POSITION* pos = CListCtrl_GetFirstSelectedItemPosition(listView);
@@ -344,7 +328,7 @@ public unsafe class SurveyDialogTests
         Assert.Equal(0, rect[0]);
         CWnd_GetClientRect(wnd, (tagRECT*)rect);
         Assert.Equal(80, rect[2]);
-        CWnd_SendMessage(wnd, 12, 0, (int)Text("OK"));
+        CWnd_SendMessage(wnd, 12, 0, (int)NativeString("OK"));
         Assert.Equal("OK", W(Of(button)).Text);
         CWnd_PostMessage(wnd, 0x0400, 7, 0);
         Assert.Equal(new uint[] { 7 }, TakePosted(Of(button)));
