@@ -27,15 +27,27 @@ internal partial class Module1
         }
         // QString's copy shares the data and counts the new reference.
         int* data = (int*)(uint)*(int*)key;
-        if (*data != -1 && *data != 0)
-            *data += 1;
+        ShareData(data);
         *(int*)(node + 12) = (int)data;
         // QVariant's copy: the value's bytes, and one more reference when it points at shared
-        // data (bit 30 of the word at +8; the shared block counts at +4).
+        // data (bit 30 of the word at +8; the shared block counts at +4), or when it holds one of
+        // the implicitly shared types inline (types 8 to 13: map, list, QString, QStringList,
+        // QByteArray, QBitArray, each a pointer to data that counts as a QString's does), as
+        // copying that type does.
         memmove(node + 16, value, 16u);
-        if ((*(uint*)((nint)value + 8) & 0x40000000u) != 0u)
+        uint type = *(uint*)((nint)value + 8);
+        if ((type & 0x40000000u) != 0u)
             *(int*)((nint)(uint)*(int*)value + 4) += 1;
+        else if ((type & 0x3FFFFFFFu) - 8u <= 5u)
+            ShareData((int*)(uint)*(int*)value);
         return (ayc*)node;
+    }
+
+    /// <summary>One more reference on implicitly shared data; static and unsharable data have none.</summary>
+    private static unsafe void ShareData(int* data)
+    {
+        if (*data != -1 && *data != 0)
+            *data += 1;
     }
 
     /// <summary>~QString: the last reference frees the data; static data stays.</summary>

@@ -340,6 +340,50 @@ public unsafe class ContainerTests
         Assert.Throws<OutOfMemoryException>(() => fnm(null, 97612894u));
     }
 
+    // A QVariant (data +0, type +8) holding a QString inline: the map copy counts one more
+    // reference on it, as on the key, so freeing both maps frees it once.
+    [Fact]
+    public void MapCopyCountsTheStringHeldInAVariant()
+    {
+        byte* key = New(16), text = New(16);
+        *(int*)key = *(int*)text = 1;
+        byte* node = QNode(key, 1, null, null);
+        *(int*)(node + 16) = (int)text;
+        *(int*)(node + 24) = 10;
+        fkv((ayc*)node, (awi*)New(24));
+        Assert.True(W(key, 0) == 2 && W(text, 0) == 2);
+    }
+
+    // Pointers live in 4-byte slots: each of these reads and writes its own slot only, whatever
+    // the word after it holds.
+    static int* Slots(int* s)
+    {
+        s[0] = 0x10001000;
+        s[1] = 0x10002000;
+        s[2] = 0x12345678;
+        return s;
+    }
+
+    [Fact]
+    public void PointerSlotsAreReadAndWrittenAsFourBytes()
+    {
+        int* s = (int*)New(12);
+        fkw((sbyte**)Slots(s), (sbyte**)(s + 1));
+        Assert.True(s[0] == 0x10002000 && s[1] == 0x10001000 && s[2] == 0x12345678);
+        Assert.True(flc((std.avr**)Slots(s), (std.avr**)(s + 1)) == (std.avr*)0x10001000 && s[1] == 0x10002000 && s[2] == 0x12345678);
+        Assert.True(fqa((std.avr**)Slots(s), (void**)(s + 1)) == (std.avr*)0x10001000 && s[0] == 0x10002000);
+        Assert.True(fmk((std.bfe**)Slots(s), (void**)(s + 1)) == (std.bfe*)0x10001000 && s[0] == 0x10002000);
+        Assert.True(flp((GDALColorEntry**)s) == (GDALColorEntry*)0x10002000 && fok((GDALColorEntry**)s) == (GDALColorEntry*)0x10002000);
+        Assert.True(fpo((std.bgv*)s) == (CPLString*)0x10002000 && UnwrapPointIterator((tagPOINT**)s) == (tagPOINT*)0x10002000);
+        // A GDI object's handle at +4; a CDC's attribute DC follows its DC handle.
+        Assert.True(fsj((CGdiObject*)Slots(s)) == (void*)0x10002000 && ftc((CDC*)s) == (HDC__*)0x10002000);
+        int* state = (int*)AfxGetModuleState();
+        int app = state[1], next = state[2];
+        state[2] = 0x12345678;
+        Assert.True(AfxGetApp() == (CWinApp*)app);
+        state[2] = next;
+    }
+
     [Fact]
     public void MfcCollectionsGeometryAndTheGlobal()
     {

@@ -841,7 +841,7 @@ internal partial class Module1
     }
     internal unsafe static tagPOINT* UnwrapPointIterator(tagPOINT** _It)
     {
-        return *_It;
+        return (tagPOINT*)*(int*)_It;
     }
     internal unsafe static tagPOINT* PointBackoutRelease(std.cbh* self)
     {

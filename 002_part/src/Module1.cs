@@ -68,9 +68,9 @@ internal partial class Module1
 
     internal unsafe static void fkw(sbyte** _Left, sbyte** _Right)
     {
-        sbyte* temp = *_Left;
-        *_Left = *_Right;
-        *_Right = temp;
+        sbyte* temp = (sbyte*)*(int*)_Left;
+        *(int*)_Left = *(int*)_Right;
+        *(int*)_Right = (int)temp;
     }
 
     /// <summary>
@@ -144,8 +144,8 @@ internal partial class Module1
 
     internal unsafe static std.avr* flc(std.avr** _Val, std.avr** _New_val)
     {
-        std.avr* old = *_Val;
-        *_Val = *_New_val;
+        std.avr* old = (std.avr*)*(int*)_Val;
+        *(int*)_Val = *(int*)_New_val;
         return old;
     }
 
@@ -211,7 +211,7 @@ internal partial class Module1
 
     internal unsafe static GDALColorEntry* flp(GDALColorEntry** _It)
     {
-        return *_It;
+        return (GDALColorEntry*)*(int*)_It;
     }
 
     internal static unsafe std.axq* flq(std.axq* _Arg)
@@ -399,7 +399,7 @@ internal partial class Module1
 
     internal unsafe static std.bfe* fmk(std.bfe** _Val, void** _New_val)
     {
-        std.bfe* old = *_Val;
+        std.bfe* old = (std.bfe*)*(int*)_Val;
         *(int*)_Val = *(int*)_New_val;
         return old;
     }
@@ -692,7 +692,7 @@ internal partial class Module1
 
     internal unsafe static GDALColorEntry* fok(GDALColorEntry** _Val)
     {
-        return *_Val;
+        return (GDALColorEntry*)*(int*)_Val;
     }
 
     internal unsafe static int fom(GDALColorEntry* _First, GDALColorEntry* _Last)
@@ -831,7 +831,7 @@ internal partial class Module1
 
     internal static unsafe CPLString* fpo(std.bgv* _Tuple)
     {
-        return *(CPLString**)_Tuple;
+        return (CPLString*)*(int*)_Tuple;
     }
 
     internal static unsafe void* fpp(GDALColorEntry* _It)
@@ -894,7 +894,7 @@ internal partial class Module1
 
     internal unsafe static std.avr* fqa(std.avr** _Val, void** _New_val)
     {
-        std.avr* old = *_Val;
+        std.avr* old = (std.avr*)*(int*)_Val;
         *(int*)_Val = *(int*)_New_val;
         return old;
     }
@@ -1091,13 +1091,13 @@ internal partial class Module1
 
     internal unsafe static CWinApp* AfxGetApp()
     {
-        return *(CWinApp**)((IntPtr)AfxGetModuleState() + 4);
+        return (CWinApp*)*(int*)((IntPtr)AfxGetModuleState() + 4);
     }
 
     internal unsafe static void* fsj(CGdiObject* a)
     {
         // A null object yields a null handle.
-        return (a != null) ? *(void**)((IntPtr)a + 4) : null;
+        return (a != null) ? (void*)*(int*)((IntPtr)a + 4) : null;
     }
 
     internal unsafe static int fss(CBrush* a, int nIndex, uint crColor)
@@ -1128,7 +1128,7 @@ internal partial class Module1
     /// </summary>
     internal unsafe static HDC__* ftc(CDC* a)
     {
-        return (a != null) ? *(HDC__**)((IntPtr)a + 4) : null;
+        return (a != null) ? (HDC__*)*(int*)((IntPtr)a + 4) : null;
     }
 
     /// <summary>
@@ -1136,7 +1136,7 @@ internal partial class Module1
     /// </summary>
     internal unsafe static int ftd(CDC* a, CDC* pDC)
     {
-        HDC__* pDC2 = (pDC != null) ? *(HDC__**)((IntPtr)pDC + 4) : null;
+        HDC__* pDC2 = (pDC != null) ? (HDC__*)*(int*)((IntPtr)pDC + 4) : null;
         var dc = CreateCompatibleDC(pDC2);
         return hbj(a, dc);
     }
