@@ -1,5 +1,6 @@
-// Stand-in for the instrument behind the SDK, its dialogs' part: joystick, servo turns, tilt streaming, camera and focus.
+// Stand-in for the instrument behind the SDK, its dialogs' part: joystick, servo turns, tilt streaming and the electronic bubble, camera and focus.
 using System;
+using Trimble.Ssi.Interfaces.Gnss.ElectronicBubble;
 using Trimble.Ssi.Interfaces.Joystick;
 using Trimble.Ssi.Interfaces.Servo;
 using Trimble.Ssi.Interfaces.Tilt;
@@ -7,7 +8,7 @@ using Trimble.Ssi.Interfaces.Vision.Camera;
 using Trimble.Ssi.Interfaces.Vision.CaptureParameter;
 using Trimble.Ssi.Interfaces.Vision.Focus;
 
-internal partial class SimulatedInstrument : ISsiJoystick, ISsiServo, ISsiTilt, ICameraFeatureVideo, ICameraFeature, ICameraFeatureFocus
+internal partial class SimulatedInstrument : ISsiJoystick, ISsiServo, ISsiTilt, ISsiElectronicBubbleBeta, ICameraFeatureVideo, ICameraFeature, ICameraFeatureFocus
 {
     /// <summary>One joystick step: a gon.</summary>
     public const double JoystickStep = Math.PI / 200;
@@ -87,6 +88,7 @@ internal partial class SimulatedInstrument : ISsiJoystick, ISsiServo, ISsiTilt, 
     }
 
     public event EventHandler<TiltChangedEventArgs> TiltChanged;
+    public event EventHandler<TiltValuesChangedEventArgs> TiltValuesChanged;
 
     public void StartStreamingTiltValues()
     {
@@ -101,11 +103,12 @@ internal partial class SimulatedInstrument : ISsiJoystick, ISsiServo, ISsiTilt, 
     }
 
     /// <summary>
-    /// The instrument's tilt changes (its levelling screws turn); the new values go out while
-    /// they are streaming.
+    /// The instrument's tilt changes (its levelling screws turn): the electronic bubble tells
+    /// the new values, and they go out on TiltChanged while they are streaming.
     /// </summary>
     public void SetTilt(double tiltX, double tiltY)
     {
+        TiltValuesChanged?.Invoke(this, new TiltValuesChangedEventArgs(tiltX, tiltY));
         if (TiltStreaming)
             TiltChanged?.Invoke(this, new TiltChangedEventArgs(tiltX, tiltY));
     }

@@ -17,18 +17,34 @@ internal partial class SimulatedInstrument : ISsiPositioning, ISsiTargets, ISsiP
 
     public event EventHandler<PositioningObservationEventArgs> NewPositioningObservations;
     public event EventHandler<TargetChangedEventArgs> TargetChanged;
+    public event EventHandler<PowerSourceEventArgs> CurrentPowerSourceChanged;
 
     public bool IsTracking { get; private set; }
     public bool IsSearching { get; private set; }
 
+    /// <summary>A change of the level is told while the battery is the current source.</summary>
     public int BatteryLevel
     {
         get => battery.Level;
-        set => battery.Level = value;
+        set
+        {
+            if (battery.Level == value)
+                return;
+            battery.Level = value;
+            if (CurrentPowerSource != null)
+                CurrentPowerSourceChanged?.Invoke(this, new PowerSourceEventArgs(battery));
+        }
     }
 
     /// <summary>Only a connected instrument tells which source powers it.</summary>
     public IPowerSource CurrentPowerSource => ConnectionState == ConnectionState.Connected ? battery : null;
+
+    /// <summary>Tells the current source when connecting or disconnecting changed it.</summary>
+    private void TellPowerSourceChange(IPowerSource before)
+    {
+        if (CurrentPowerSource != before)
+            CurrentPowerSourceChanged?.Invoke(this, new PowerSourceEventArgs(CurrentPowerSource));
+    }
 
     /// <summary>A connected instrument sends where it stands now; a disconnected one sends nothing.</summary>
     public void SendPosition()

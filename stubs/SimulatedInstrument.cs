@@ -18,9 +18,11 @@ internal partial class SimulatedInstrument : ISensor
 
     private void SetConnectionState(ConnectionState state)
     {
+        var powerSource = CurrentPowerSource;
         lock (stateLock)
             connectionState = state;
         ConnectionStateChanged?.Invoke(this, new ConnectionStateChangedEventArgs(this));
+        TellPowerSourceChange(powerSource);
     }
 
     /// <summary>
