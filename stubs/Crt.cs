@@ -12,6 +12,7 @@ internal partial class Module1
 
     [DllImport("libc", EntryPoint = "fgetc")] private static extern int libc_fgetc(IntPtr stream);
     [DllImport("libc", EntryPoint = "fputc")] private static extern int libc_fputc(int c, IntPtr stream);
+    [DllImport("libc", EntryPoint = "fclose")] private static extern int libc_fclose(IntPtr stream);
     [DllImport("libc", EntryPoint = "ungetc")] private static extern int libc_ungetc(int c, IntPtr stream);
     [DllImport("libc", EntryPoint = "setvbuf")] private static extern unsafe int libc_setvbuf(IntPtr stream, sbyte* buffer, int mode, UIntPtr size);
     [DllImport("libc", EntryPoint = "flockfile")] private static extern void libc_flockfile(IntPtr stream);
@@ -22,6 +23,7 @@ internal partial class Module1
 
     internal static unsafe int fgetc(_iobuf* stream) => libc_fgetc(LibcFile(stream));
     internal static unsafe int fputc(int c, _iobuf* stream) => libc_fputc(c, LibcFile(stream));
+    internal static unsafe int fclose(_iobuf* stream) => libc_fclose(LibcFile(stream));
     internal static unsafe int ungetc(int c, _iobuf* stream) => libc_ungetc(c, LibcFile(stream));
     internal static unsafe void _lock_file(_iobuf* stream) => libc_flockfile(LibcFile(stream));
     internal static unsafe void _unlock_file(_iobuf* stream) => libc_funlockfile(LibcFile(stream));

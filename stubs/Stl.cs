@@ -213,14 +213,30 @@ internal partial class Module1
 
     /// <summary>
     /// basic_filebuf::_Init: an empty get area (every read goes to the FILE), the FILE at +76 and
-    /// no conversion facet at +56. `which` only decides whether the buffer closes the FILE, which
-    /// nothing here does.
+    /// no conversion facet at +56. `which` decides whether the buffer closes the FILE when it is
+    /// destroyed: only a buffer that opened it (_Openfl) does, kept in the byte at +72.
     /// </summary>
     internal static unsafe void InitFileBuffer(std.FileBuffer* self, int file, std.FileBuffer._Initfl which)
     {
         InitStreamBuffer((std.StreamBuffer*)self);
         *(int*)((nint)self + 76) = file;
         *(int*)((nint)self + 56) = 0;
+        *((byte*)self + 72) = (byte)(which == std.FileBuffer._Initfl._Openfl ? 1 : 0);
+    }
+
+    // ~basic_filebuf: the get area comes back from the one-byte store, and a buffer that opened
+    // its FILE closes it, which flushes what is still buffered.
+    internal static unsafe void DestroyFileBuffer(std.FileBuffer* self)
+    {
+        uint file = (uint)*(int*)((nint)self + 76);
+        if (file == 0u)
+            return;
+        FileBufferResetBack(self);
+        if (*((byte*)self + 72) != 0)
+        {
+            fclose((_iobuf*)file);
+            InitFileBuffer(self, 0, std.FileBuffer._Initfl._Closefl);
+        }
     }
 
     // A locale is a word that points at its conversion facet, 0 for the classic locale, whose

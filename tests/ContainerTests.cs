@@ -170,6 +170,7 @@ public unsafe class ContainerTests
 
     [DllImport("libc")] static extern IntPtr tmpfile();
     [DllImport("libc")] static extern void rewind(IntPtr f);
+    [DllImport("libc")] static extern IntPtr fopen(string path, string mode);
     [DllImport("libc")] static extern int ftrylockfile(IntPtr f);
     [DllImport("libc")] static extern void funlockfile(IntPtr f);
 
@@ -222,13 +223,20 @@ public unsafe class ContainerTests
         FileBufferInitConverter(fb, (std.ath*)New(12));
         Assert.NotEqual(0, W(fb, 56));
 
-        var s = New(136); // an ifstream: FILE* +100, basic_ios +120 (locale +124, buffer +128)
-        *(int*)(s + 100) = (int)f;
+        var s = New(136); // an ifstream: file buffer +24 (FILE* +100), basic_ios +120 (locale +124, buffer +128)
+        string path = System.IO.Path.GetTempFileName();
+        var w = (_iobuf*)New(8);
+        *(IntPtr*)w = fopen(path, "w");
+        *(int*)(s + 100) = (int)w;
         *(int*)(s + 124) = (int)New(4);
-        *(int*)(s + 128) = (int)fb;
+        *(int*)(s + 128) = (int)(s + 24);
+        Assert.True(SetBuffer((std.FileBuffer*)(s + 24), (sbyte*)New(64), 64) != null && FilePutByte((sbyte)'B', w));
         Assert.True(IsOpen((std.InputFileStream*)s));
         DestroyInputFileStream((std.InputFileStream*)s);
-        Assert.True(W(s, 124) == 0 && W(s, 128) == 0);
+        // The buffer that set up its FILE closes it with the stream, writing out what it held.
+        Assert.True(W(s, 100) == 0 && W(s, 124) == 0 && W(s, 128) == 0);
+        Assert.Equal("B", System.IO.File.ReadAllText(path));
+        System.IO.File.Delete(path);
         int eof = -1, ch = 0xFF;
         Assert.True(CharTraitsNotEof(&eof) == 0 && CharTraitsToIntType((sbyte*)&ch) == 255);
     }

@@ -128,8 +128,9 @@ internal partial class Module1
 
 	internal unsafe static void DestroyInputFileStream(std.InputFileStream* stream)
 	{
-		// Stream base parts live at offset 120 and are destroyed after the buffer, in the reverse
-		// of construction order.
+		// The file buffer at offset 24 goes first, closing its file; the stream base parts live at
+		// offset 120 and are destroyed after the buffer, in the reverse of construction order.
+		DestroyFileBuffer((std.FileBuffer*)((byte*)stream + 24));
 		std.InputFileStream* ios = (std.InputFileStream*)((byte*)stream + 120);
 		DestroyBasicIos(ios);
 		DestroyIosBase((std.IosBase*)ios);
