@@ -51,7 +51,7 @@ internal partial class Module1
     /// memcpy_s: 0 on success; 22 (EINVAL) for a null pointer and 34 (ERANGE) when `count` does
     /// not fit in `destMax`, the destination being cleared in both cases where it exists.
     /// </summary>
-    internal static unsafe int fqd(void* dest, uint destMax, void* src, uint count)
+    internal static unsafe int memcpy_s(void* dest, uint destMax, void* src, uint count)
     {
         if (count == 0u)
             return 0;

@@ -126,7 +126,7 @@ internal partial class Module1
     /// CGdiObject::FromHandle: the object attached to the handle, or else a temporary one that
     /// holds the handle at +4, kept from then on; null for no handle.
     /// </summary>
-    internal static unsafe CGdiObject* hak(void* hObject)
+    internal static unsafe CGdiObject* CGdiObject_FromHandle(void* hObject)
     {
         if (hObject == null)
             return null;
@@ -145,7 +145,7 @@ internal partial class Module1
     /// <summary>
     /// CGdiObject::Attach: the object holds the handle at +4; FALSE for no handle.
     /// </summary>
-    internal static unsafe int hal(CGdiObject* self, void* hObject)
+    internal static unsafe int CGdiObject_Attach(CGdiObject* self, void* hObject)
     {
         if (hObject == null)
             return 0;
@@ -158,7 +158,7 @@ internal partial class Module1
     /// <summary>
     /// CDC::Attach: the DC object holds the handle at +4; FALSE for no handle.
     /// </summary>
-    internal static unsafe int hbj(CDC* self, HDC__* hDC)
+    internal static unsafe int CDC_Attach(CDC* self, HDC__* hDC)
     {
         if (hDC == null)
             return 0;

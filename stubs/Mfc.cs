@@ -54,7 +54,7 @@ internal partial class Module1
     /// <summary>
     /// CDialog::Create: makes the dialog's window, a child of the parent's, and keeps its handle.
     /// </summary>
-    internal static unsafe int fue(CDialog* self, ushort nIDTemplate, CWnd* pParentWnd)
+    internal static unsafe int CDialog_CreateFromTemplateName(CDialog* self, ushort nIDTemplate, CWnd* pParentWnd)
     {
         int hWnd = CreateWindowExA(0, "#32770", "", 0x10000000u, 0, 0, 0, 0, pParentWnd == null ? 0 : *(int*)((byte*)pParentWnd + 32), 0, 0, 0);
         if (hWnd == 0)
@@ -66,7 +66,7 @@ internal partial class Module1
     /// <summary>
     /// CWnd::DestroyWindow: the window and its children go, and the CWnd is detached.
     /// </summary>
-    internal static unsafe int hdn(CWnd* self)
+    internal static unsafe int CWnd_DestroyWindow(CWnd* self)
     {
         int result = DestroyWindow(*(int*)((byte*)self + 32));
         *(int*)((byte*)self + 32) = 0;
@@ -76,7 +76,7 @@ internal partial class Module1
     /// <summary>
     /// CWnd::SubclassDlgItem: joins this CWnd to the parent's item.
     /// </summary>
-    internal static unsafe int hdl(CWnd* self, uint nID, CWnd* pParent)
+    internal static unsafe int CWnd_SubclassDlgItem(CWnd* self, uint nID, CWnd* pParent)
     {
         int hWnd = GetDlgItem(*(int*)((byte*)pParent + 32), (int)nID);
         if (hWnd == 0)
@@ -88,7 +88,7 @@ internal partial class Module1
     /// <summary>
     /// CWnd::UnsubclassWindow: the window stays and the CWnd lets go of it.
     /// </summary>
-    internal static unsafe void hdi(CWnd* self)
+    internal static unsafe void CWnd_UnsubclassWindow(CWnd* self)
     {
         Window w = FindWindow(*(int*)((byte*)self + 32));
         if (w != null && w.Object == (int)self)
@@ -102,14 +102,14 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void DDX_Control(CDataExchange* pDX, int nIDC, CWnd* rControl)
     {
-        if (*(int*)((byte*)rControl + 32) == 0 && hdl(rControl, (uint)nIDC, *(CWnd**)((byte*)pDX + 4)) == 0)
+        if (*(int*)((byte*)rControl + 32) == 0 && CWnd_SubclassDlgItem(rControl, (uint)nIDC, *(CWnd**)((byte*)pDX + 4)) == 0)
             throw new InvalidOperationException("dialog item " + nIDC + " not found");
     }
 
     /// <summary>
     /// CWnd::Default: the default window procedure, which answers 0 to the key messages it gets.
     /// </summary>
-    internal static unsafe int hdw(CWnd* self) => 0;
+    internal static unsafe int CWnd_Default(CWnd* self) => 0;
 
     /// <summary>
     /// CWnd::PreSubclassWindow: the base class does nothing.
@@ -140,7 +140,7 @@ internal partial class Module1
     /// <summary>
     /// CListCtrl::InsertItem: the item goes in at nItem (or at the end), with its text and image.
     /// </summary>
-    internal static unsafe int fvt(CListCtrl* self, uint nMask, int nItem, sbyte* lpszItem, uint nState, uint nStateMask, int nImage, int lParam)
+    internal static unsafe int CListCtrl_InsertItem(CListCtrl* self, uint nMask, int nItem, sbyte* lpszItem, uint nState, uint nStateMask, int nImage, int lParam)
     {
         Window w = FindWindow(*(int*)((byte*)self + 32));
         if (w == null)
@@ -161,7 +161,7 @@ internal partial class Module1
     /// <summary>
     /// CImageList::FromHandle: a temporary CImageList with the handle at +4, or null for none.
     /// </summary>
-    internal static unsafe CImageList* hcd(int hImageList)
+    internal static unsafe CImageList* CImageList_FromHandle(int hImageList)
     {
         if (hImageList == 0)
             return null;
@@ -201,7 +201,7 @@ internal partial class Module1
     /// <summary>
     /// CSingleLock::Unlock: lets go of the object if this lock holds it.
     /// </summary>
-    internal static unsafe int hcv(CSingleLock* self)
+    internal static unsafe int CSingleLock_Unlock(CSingleLock* self)
     {
         if (*(int*)((byte*)self + 8) != 0)
         {

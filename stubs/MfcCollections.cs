@@ -63,20 +63,20 @@ internal partial class Module1
         return (byte*)(uint)*(int*)((nint)self + 4) + nIndex * elementSize;
     }
 
-    internal static unsafe void gqp(bzf* self, int nNewSize, int nGrowBy) => ArraySetSize(self, nNewSize, nGrowBy, 8);
-    internal static unsafe void gqr(cbe* self, int nNewSize, int nGrowBy) => ArraySetSize(self, nNewSize, nGrowBy, 4);
-    internal static unsafe void gqq(bzf* self, int nIndex, CTrimbleVisionDialog.Beam* newElement) => *(long*)ArraySetAtGrow(self, nIndex, 8) = *(long*)newElement;
-    internal static unsafe void gqs(cbe* self, int nIndex, CTrimbleVisionDialog.CameraId* newElement) => *(int*)ArraySetAtGrow(self, nIndex, 4) = *(int*)newElement;
-    internal static unsafe void heg(CObArray* self, int nIndex, CObject* newElement) => *(int*)ArraySetAtGrow(self, nIndex, 4) = (int)newElement;
+    internal static unsafe void BeamArraySetSize(bzf* self, int nNewSize, int nGrowBy) => ArraySetSize(self, nNewSize, nGrowBy, 8);
+    internal static unsafe void CameraIdArraySetSize(cbe* self, int nNewSize, int nGrowBy) => ArraySetSize(self, nNewSize, nGrowBy, 4);
+    internal static unsafe void BeamArraySetAtGrow(bzf* self, int nIndex, CTrimbleVisionDialog.Beam* newElement) => *(long*)ArraySetAtGrow(self, nIndex, 8) = *(long*)newElement;
+    internal static unsafe void CameraIdArraySetAtGrow(cbe* self, int nIndex, CTrimbleVisionDialog.CameraId* newElement) => *(int*)ArraySetAtGrow(self, nIndex, 4) = *(int*)newElement;
+    internal static unsafe void CObArray_SetAtGrow(CObArray* self, int nIndex, CObject* newElement) => *(int*)ArraySetAtGrow(self, nIndex, 4) = (int)newElement;
 
     // SerializeElements of plain values copies their bytes: a CameraId is one 4-byte value, a
-    // Beam two (ha, va), as fkx moves them.
-    internal static unsafe void gqu(CArchive* ar, int pElements, int nCount) => fkx(ar, (uint*)(uint)pElements, nCount * 2);
-    internal static unsafe void gqv(CArchive* ar, int pElements, int nCount) => fkx(ar, (uint*)(uint)pElements, nCount);
+    // Beam two (ha, va), as SerializeWordElements moves them.
+    internal static unsafe void SerializeBeamElements(CArchive* ar, int pElements, int nCount) => SerializeWordElements(ar, (uint*)(uint)pElements, nCount * 2);
+    internal static unsafe void SerializeCameraIdElements(CArchive* ar, int pElements, int nCount) => SerializeWordElements(ar, (uint*)(uint)pElements, nCount);
 
     // An archive over a buffer, a plain layout of our own beside the mode at +24: buffer start
     // +0, current position +4, end +8 (of the data when loading, of the room when storing).
-    internal static unsafe void gxb(CArchive* ar, void* lpBuf, uint nMax)
+    internal static unsafe void CArchive_Write(CArchive* ar, void* lpBuf, uint nMax)
     {
         int* a = (int*)ar;
         if ((uint)(a[2] - a[1]) < nMax)
@@ -96,7 +96,7 @@ internal partial class Module1
     }
 
     /// <summary>Reads up to `nMax` bytes and answers how many there were.</summary>
-    internal static unsafe uint gxa(CArchive* ar, void* lpBuf, uint nMax)
+    internal static unsafe uint CArchive_Read(CArchive* ar, void* lpBuf, uint nMax)
     {
         int* a = (int*)ar;
         uint count = Math.Min(nMax, (uint)(a[2] - a[1]));
@@ -108,25 +108,25 @@ internal partial class Module1
     /// <summary>
     /// A count below 0xFFFF is one 2-byte word; a larger one is the word 0xFFFF and 4 bytes.
     /// </summary>
-    internal static unsafe void gxd(CArchive* ar, uint dwCount)
+    internal static unsafe void CArchive_WriteCount(CArchive* ar, uint dwCount)
     {
         byte* value = (byte*)@new(6u);
         *(ushort*)value = dwCount < 0xFFFFu ? (ushort)dwCount : (ushort)0xFFFF;
         *(uint*)(value + 2) = dwCount;
-        gxb(ar, value, dwCount < 0xFFFFu ? 2u : 6u);
+        CArchive_Write(ar, value, dwCount < 0xFFFFu ? 2u : 6u);
         delete(value, 6u);
     }
 
-    internal static unsafe uint gxc(CArchive* ar)
+    internal static unsafe uint CArchive_ReadCount(CArchive* ar)
     {
         byte* value = (byte*)@new(4u);
         try
         {
-            if (gxa(ar, value, 2u) != 2u)
+            if (CArchive_Read(ar, value, 2u) != 2u)
                 AfxThrowArchiveException(3, 0);
             if (*(ushort*)value != 0xFFFF)
                 return *(ushort*)value;
-            if (gxa(ar, value, 4u) != 4u)
+            if (CArchive_Read(ar, value, 4u) != 4u)
                 AfxThrowArchiveException(3, 0);
             return *(uint*)value;
         }
@@ -149,7 +149,7 @@ internal partial class Module1
     }
 
     /// <summary>GetBuffer: the characters, with room for at least `nMinBufferLength` of them.</summary>
-    internal static unsafe sbyte* gys(ATL.avg* self, int nMinBufferLength)
+    internal static unsafe sbyte* CSimpleStringT_GetBuffer(ATL.avg* self, int nMinBufferLength)
     {
         sbyte* chars = (sbyte*)(uint)*(int*)self;
         int length = 0;
@@ -162,13 +162,13 @@ internal partial class Module1
         *(int*)block = (int)AfxGetStringManager();
         *(int*)(block + 4) = room;
         memmove(block + 8, chars, (uint)length);
-        gyt(self);
+        CSimpleStringT_Empty(self);
         *(int*)self = (int)(block + 8);
         return (sbyte*)(block + 8);
     }
 
     /// <summary>Empty: gives the characters back to the manager.</summary>
-    internal static unsafe void gyt(ATL.avg* self)
+    internal static unsafe void CSimpleStringT_Empty(ATL.avg* self)
     {
         int chars = *(int*)self;
         if (chars != 0)
@@ -176,10 +176,10 @@ internal partial class Module1
         *(int*)self = 0;
     }
 
-    internal static unsafe void guu(ATL.gi* self) => gyt((ATL.avg*)self);
+    internal static unsafe void CStringT_Destroy(ATL.gi* self) => CSimpleStringT_Empty((ATL.avg*)self);
 
     /// <summary>Compare with a C string: below, at or above zero as strcmp.</summary>
-    internal static unsafe int gzo(ATL.gi* self, sbyte* psz)
+    internal static unsafe int CStringT_Compare(ATL.gi* self, sbyte* psz)
     {
         byte* chars = (byte*)(uint)*(int*)self;
         if (chars == null)

@@ -34,7 +34,7 @@ internal partial class Module1
     /// date or time that does not exist, or a year outside 100 to 9999, answers FALSE and writes
     /// nothing.
     /// </summary>
-    internal static unsafe int fqf(_SYSTEMTIME* systimeSrc, double* pVarDtTm)
+    internal static unsafe int AtlConvertSystemTimeToVariantTime(_SYSTEMTIME* systimeSrc, double* pVarDtTm)
     {
         ushort* st = (ushort*)systimeSrc;
         if (st[0] < 100 || st[0] > 9999 || st[1] < 1 || st[1] > 12 || st[3] < 1 || st[3] > DateTime.DaysInMonth(st[0], st[1])

@@ -12,7 +12,7 @@ internal partial class Module1
     /// QMapData::createNode: a cleared 32-byte node holding copies of the key (+12) and the
     /// 16-byte value (+16), hung under `parent` on the side `left` says, and counted.
     /// </summary>
-    internal static unsafe ayc* fji(awi* d, QString* key, QVariant* value, int parent, bool left)
+    internal static unsafe ayc* QMapData_CreateNode(awi* d, QString* key, QVariant* value, int parent, bool left)
     {
         byte* node = (byte*)@new(32u);
         for (int i = 0; i < 32; i++)
@@ -23,7 +23,7 @@ internal partial class Module1
             *(int*)((nint)parent + (left ? 4 : 8)) = (int)node;
             if (left && *(int*)((nint)d + 20) == parent)
                 *(int*)((nint)d + 20) = (int)node;
-            gus((QMapNodeBase*)node, (QMapNodeBase*)parent);
+            QMapNodeBase_SetParent((QMapNodeBase*)node, (QMapNodeBase*)parent);
         }
         // QString's copy shares the data and counts the new reference.
         int* data = (int*)(uint)*(int*)key;
@@ -51,7 +51,7 @@ internal partial class Module1
     }
 
     /// <summary>~QString: the last reference frees the data; static data stays.</summary>
-    internal static unsafe void gun(QString* self)
+    internal static unsafe void QString_Destroy(QString* self)
     {
         int* data = (int*)(uint)*(int*)self;
         if (*data == -1)
@@ -60,12 +60,12 @@ internal partial class Module1
             delete(data, 0u);
     }
 
-    internal static unsafe int guq(QMapNodeBase* self) => *(int*)self & 1;
+    internal static unsafe int QMapNodeBase_Color(QMapNodeBase* self) => *(int*)self & 1;
 
-    internal static unsafe void gur(QMapNodeBase* self, int color) => *(int*)self = (*(int*)self & ~1) | (color & 1);
+    internal static unsafe void QMapNodeBase_SetColor(QMapNodeBase* self, int color) => *(int*)self = (*(int*)self & ~1) | (color & 1);
 
-    internal static unsafe void gus(QMapNodeBase* self, QMapNodeBase* parent) => *(int*)self = (*(int*)self & 3) | (int)parent;
+    internal static unsafe void QMapNodeBase_SetParent(QMapNodeBase* self, QMapNodeBase* parent) => *(int*)self = (*(int*)self & 3) | (int)parent;
 
     /// <summary>QListData::dispose: frees the list block once its elements are gone.</summary>
-    internal static unsafe void guy(QListData.Data* d) => delete(d, 0u);
+    internal static unsafe void QListData_Dispose(QListData.Data* d) => delete(d, 0u);
 }

@@ -3,24 +3,24 @@ using System;
 
 internal partial class Module1
 {
-    internal static unsafe void edz() => throw new OutOfMemoryException("bad array new length");
+    internal static unsafe void ThrowBadArrayNewLength() => throw new OutOfMemoryException("bad array new length");
 
     internal static unsafe void ThrowLengthError() => throw new ArgumentOutOfRangeException(null, "vector too long");
 
     /// <summary>
-    /// The allocators' rule for blocks: 4096 bytes or more through fme (32-byte aligned), fewer
-    /// through new, none for zero bytes.
+    /// The allocators' rule for blocks: 4096 bytes or more through AllocateManuallyVectorAligned
+    /// (32-byte aligned), fewer through new, none for zero bytes.
     /// </summary>
     private static unsafe void* AllocateBytes(uint bytes)
     {
         if (bytes >= 4096u)
-            return fme(bytes);
+            return AllocateManuallyVectorAligned(bytes);
         return bytes != 0u ? @new(bytes) : null;
     }
 
     /// <summary>
-    /// Gives a block back the way AllocateBytes made it: fme keeps the raw block's address in the
-    /// word just below the aligned pointer.
+    /// Gives a block back the way AllocateBytes made it: AllocateManuallyVectorAligned keeps the
+    /// raw block's address in the word just below the aligned pointer.
     /// </summary>
     private static unsafe void DeallocateBytes(void* block, uint bytes)
     {
@@ -85,7 +85,7 @@ internal partial class Module1
 
     internal static unsafe void TidyPointVector(std.PointVector* self) => ChangeVectorStorage(self, null, 0u, 0u);
 
-    internal static unsafe tagPOINT* gqz(tagPOINT* first, tagPOINT* last, tagPOINT* dest)
+    internal static unsafe tagPOINT* CopyMemmovePoints(tagPOINT* first, tagPOINT* last, tagPOINT* dest)
     {
         uint bytes = (uint)((nint)last - (nint)first);
         memmove(dest, first, bytes);
@@ -103,7 +103,7 @@ internal partial class Module1
             ThrowLengthError();
         uint capacity = (uint)(*(int*)((nint)self + 8) - *(int*)self) >> 5;
         newCapacity = CalculateGrowth(capacity, size + 1u, 134217727u);
-        return (byte*)AllocateBytes(fmn(newCapacity));
+        return (byte*)AllocateBytes(GetSizeOfTreeNodes(newCapacity));
     }
 
     private static unsafe PlyPoint* PlyPointsMoveInto(std.PlyPointVector* self, uint whereptr, byte* first, uint newCapacity)
@@ -134,38 +134,38 @@ internal partial class Module1
     internal static unsafe void TidyPlyPointVector(std.PlyPointVector* self) => ChangeVectorStorage(self, null, 0u, 0u);
 
     /// <summary>
-    /// vector&lt;GDALColorEntry&gt;::_Clear_and_reserve_geometric: drops the entries and their block,
-    /// then buys a block grown by fnk's rule.
+    /// vector&lt;GDALColorEntry&gt;::_Clear_and_reserve_geometric: drops the entries and their
+    /// block, then buys a block grown by ColorEntryVectorCalculateGrowth's rule.
     /// </summary>
-    internal static unsafe void fnf(std.ato* self, uint newSize)
+    internal static unsafe void ColorEntryVectorClearAndReserveGeometric(std.ato* self, uint newSize)
     {
-        if (newSize > fnl(self))
+        if (newSize > ColorEntryVectorMaxSize(self))
             ThrowLengthError();
-        uint newCapacity = fnk(self, newSize);
+        uint newCapacity = ColorEntryVectorCalculateGrowth(self, newSize);
         ChangeVectorStorage(self, null, 0u, 0u);
         ChangeVectorStorage(self, AllocateBytes(newCapacity * 8u), 0u, newCapacity * 8u);
     }
 
-    internal static unsafe std.avr* fjn(std.awv* al, uint count) => (std.avr*)AllocateBytes(fmn(count));
+    internal static unsafe std.avr* AllocateTreeNodes(std.awv* al, uint count) => (std.avr*)AllocateBytes(GetSizeOfTreeNodes(count));
 
     /// <summary>
     /// Buys a 32-byte tree node through the holder helpers (allocator +0, node +4): links all
     /// pointing at the head, red (byte 12 zero), not the head (byte 13 zero), the 16-byte value
     /// at +16.
     /// </summary>
-    internal static unsafe std.avr* fpr(std.awv* al, std.avr* myhead, std.alq* val)
+    internal static unsafe std.avr* BuyTreeNode(std.awv* al, std.avr* myhead, std.alq* val)
     {
         std.bjg* holder = (std.bjg*)@new(8u);
-        fpw(holder, al);
-        fpu(holder);
+        InitTreeTempNode(holder, al);
+        TreeTempNodeAllocate(holder);
         std.avr* node = (std.avr*)*(int*)((nint)holder + 4);
         memmove((void*)((nint)node + 16), val, 16u);
         *(int*)node = (int)myhead;
         *(int*)((nint)node + 4) = (int)myhead;
         *(int*)((nint)node + 8) = (int)myhead;
         *(short*)((nint)node + 12) = 0;
-        node = fpv(holder);
-        fpt(holder);
+        node = TreeTempNodeRelease(holder);
+        DestroyTreeTempNode(holder);
         delete(holder, 8u);
         return node;
     }
@@ -174,7 +174,7 @@ internal partial class Module1
     /// basic_string compare, on a 24-byte string: 16 bytes of characters held in place (or a
     /// pointer to them once the capacity at +20 reaches 16), the length at +16.
     /// </summary>
-    internal static unsafe int evb(std.ir* left, std.ir* right)
+    internal static unsafe int BasicStringCompare(std.ir* left, std.ir* right)
     {
         byte* l = *(uint*)((nint)left + 20) >= 16u ? (byte*)*(int*)left : (byte*)left;
         byte* r = *(uint*)((nint)right + 20) >= 16u ? (byte*)*(int*)right : (byte*)right;
@@ -190,11 +190,10 @@ internal partial class Module1
 
     // The stream buffer's get area, a plain layout of our own after the vtable word: first
     // (eback) at +4, next (gptr) at +8, end (egptr) at +12.
-    internal static unsafe void InitStreamBuffer(std.StreamBuffer* self) => haa(self, 0, 0, 0);
+    internal static unsafe void InitStreamBuffer(std.StreamBuffer* self) => SetGetArea(self, 0, 0, 0);
     internal static unsafe sbyte* GetBackPosition(std.StreamBuffer* self) => (sbyte*)(uint)*(int*)((nint)self + 4);
     internal static unsafe sbyte* GetCurrentPosition(std.StreamBuffer* self) => (sbyte*)(uint)*(int*)((nint)self + 8);
-    internal static unsafe int gzh(std.StreamBuffer* self) => *(int*)((nint)self + 12);
-    internal static unsafe int gzk(std.StreamBuffer* self) => (int)GetBackPosition(self);
+    internal static unsafe sbyte* GetEndPosition(std.StreamBuffer* self) => (sbyte*)(uint)*(int*)((nint)self + 12);
 
     internal static unsafe sbyte* DecrementPosition(std.StreamBuffer* self)
     {
@@ -202,9 +201,9 @@ internal partial class Module1
         return GetCurrentPosition(self);
     }
 
-    internal static unsafe void haa(std.StreamBuffer* self, sbyte* first, sbyte* next, sbyte* last) => haa(self, (int)first, (int)next, (int)last);
+    internal static unsafe void SetGetArea(std.StreamBuffer* self, sbyte* first, sbyte* next, sbyte* last) => SetGetArea(self, (int)first, (int)next, (int)last);
 
-    internal static unsafe void haa(std.StreamBuffer* self, int first, int next, int last)
+    internal static unsafe void SetGetArea(std.StreamBuffer* self, int first, int next, int last)
     {
         *(int*)((nint)self + 4) = first;
         *(int*)((nint)self + 8) = next;

@@ -30,7 +30,7 @@ public unsafe class ContainerTests
             Assert.True(i != 4 || W(v, 8) - W(v, 0) == 48); // 4 grows by half to 6
         }
         int* d = (int*)GetPointData(v);
-        Assert.True(PointCount(v) == 600 && (int)d % 32 == 0); // past 4096 bytes fme's block
+        Assert.True(PointCount(v) == 600 && (int)d % 32 == 0); // past 4096 bytes AllocateManuallyVectorAligned's block
         for (int i = 0; i < 600; i++)
             Assert.True(d[2 * i] == i && d[2 * i + 1] == -i);
         DestroyPointVector(v);
@@ -112,15 +112,15 @@ public unsafe class ContainerTests
         Assert.Throws<CInvalidArgException>(() => BeamArrayGetAt(beams, 40));
         Assert.Throws<CInvalidArgException>(() => BeamArrayElementAt(beams, -1));
         Assert.Throws<CInvalidArgException>(() => CameraIdArrayElementAt(ids, 40));
-        // fkx: a read short of the values throws endOfFile (3).
+        // SerializeWordElements: a read short of the values throws endOfFile (3).
         uint* v = (uint*)New(40);
         v[8] = 8000;
-        fkx(ar = Archive(), v, 10);
+        SerializeWordElements(ar = Archive(), v, 10);
         Load(ar);
-        fkx(ar, v + 1, 9);
+        SerializeWordElements(ar, v + 1, 9);
         Assert.Equal(8000u, v[9]);
-        Assert.Equal(3, Assert.Throws<CArchiveException>(() => fkx(ar, v, 2)).Cause);
-        Assert.Throws<CInvalidArgException>(() => fkx(ar, null, 1));
+        Assert.Equal(3, Assert.Throws<CArchiveException>(() => SerializeWordElements(ar, v, 2)).Cause);
+        Assert.Throws<CInvalidArgException>(() => SerializeWordElements(ar, null, 1));
     }
 
     // An object of an SDK interface.
@@ -250,11 +250,11 @@ public unsafe class ContainerTests
         d[3] = 9;
         _tcsncpy(d, ab, 4);
         Assert.True(d[1] == 'b' && d[3] == 0 && _tcscmp(ab, h) < 0 && _tcscmp(ab, d) == 0);
-        fqe(d, 8, h, 6);
+        CheckedMemcpy(d, 8, h, 6);
         Assert.True(d[5] == 'd');
-        Assert.Throws<CInvalidArgException>(() => fqe(d, 2, h, 6));
+        Assert.Throws<CInvalidArgException>(() => CheckedMemcpy(d, 2, h, 6));
         Assert.True(d[0] == 0); // cleared
-        Assert.Throws<CInvalidArgException>(() => fqe(d, 8, null, 6));
+        Assert.Throws<CInvalidArgException>(() => CheckedMemcpy(d, 8, null, 6));
         Assert.Equal(80, AfxCrtErrorCheck(80));
         Assert.Throws<CMemoryException>(() => AfxCrtErrorCheck(12));
         Assert.Throws<CInvalidArgException>(() => AfxCrtErrorCheck(34));
@@ -266,7 +266,7 @@ public unsafe class ContainerTests
         var g = New(32); // seven CStrings, then a flag at +28
         for (int i = 0; i < 7; i++)
         {
-            var text = gys((ATL.avg*)(g + 4 * i), 2);
+            var text = CSimpleStringT_GetBuffer((ATL.avg*)(g + 4 * i), 2);
             text[0] = (sbyte)'s';
             text[1] = (sbyte)('0' + i);
             text[2] = 0;
@@ -298,7 +298,7 @@ public unsafe class ContainerTests
         var key = New(16);
         *(int*)key = 1;
         byte* a = QNode(key, 0, null, null), b = QNode(key, 0, null, null), root = QNode(key, 1, a, b), d = New(24);
-        var copy = (byte*)fkv((ayc*)root, (awi*)d);
+        var copy = (byte*)QMapNode_Copy((ayc*)root, (awi*)d);
         byte* ca = (byte*)W(copy, 4), cb = (byte*)W(copy, 8);
         Assert.True(W(d, 4) == 3 && W(key, 0) == 4 && W(copy, 0) == 1 && ca != a);
         Assert.True(W(ca, 0) == (int)copy && W(cb, 0) == (int)copy && W(cb, 16) == (int)key);
@@ -307,21 +307,21 @@ public unsafe class ContainerTests
         *(int*)(list + 12) = 3;
         for (int i = 0; i < 4; i++)
             *(int*)(list + 16 + 4 * i) = (int)key;
-        fkq(null, (QListData.Data*)list);
+        QList_Dealloc(null, (QListData.Data*)list);
         Assert.Equal(2, W(key, 0));
         var pos = New(4); // CList nodes: next +0, data +8
         *(int*)pos = (int)a;
         *(int*)a = (int)b;
-        Assert.True(fkp(null, (__POSITION**)pos) == a + 8 && W(pos, 0) == (int)b);
+        Assert.True(CList_GetNext(null, (__POSITION**)pos) == a + 8 && W(pos, 0) == (int)b);
 
         byte* v = New(12), e = New(48);
         e[40] = 7;
-        fma((std.ato*)v, (GDALColorEntry*)e, (GDALColorEntry*)(e + 40), default);
+        ColorEntryVectorAssignRange((std.ato*)v, (GDALColorEntry*)e, (GDALColorEntry*)(e + 40), default);
         int first = W(v, 0);
         Assert.True(W(v, 8) - first == 40 && W(v, 4) - first == 40);
-        fma((std.ato*)v, (GDALColorEntry*)(e + 24), (GDALColorEntry*)(e + 48), default);
+        ColorEntryVectorAssignRange((std.ato*)v, (GDALColorEntry*)(e + 24), (GDALColorEntry*)(e + 48), default);
         Assert.True(W(v, 0) == first && W(v, 4) - first == 24 && ((byte*)first)[16] == 7);
-        fma((std.ato*)v, (GDALColorEntry*)e, (GDALColorEntry*)(e + 48), default);
+        ColorEntryVectorAssignRange((std.ato*)v, (GDALColorEntry*)e, (GDALColorEntry*)(e + 48), default);
         Assert.Equal(56, W(v, 8) - W(v, 0)); // 5 grows by half to 7
 
         // Tree nodes (left +0, right +8, colour and head flag +12/+13, value +16) under a head.
@@ -332,20 +332,20 @@ public unsafe class ContainerTests
         var nodes = new int[3];
         for (int i = 0; i < 3; i++)
         {
-            byte* n = (byte*)fpk((std.fo*)tree, (std.alq*)(e + 32));
+            byte* n = (byte*)TreeBuyNodeWithValue((std.fo*)tree, (std.alq*)(e + 32));
             Assert.True(W(n, 8) == (int)head && W(n, 12) == 0 && n[24] == 7);
             nodes[i] = (int)n;
         }
         *(int*)nodes[0] = nodes[1];
         *(int*)(nodes[0] + 8) = nodes[2];
-        foz(null, null, (std.avr*)nodes[0]);
+        EraseTree(null, null, (std.avr*)nodes[0]);
         // Freed, the three nodes are the next three handed out.
-        Assert.Equal(nodes.OrderBy(n => n), new[] { 0, 1, 2 }.Select(i => (int)fjn(null, 1)).OrderBy(n => n));
+        Assert.Equal(nodes.OrderBy(n => n), new[] { 0, 1, 2 }.Select(i => (int)AllocateTreeNodes(null, 1)).OrderBy(n => n));
 
         var holder = New(8);
-        fng(fnh((std.bfd*)holder, null));
-        Assert.True(W(holder, 4) != 0 && (int)fnm(null, 100) % 32 == 0 && fnm(null, 0) == null);
-        Assert.Throws<OutOfMemoryException>(() => fnm(null, 97612894u));
+        StringMapTempNodeAllocate(InitStringMapTempNode((std.bfd*)holder, null));
+        Assert.True(W(holder, 4) != 0 && (int)AllocateStringMapNodes(null, 100) % 32 == 0 && AllocateStringMapNodes(null, 0) == null);
+        Assert.Throws<OutOfMemoryException>(() => AllocateStringMapNodes(null, 97612894u));
     }
 
     // A QVariant (data +0, type +8) holding a QString inline: the map copy counts one more
@@ -358,7 +358,7 @@ public unsafe class ContainerTests
         byte* node = QNode(key, 1, null, null);
         *(int*)(node + 16) = (int)text;
         *(int*)(node + 24) = 10;
-        fkv((ayc*)node, (awi*)New(24));
+        QMapNode_Copy((ayc*)node, (awi*)New(24));
         Assert.True(W(key, 0) == 2 && W(text, 0) == 2);
     }
 
@@ -376,15 +376,15 @@ public unsafe class ContainerTests
     public void PointerSlotsAreReadAndWrittenAsFourBytes()
     {
         int* s = (int*)New(12);
-        fkw((sbyte**)Slots(s), (sbyte**)(s + 1));
+        SwapCharPointers((sbyte**)Slots(s), (sbyte**)(s + 1));
         Assert.True(s[0] == 0x10002000 && s[1] == 0x10001000 && s[2] == 0x12345678);
-        Assert.True(flc((std.avr**)Slots(s), (std.avr**)(s + 1)) == (std.avr*)0x10001000 && s[1] == 0x10002000 && s[2] == 0x12345678);
-        Assert.True(fqa((std.avr**)Slots(s), (void**)(s + 1)) == (std.avr*)0x10001000 && s[0] == 0x10002000);
-        Assert.True(fmk((std.bfe**)Slots(s), (void**)(s + 1)) == (std.bfe*)0x10001000 && s[0] == 0x10002000);
-        Assert.True(flp((GDALColorEntry**)s) == (GDALColorEntry*)0x10002000 && fok((GDALColorEntry**)s) == (GDALColorEntry*)0x10002000);
-        Assert.True(fpo((std.bgv*)s) == (CPLString*)0x10002000 && UnwrapPointIterator((tagPOINT**)s) == (tagPOINT*)0x10002000);
+        Assert.True(ExchangeTreeNode((std.avr**)Slots(s), (std.avr**)(s + 1)) == (std.avr*)0x10001000 && s[1] == 0x10002000 && s[2] == 0x12345678);
+        Assert.True(ExchangeTreeNode((std.avr**)Slots(s), (void**)(s + 1)) == (std.avr*)0x10001000 && s[0] == 0x10002000);
+        Assert.True(ExchangeStringMapNode((std.bfe**)Slots(s), (void**)(s + 1)) == (std.bfe*)0x10001000 && s[0] == 0x10002000);
+        Assert.True(UnwrapColorEntryIterator((GDALColorEntry**)s) == (GDALColorEntry*)0x10002000 && LoadColorEntryPointer((GDALColorEntry**)s) == (GDALColorEntry*)0x10002000);
+        Assert.True(GetKeyTupleKey((std.bgv*)s) == (CPLString*)0x10002000 && UnwrapPointIterator((tagPOINT**)s) == (tagPOINT*)0x10002000);
         // A GDI object's handle at +4; a CDC's attribute DC follows its DC handle.
-        Assert.True(fsj((CGdiObject*)Slots(s)) == (void*)0x10002000 && ftc((CDC*)s) == (HDC__*)0x10002000);
+        Assert.True(CGdiObject_GetSafeHandle((CGdiObject*)Slots(s)) == (void*)0x10002000 && CDC_GetSafeHdc((CDC*)s) == (HDC__*)0x10002000);
         int* state = (int*)AfxGetModuleState();
         int app = state[1], next = state[2];
         state[2] = 0x12345678;
@@ -397,23 +397,23 @@ public unsafe class ContainerTests
     {
         var arr = (CObArray*)New(20);
         for (int i = 0; i < 10; i++)
-            Assert.Equal(i, frx(arr, (CObject*)(i + 100)));
-        Assert.True(fru(arr) == 10 && frv(arr) == 9 && W((void*)W(arr, 4), 36) == 109);
+            Assert.Equal(i, CObArray_Add(arr, (CObject*)(i + 100)));
+        Assert.True(CObArray_GetSize(arr) == 10 && CObArray_GetUpperBound(arr) == 9 && W((void*)W(arr, 4), 36) == 109);
         var sa = (CStringArray*)New(20);
         *(int*)((byte*)sa + 4) = (int)New(8);
         *(int*)((byte*)sa + 8) = 2;
-        Assert.True(fry(sa) == 1 && (int)frz(sa, 1) == W(sa, 4) + 4);
-        Assert.Throws<CInvalidArgException>(() => frz(sa, 2));
-        Assert.Throws<CInvalidArgException>(() => frz(sa, -1));
-        var r = dyh((CRect*)New(16), 10, 20, 70, 50);
-        Assert.True(frr(r) == 60 && frs(r) == 30 && (void*)frt(r) == r);
-        var pt = frp((CPoint*)New(8), 3, -4);
-        var t = frm((ATL.CTime*)New(8), 1L << 40);
+        Assert.True(CStringArray_GetUpperBound(sa) == 1 && (int)CStringArray_ElementAt(sa, 1) == W(sa, 4) + 4);
+        Assert.Throws<CInvalidArgException>(() => CStringArray_ElementAt(sa, 2));
+        Assert.Throws<CInvalidArgException>(() => CStringArray_ElementAt(sa, -1));
+        var r = CRect_Construct((CRect*)New(16), 10, 20, 70, 50);
+        Assert.True(CRect_Width(r) == 60 && CRect_Height(r) == 30 && (void*)CRect_ToLPRECT(r) == r);
+        var pt = CPoint_Construct((CPoint*)New(8), 3, -4);
+        var t = CTime_Construct((ATL.CTime*)New(8), 1L << 40);
         Assert.True(W(pt, 0) == 3 && W(pt, 4) == -4 && *(long*)t == 1L << 40);
-        fsh();
-        Assert.True(dvw != null && GetBitmapRegistry() == dvw);
-        fsf(); // fsg, registered for the exit, destroys it
+        InitializeBitmapRegistry();
+        Assert.True(bitmapRegistry != null && GetBitmapRegistry() == bitmapRegistry);
+        RegisterBitmapRegistryExit(); // DestroyBitmapRegistry, registered for the exit, destroys it
         RunAtExit();
-        Assert.True(dvw == null);
+        Assert.True(bitmapRegistry == null);
     }
 }

@@ -165,7 +165,7 @@ public unsafe class InstrumentDialogTests
     {
         byte* dialog = NewDialog(1280), video = dialog + 296;
         Item(dialog, 1, "Static");
-        Module1.hdl((CWnd*)video, 1u, (CWnd*)dialog);
+        Module1.CWnd_SubclassDlgItem((CWnd*)video, 1u, (CWnd*)dialog);
         *(double*)(video + 200) = 1.0;
         *(int*)(video + 132) = 1280;
         *(int*)(video + 136) = 960;
@@ -247,7 +247,7 @@ public unsafe class InstrumentDialogTests
         byte* dialog = NewVisionDialog();
         Window check = Item(dialog, 2), slider = Item(dialog, 3, "msctls_trackbar32");
         *(int*)(dialog + 536) = check.Handle;
-        Module1.hdl((CWnd*)(dialog + 760), 3u, (CWnd*)dialog);
+        Module1.CWnd_SubclassDlgItem((CWnd*)(dialog + 760), 3u, (CWnd*)dialog);
         instrument.FocusPosition = 1500;
 
         check.Check = 1;

@@ -252,7 +252,7 @@ public unsafe class SurveyDialogTests
         Assert.Equal(4, entityModifications[(int)station]);
 
         byte* target = (byte*)@new(92);
-        gys((ATL.avg*)(target + 88), 4)[0] = (sbyte)'P';
+        CSimpleStringT_GetBuffer((ATL.avg*)(target + 88), 4)[0] = (sbyte)'P';
         CTarget_Reset((CTarget*)target);
         Assert.Equal((3, 1, 2, 1, (short)1), (*(int*)(target + 4), *(int*)(target + 8), *(int*)(target + 12), *(int*)(target + 16), *(short*)(target + 72)));
         Assert.Equal(5000.0, *(double*)(target + 64));
@@ -264,7 +264,7 @@ public unsafe class SurveyDialogTests
     {
         byte* control = (byte*)@new(64);
         Item(dialog, id, className);
-        Assert.Equal(1, hdl((CWnd*)control, (uint)id, (CWnd*)dialog));
+        Assert.Equal(1, CWnd_SubclassDlgItem((CWnd*)control, (uint)id, (CWnd*)dialog));
         return control;
     }
 
@@ -308,7 +308,7 @@ public unsafe class SurveyDialogTests
         Assert.Equal(new[] { 0, 2 }, walked);
         CListCtrl_SetColumnWidth(listView, 0, 120);
         Assert.Equal(120, W(Of(listView)).ColumnWidths[0]);
-        var images = hcd(0x777);
+        var images = CImageList_FromHandle(0x777);
         Assert.True(CListCtrl_SetImageList(listView, images, 1) == null);
         Assert.True(CImageList_GetSafeHandle(CListCtrl_SetImageList(listView, null, 1)) == (_IMAGELIST*)0x777);
 
@@ -332,7 +332,7 @@ public unsafe class SurveyDialogTests
         Assert.Equal("OK", W(Of(button)).Text);
         CWnd_PostMessage(wnd, 0x0400, 7, 0);
         Assert.Equal(new uint[] { 7 }, TakePosted(Of(button)));
-        CWnd_SetFont(wnd, (CFont*)hak((void*)0x555), 1);
+        CWnd_SetFont(wnd, (CFont*)CGdiObject_FromHandle((void*)0x555), 1);
         CWnd_Invalidate(wnd, 1);
         Assert.Equal((0x555, 1), (W(Of(button)).Font, W(Of(button)).Invalidated));
         SetTimer(Of(button), 3, 100);
@@ -350,24 +350,24 @@ public unsafe class SurveyDialogTests
     public void GdiObjectsAreMadeAndAttachedAndDrawingAnswersSuccess()
     {
         var brush = (CBrush*)@new(8);
-        Assert.Equal(1, fss(brush, 5, 0xFF));
-        Assert.Equal(0, fss((CBrush*)@new(8), 6, 0));
+        Assert.Equal(1, CBrush_CreateHatchBrush(brush, 5, 0xFF));
+        Assert.Equal(0, CBrush_CreateHatchBrush((CBrush*)@new(8), 6, 0));
         int* logFont = (int*)@new(60);
         *logFont = -12;
         var font = (CFont*)@new(8);
-        Assert.Equal(1, fsw(font, (tagLOGFONTA*)logFont));
+        Assert.Equal(1, CFont_CreateFontIndirect(font, (tagLOGFONTA*)logFont));
         int* described = (int*)@new(60);
-        Assert.Equal(60, GetObject(fsj((CGdiObject*)font), 60, described));
+        Assert.Equal(60, GetObject(CGdiObject_GetSafeHandle((CGdiObject*)font), 60, described));
         Assert.Equal(-12, *described);
-        Assert.Equal(12, GetObject(fsj((CGdiObject*)brush), 60, described));
+        Assert.Equal(12, GetObject(CGdiObject_GetSafeHandle((CGdiObject*)brush), 60, described));
         Assert.Equal((2, 0xFF, 5), (described[0], described[1], described[2]));
         var region = (CRgn*)@new(8);
-        Assert.Equal(1, ftb(region, 0, 0, 10, 10));
-        Assert.Equal(0, GetObject(fsj((CGdiObject*)region), 60, described));
-        Assert.True(hak(fsj((CGdiObject*)brush)) == (CGdiObject*)brush);
+        Assert.Equal(1, CRgn_CreateRectRgn(region, 0, 0, 10, 10));
+        Assert.Equal(0, GetObject(CGdiObject_GetSafeHandle((CGdiObject*)region), 60, described));
+        Assert.True(CGdiObject_FromHandle(CGdiObject_GetSafeHandle((CGdiObject*)brush)) == (CGdiObject*)brush);
 
         var dc = (CDC*)@new(16);
-        Assert.Equal(1, ftd(dc, null));
+        Assert.Equal(1, CDC_CreateCompatibleDC(dc, null));
         var rect = (tagRECT*)@new(16);
         var points = (tagPOINT*)@new(24);
         Assert.Equal(6, CDC_Rectangle(dc, rect) + CDC_DrawEdge(dc, rect, 10, 15) + CDC_Polygon(dc, points, 3)
@@ -376,8 +376,8 @@ public unsafe class SurveyDialogTests
         Assert.Equal(0x123u, CDC_SetPixel(dc, 1, 1, 0x123));
         Assert.Equal(0, CDC_Rectangle((CDC*)@new(16), 0, 0, 1, 1));
 
-        var images = hcd(0x888);
-        Assert.Equal(0, CImageList_Add(images, fsx((HBITMAP__*)0x99), null));
+        var images = CImageList_FromHandle(0x888);
+        Assert.Equal(0, CImageList_Add(images, CBitmap_FromHandle((HBITMAP__*)0x99), null));
         Assert.Equal(1, CImageList_Add(images, CWinApp_LoadStandardIcon(null, (sbyte*)32516)));
         Assert.Equal(-1, CImageList_Add(images, (HICON__*)null));
     }

@@ -168,12 +168,12 @@ internal partial class Module1
 
     internal static unsafe void CWnd_OnKeyDown(CWnd* self, uint nChar, uint nRepCnt, uint nFlags)
     {
-        hdw(self);
+        CWnd_Default(self);
     }
 
     internal static unsafe void CWnd_OnKeyUp(CWnd* self, uint nChar, uint nRepCnt, uint nFlags)
     {
-        hdw(self);
+        CWnd_Default(self);
     }
 
     internal static unsafe void CWnd_DoDataExchange(CWnd* self, CDataExchange* pDX)
@@ -192,7 +192,7 @@ internal partial class Module1
 
     internal static unsafe int CDialog_Create(CDialog* self, uint nIDTemplate, CWnd* pParentWnd)
     {
-        return fue(self, (ushort)nIDTemplate, pParentWnd);
+        return CDialog_CreateFromTemplateName(self, (ushort)nIDTemplate, pParentWnd);
     }
 
     internal static unsafe int CButton_GetCheck(CButton* self)
@@ -307,17 +307,17 @@ internal partial class Module1
 
     internal static unsafe int COleDateTime_ConvertSystemTime(ATL.COleDateTime* self, _SYSTEMTIME* systimeSrc)
     {
-        return fqf(systimeSrc, (double*)self);
+        return AtlConvertSystemTimeToVariantTime(systimeSrc, (double*)self);
     }
 
     internal static unsafe CImageList* CListCtrl_SetImageList(CListCtrl* self, CImageList* pImageList, int nImageList)
     {
-        return hcd(SendMessageA(*(int*)((byte*)self + 32), 4099u, (uint)nImageList, (pImageList == null) ? 0 : *(int*)((byte*)pImageList + 4)));
+        return CImageList_FromHandle(SendMessageA(*(int*)((byte*)self + 32), 4099u, (uint)nImageList, (pImageList == null) ? 0 : *(int*)((byte*)pImageList + 4)));
     }
 
     internal static unsafe int CListCtrl_InsertItem(CListCtrl* self, int nItem, sbyte* lpszItem, int nImage)
     {
-        return fvt(self, 3u, nItem, lpszItem, 0u, 0u, nImage, 0);
+        return CListCtrl_InsertItem(self, 3u, nItem, lpszItem, 0u, 0u, nImage, 0);
     }
 
     internal static unsafe int CListCtrl_GetNextItem(CListCtrl* self, int nItem, int nFlags)
@@ -373,7 +373,7 @@ internal partial class Module1
 
     internal static unsafe void CSingleLock_Release(CSingleLock* self)
     {
-        hcv(self);
+        CSingleLock_Unlock(self);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -454,7 +454,7 @@ internal partial class Module1
 
     internal static unsafe sbyte* CCRS_GetName(CCRS* self)
     {
-        return gys((ATL.avg*)((byte*)self + 88), 0);
+        return CSimpleStringT_GetBuffer((ATL.avg*)((byte*)self + 88), 0);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -497,8 +497,8 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The bit must be 0..31. fxc runs after every change, including one that leaves the flags as
-    /// they were.
+    /// The bit must be 0..31. XEntity_SetModified runs after every change, including one that
+    /// leaves the flags as they were.
     /// </summary>
     internal static unsafe void CVisee_SetBit(CVisee* self, int bit, int doIt)
     {
@@ -510,7 +510,7 @@ internal partial class Module1
         {
             *(int*)((byte*)self + 276) &= ~(1 << bit);
         }
-        fxc((XEntity*)self);
+        XEntity_SetModified((XEntity*)self);
     }
 
     internal static unsafe int CVisee_TestBit(CVisee* self, int bit)
@@ -529,19 +529,19 @@ internal partial class Module1
         {
             *(short*)((byte*)self + 340) = (short)(~(1 << bit) & *(short*)((byte*)self + 340));
         }
-        fxc((XEntity*)self);
+        XEntity_SetModified((XEntity*)self);
     }
 
     internal static unsafe void GenericSensorProperties_Clear(GenericSensorProperties* self)
     {
         // Empties all seven strings, then clears the flag at 28.
-        gyt((ATL.avg*)self);
-        gyt((ATL.avg*)((byte*)self + 4));
-        gyt((ATL.avg*)((byte*)self + 8));
-        gyt((ATL.avg*)((byte*)self + 12));
-        gyt((ATL.avg*)((byte*)self + 16));
-        gyt((ATL.avg*)((byte*)self + 20));
-        gyt((ATL.avg*)((byte*)self + 24));
+        CSimpleStringT_Empty((ATL.avg*)self);
+        CSimpleStringT_Empty((ATL.avg*)((byte*)self + 4));
+        CSimpleStringT_Empty((ATL.avg*)((byte*)self + 8));
+        CSimpleStringT_Empty((ATL.avg*)((byte*)self + 12));
+        CSimpleStringT_Empty((ATL.avg*)((byte*)self + 16));
+        CSimpleStringT_Empty((ATL.avg*)((byte*)self + 20));
+        CSimpleStringT_Empty((ATL.avg*)((byte*)self + 24));
         *(bool*)((byte*)self + 28) = false;
     }
 
@@ -560,7 +560,7 @@ internal partial class Module1
         *(double*)((byte*)self + 64) = 5000.0;
         *(short*)((byte*)self + 72) = 1;
         *(double*)((byte*)self + 80) = 0.0;
-        gyt((ATL.avg*)((byte*)self + 88));
+        CSimpleStringT_Empty((ATL.avg*)((byte*)self + 88));
     }
 
     internal static unsafe sbyte* CRS232_GetPortName(CRS232* self)
@@ -645,16 +645,16 @@ internal partial class Module1
 
     internal static unsafe int CDialogPlageDeRecherche_OnInitDialog(CDialogPlageDeRecherche* self)
     {
-        hhc((GEntryFieldCluster*)((byte*)self + 172), 2645, *(int*)((byte*)self + 552));
-        hhc((GEntryFieldCluster*)((byte*)self + 172), 2783, *(int*)((byte*)self + 556));
+        GEntryFieldCluster_SetValue((GEntryFieldCluster*)((byte*)self + 172), 2645, *(int*)((byte*)self + 552));
+        GEntryFieldCluster_SetValue((GEntryFieldCluster*)((byte*)self + 172), 2783, *(int*)((byte*)self + 556));
         // The entry-field values at 552 and 556 are loaded before the base dialog init. The spin
         // controls are subclassed and given a range only after it returns.
-        int result = haz((GDialog*)self);
-        hdl((CWnd*)((byte*)self + 296), 2393u, (CWnd*)self);
+        int result = GDialog_OnInitDialog((GDialog*)self);
+        CWnd_SubclassDlgItem((CWnd*)((byte*)self + 296), 2393u, (CWnd*)self);
         // Sets the spin range to 0..400. This only holds while the lower limit in the high word is
         // 0.
         SendMessageA(*(int*)((byte*)self + 328), 1125u, 0u, 400);
-        hdl((CWnd*)((byte*)self + 424), 2394u, (CWnd*)self);
+        CWnd_SubclassDlgItem((CWnd*)((byte*)self + 424), 2394u, (CWnd*)self);
         // Sets the second spin range to 0..200, built the same way.
         SendMessageA(*(int*)((byte*)self + 456), 1125u, 0u, 200);
         return result;
@@ -662,7 +662,7 @@ internal partial class Module1
 
     internal static unsafe BitmapRegistry* GetBitmapRegistry()
     {
-        return dvw;
+        return bitmapRegistry;
     }
 
     internal static unsafe void CConnectTrimbleDialog_DoDataExchange(CConnectTrimbleDialog* self, CDataExchange* pDX)
@@ -672,10 +672,10 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* CConnectTrimbleDialog_GetMessageMap(CConnectTrimbleDialog* self)
     {
-        return fzb();
+        return CConnectTrimbleDialog_GetThisMessageMap();
     }
 
-    internal static unsafe AFX_MSGMAP* fzb() => ThisMessageMap();
+    internal static unsafe AFX_MSGMAP* CConnectTrimbleDialog_GetThisMessageMap() => ThisMessageMap();
 
     internal static unsafe void CTemperaturePressionDialog_Compute(CTemperaturePressionDialog* self)
     {
@@ -684,22 +684,22 @@ internal partial class Module1
 
     internal static unsafe void CTemperaturePressionDialog_OnOK(CTemperaturePressionDialog* self)
     {
-        hbb((GDialog*)self);
+        GDialog_OnOK((GDialog*)self);
     }
 
     internal static unsafe AFX_MSGMAP* CTemperaturePressionDialog_GetMessageMap(CTemperaturePressionDialog* self)
     {
-        return fzk();
+        return CTemperaturePressionDialog_GetThisMessageMap();
     }
 
-    internal static unsafe AFX_MSGMAP* fzk() => ThisMessageMap();
+    internal static unsafe AFX_MSGMAP* CTemperaturePressionDialog_GetThisMessageMap() => ThisMessageMap();
 
     internal static unsafe AFX_MSGMAP* CConfigureTargetTrimble_GetMessageMap(CConfigureTargetTrimble* self)
     {
-        return fzt();
+        return CConfigureTargetTrimble_GetThisMessageMap();
     }
 
-    internal static unsafe AFX_MSGMAP* fzt() => ThisMessageMap();
+    internal static unsafe AFX_MSGMAP* CConfigureTargetTrimble_GetThisMessageMap() => ThisMessageMap();
 
     internal static unsafe void CChoixTargetTrimble_GetSelection(CChoixTargetTrimble* self)
     {
@@ -711,67 +711,67 @@ internal partial class Module1
     {
         // Passes the character code for the key: '0'..'9' are 48..57, Back is 8, Clear is 12 and
         // '-' is 45.
-        fzx(self, 48);
+        CChoixTargetTrimble_OnKey(self, 48);
     }
 
     internal static unsafe void CChoixTargetTrimble_OnKey1(CChoixTargetTrimble* self)
     {
-        fzx(self, 49);
+        CChoixTargetTrimble_OnKey(self, 49);
     }
 
     internal static unsafe void CChoixTargetTrimble_OnKey2(CChoixTargetTrimble* self)
     {
-        fzx(self, 50);
+        CChoixTargetTrimble_OnKey(self, 50);
     }
 
     internal static unsafe void CChoixTargetTrimble_OnKey3(CChoixTargetTrimble* self)
     {
-        fzx(self, 51);
+        CChoixTargetTrimble_OnKey(self, 51);
     }
 
     internal static unsafe void CChoixTargetTrimble_OnKey4(CChoixTargetTrimble* self)
     {
-        fzx(self, 52);
+        CChoixTargetTrimble_OnKey(self, 52);
     }
 
     internal static unsafe void CChoixTargetTrimble_OnKey5(CChoixTargetTrimble* self)
     {
-        fzx(self, 53);
+        CChoixTargetTrimble_OnKey(self, 53);
     }
 
     internal static unsafe void CChoixTargetTrimble_OnKey6(CChoixTargetTrimble* self)
     {
-        fzx(self, 54);
+        CChoixTargetTrimble_OnKey(self, 54);
     }
 
     internal static unsafe void CChoixTargetTrimble_OnKey7(CChoixTargetTrimble* self)
     {
-        fzx(self, 55);
+        CChoixTargetTrimble_OnKey(self, 55);
     }
 
     internal static unsafe void CChoixTargetTrimble_OnKey8(CChoixTargetTrimble* self)
     {
-        fzx(self, 56);
+        CChoixTargetTrimble_OnKey(self, 56);
     }
 
     internal static unsafe void CChoixTargetTrimble_OnKey9(CChoixTargetTrimble* self)
     {
-        fzx(self, 57);
+        CChoixTargetTrimble_OnKey(self, 57);
     }
 
     internal static unsafe void CChoixTargetTrimble_OnKeyBack(CChoixTargetTrimble* self)
     {
-        fzx(self, 8);
+        CChoixTargetTrimble_OnKey(self, 8);
     }
 
     internal static unsafe void CChoixTargetTrimble_OnKeyClear(CChoixTargetTrimble* self)
     {
-        fzx(self, 12);
+        CChoixTargetTrimble_OnKey(self, 12);
     }
 
     internal static unsafe void CChoixTargetTrimble_OnKeyMinus(CChoixTargetTrimble* self)
     {
-        fzx(self, 45);
+        CChoixTargetTrimble_OnKey(self, 45);
     }
 
     internal static unsafe void CChoixTargetTrimble_OnItemActivate(CChoixTargetTrimble* self, tagNMHDR* pNotifyStruct, int* result)
@@ -781,7 +781,7 @@ internal partial class Module1
         int item = *(int*)((byte*)pNotifyStruct + 12);
         if (item >= 0)
         {
-            gan(self, item);
+            CChoixTargetTrimble_ChooseTarget(self, item);
         }
         else
         {
@@ -792,20 +792,20 @@ internal partial class Module1
 
     internal static unsafe void CChoixTargetTrimble_OnClose(CChoixTargetTrimble* self)
     {
-        hdi((CWnd*)((byte*)self + 312));
-        hba((GDialog*)self);
+        CWnd_UnsubclassWindow((CWnd*)((byte*)self + 312));
+        GDialog_OnCancel((GDialog*)self);
     }
 
     internal static unsafe AFX_MSGMAP* CChoixTargetTrimble_GetMessageMap(CChoixTargetTrimble* self)
     {
-        return gax();
+        return CChoixTargetTrimble_GetThisMessageMap();
     }
 
-    internal static unsafe AFX_MSGMAP* gax() => ThisMessageMap();
+    internal static unsafe AFX_MSGMAP* CChoixTargetTrimble_GetThisMessageMap() => ThisMessageMap();
 
     internal static unsafe void CSensorStatut_Release(CSensorStatut* self)
     {
-        guu((ATL.gi*)((byte*)self + 4));
+        CStringT_Destroy((ATL.gi*)((byte*)self + 4));
     }
 
     internal static unsafe int CGPSTrimbleBaseDialog_Close(CGPSTrimbleBaseDialog* self)
@@ -813,7 +813,7 @@ internal partial class Module1
         // Timer 100 is stopped before the window is destroyed, so no timer message is delivered
         // for this dialog after that.
         KillTimer(*(int*)((byte*)self + 32), 100u);
-        return hdn((CWnd*)self);
+        return CWnd_DestroyWindow((CWnd*)self);
     }
 
     internal static unsafe void CGPSTrimbleBaseDialog_UpdateControls(CGPSTrimbleBaseDialog* self)
@@ -837,22 +837,22 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* CGPSTrimbleBaseDialog_GetMessageMap(CGPSTrimbleBaseDialog* self)
     {
-        return gbx();
+        return CGPSTrimbleBaseDialog_GetThisMessageMap();
     }
 
-    internal static unsafe AFX_MSGMAP* gbx() => ThisMessageMap();
+    internal static unsafe AFX_MSGMAP* CGPSTrimbleBaseDialog_GetThisMessageMap() => ThisMessageMap();
 
     internal static unsafe int CGPSTrimbleRTKDialog_Close(CGPSTrimbleRTKDialog* self)
     {
-        return hdn((CWnd*)self);
+        return CWnd_DestroyWindow((CWnd*)self);
     }
 
     internal static unsafe AFX_MSGMAP* CGPSTrimbleRTKDialog_GetMessageMap(CGPSTrimbleRTKDialog* self)
     {
-        return gcg();
+        return CGPSTrimbleRTKDialog_GetThisMessageMap();
     }
 
-    internal static unsafe AFX_MSGMAP* gcg() => ThisMessageMap();
+    internal static unsafe AFX_MSGMAP* CGPSTrimbleRTKDialog_GetThisMessageMap() => ThisMessageMap();
 
     internal static unsafe void CGPSTrimbleEnregistrerPosDialog_UpdateControls(CGPSTrimbleEnregistrerPosDialog* self)
     {
@@ -881,10 +881,10 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* CGPSTrimbleEnregistrerPosDialog_GetMessageMap(CGPSTrimbleEnregistrerPosDialog* self)
     {
-        return gcq();
+        return CGPSTrimbleEnregistrerPosDialog_GetThisMessageMap();
     }
 
-    internal static unsafe AFX_MSGMAP* gcq() => ThisMessageMap();
+    internal static unsafe AFX_MSGMAP* CGPSTrimbleEnregistrerPosDialog_GetThisMessageMap() => ThisMessageMap();
 
     internal static unsafe void CGPSTrimbleFileSystemDialog_Reset(CGPSTrimbleFileSystemDialog* self)
     {
@@ -892,10 +892,10 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* CGPSTrimbleFileSystemDialog_GetMessageMap(CGPSTrimbleFileSystemDialog* self)
     {
-        return gda();
+        return CGPSTrimbleFileSystemDialog_GetThisMessageMap();
     }
 
-    internal static unsafe AFX_MSGMAP* gda() => ThisMessageMap();
+    internal static unsafe AFX_MSGMAP* CGPSTrimbleFileSystemDialog_GetThisMessageMap() => ThisMessageMap();
 
     internal static unsafe void CNivelleTrimbleDialog_OnOK(CNivelleTrimbleDialog* self)
     {
@@ -908,7 +908,7 @@ internal partial class Module1
         // The handler is removed with a new delegate for the same object and method. Delegate
         // equality matches that pair, so the subscription made earlier is removed.
         TiltRootGet((bzv*)((byte*)self + 496)).TiltChanged -= new System.EventHandler<Trimble.Ssi.Interfaces.Tilt.TiltChangedEventArgs>(TiltCallbackRootGet((bzu*)((byte*)self + 500)).OnTiltChanged);
-        hbb((GDialog*)self);
+        GDialog_OnOK((GDialog*)self);
     }
 
     internal static unsafe void CNivelleTrimbleDialog_OnCancel(CNivelleTrimbleDialog* self)
@@ -918,15 +918,15 @@ internal partial class Module1
         TiltRootGet((bzv*)((byte*)self + 496)).StopStreamingTiltValues();
         Sleep(1500u);
         TiltRootGet((bzv*)((byte*)self + 496)).TiltChanged -= new System.EventHandler<Trimble.Ssi.Interfaces.Tilt.TiltChangedEventArgs>(TiltCallbackRootGet((bzu*)((byte*)self + 500)).OnTiltChanged);
-        hba((GDialog*)self);
+        GDialog_OnCancel((GDialog*)self);
     }
 
     internal static unsafe AFX_MSGMAP* CNivelleTrimbleDialog_GetMessageMap(CNivelleTrimbleDialog* self)
     {
-        return gdm();
+        return CNivelleTrimbleDialog_GetThisMessageMap();
     }
 
-    internal static unsafe AFX_MSGMAP* gdm() => ThisMessageMap();
+    internal static unsafe AFX_MSGMAP* CNivelleTrimbleDialog_GetThisMessageMap() => ThisMessageMap();
 
     internal static unsafe void CJoystickTrimble5600Dialog_SetTrackLight(CJoystickTrimble5600Dialog* self, Trimble.Ssi.Interfaces.TotalStation.TrackLightState tracklightState)
     {
@@ -947,10 +947,10 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* CJoystickTrimble5600Dialog_GetMessageMap(CJoystickTrimble5600Dialog* self)
     {
-        return gdy();
+        return CJoystickTrimble5600Dialog_GetThisMessageMap();
     }
 
-    internal static unsafe AFX_MSGMAP* gdy() => ThisMessageMap();
+    internal static unsafe AFX_MSGMAP* CJoystickTrimble5600Dialog_GetThisMessageMap() => ThisMessageMap();
 
     internal static unsafe void CJoystickTrimbleDialog_OnKeyDown(CJoystickTrimbleDialog* self, uint nChar, uint nRepCnt, uint nFlags)
     {
@@ -978,20 +978,21 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The program's one bitmap registry: the global that the module's initialiser (fsh, through
-    /// dzq) makes and its exit destructor (fsg, registered by fsf) frees.
+    /// The program's one bitmap registry: the global that the module's initialiser
+    /// (InitializeBitmapRegistry, through ConstructBitmapRegistry) makes and its exit destructor
+    /// (DestroyBitmapRegistry, registered by RegisterBitmapRegistryExit) frees.
     /// </summary>
-    internal static unsafe BitmapRegistry* dvw;
+    internal static unsafe BitmapRegistry* bitmapRegistry;
 
-    internal static unsafe void dzq()
+    internal static unsafe void ConstructBitmapRegistry()
     {
-        dvw = (BitmapRegistry*)fsa((uint)sizeof(BitmapRegistry));
+        bitmapRegistry = (BitmapRegistry*)CObject_New((uint)sizeof(BitmapRegistry));
     }
 
-    internal static unsafe void fsg()
+    internal static unsafe void DestroyBitmapRegistry()
     {
-        delete(dvw, (uint)sizeof(BitmapRegistry));
-        dvw = null;
+        delete(bitmapRegistry, (uint)sizeof(BitmapRegistry));
+        bitmapRegistry = null;
     }
 
     /// <summary>
@@ -1004,7 +1005,7 @@ internal partial class Module1
     /// XEntity's modified notification: counts one more change of the entity. Instrument events
     /// call it from their own threads, hence the lock.
     /// </summary>
-    internal static unsafe void fxc(XEntity* self)
+    internal static unsafe void XEntity_SetModified(XEntity* self)
     {
         lock (entityModifications)
         {
@@ -1018,7 +1019,7 @@ internal partial class Module1
     /// Back (8) removes that selection or else the character before the caret, and Clear (12)
     /// empties the edit. The new caret is kept there for the next key.
     /// </summary>
-    internal static unsafe void fzx(CChoixTargetTrimble* self, int ch)
+    internal static unsafe void CChoixTargetTrimble_OnKey(CChoixTargetTrimble* self, int ch)
     {
         int start = *(int*)((byte*)self + 300);
         int end = *(int*)((byte*)self + 304);
@@ -1049,10 +1050,10 @@ internal partial class Module1
     /// Chooses target number item: the edit shows the number, and the dialog ends through
     /// GDialog's OK path.
     /// </summary>
-    internal static unsafe void gan(CChoixTargetTrimble* self, int item)
+    internal static unsafe void CChoixTargetTrimble_ChooseTarget(CChoixTargetTrimble* self, int item)
     {
         SetWindowNumber(*(int*)((byte*)self + 344), item);
-        hbb((GDialog*)self);
+        GDialog_OnOK((GDialog*)self);
     }
 
     /// <summary>
@@ -1096,7 +1097,7 @@ internal partial class Module1
     /// since the derived dialogs keep their own fields from 296 on) shows its value in the dialog
     /// item of its id. TRUE lets the focus go to the first control.
     /// </summary>
-    internal static unsafe int haz(GDialog* self)
+    internal static unsafe int GDialog_OnInitDialog(GDialog* self)
     {
         lock (entryFields)
         {
@@ -1114,7 +1115,7 @@ internal partial class Module1
     /// <summary>
     /// GDialog::OnCancel: the dialog ends with IDCANCEL.
     /// </summary>
-    internal static unsafe void hba(GDialog* self)
+    internal static unsafe void GDialog_OnCancel(GDialog* self)
     {
         EndDialog(*(int*)((byte*)self + 32), 2);
     }
@@ -1122,7 +1123,7 @@ internal partial class Module1
     /// <summary>
     /// GDialog::OnOK: the dialog ends with IDOK once its values validate; otherwise it stays open.
     /// </summary>
-    internal static unsafe void hbb(GDialog* self)
+    internal static unsafe void GDialog_OnOK(GDialog* self)
     {
         if (GDialog_Validate(self) != 0)
         {
@@ -1134,7 +1135,7 @@ internal partial class Module1
     /// GEntryFieldCluster::SetValue: the cluster keeps the value of its entry field id until its
     /// dialog shows it.
     /// </summary>
-    internal static unsafe void hhc(GEntryFieldCluster* self, int id, int value)
+    internal static unsafe void GEntryFieldCluster_SetValue(GEntryFieldCluster* self, int id, int value)
     {
         lock (entryFields)
         {

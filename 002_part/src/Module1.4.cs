@@ -490,8 +490,9 @@ internal partial class Module1
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal unsafe static bool StringEquals(ATL.gi* str1, sbyte* psz2)
     {
-        // gzo returns 0 for equal strings, so any nonzero result means the strings differ.
-        return gzo(str1, psz2) == 0;
+        // CStringT_Compare returns 0 for equal strings, so any nonzero result means the strings
+        // differ.
+        return CStringT_Compare(str1, psz2) == 0;
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal unsafe static bool SentryIsOk(std.asw.sentry* self)
@@ -540,37 +541,37 @@ internal partial class Module1
         // Offset 60 is a one-byte buffer inside the object; the current get area is saved at
         // offsets 80 and 84 only if it is not already that buffer, so a second call does not
         // overwrite the saved area with the one-byte one.
-        if ((nint)gzk((std.StreamBuffer*)self) != (nint)ptr)
+        if ((nint)GetBackPosition((std.StreamBuffer*)self) != (nint)ptr)
         {
-            *(int*)((nint)self + 80) = gzk((std.StreamBuffer*)self);
-            *(int*)((nint)self + 84) = gzh((std.StreamBuffer*)self);
+            *(int*)((nint)self + 80) = (int)GetBackPosition((std.StreamBuffer*)self);
+            *(int*)((nint)self + 84) = (int)GetEndPosition((std.StreamBuffer*)self);
         }
         // The get area becomes the single byte from offset 60 up to offset 61.
-        haa((std.StreamBuffer*)self, (sbyte*)ptr, (sbyte*)ptr, (sbyte*)((nint)self + 61));
+        SetGetArea((std.StreamBuffer*)self, (sbyte*)ptr, (sbyte*)ptr, (sbyte*)((nint)self + 61));
     }
     internal unsafe static void FileBufferResetBack(std.FileBuffer* self)
     {
         // The get area is restored only while it still points at the one-byte buffer at offset 60;
         // otherwise nothing changes.
-        if ((nint)gzk((std.StreamBuffer*)self) == (nint)self + 60)
+        if ((nint)GetBackPosition((std.StreamBuffer*)self) == (nint)self + 60)
         {
             int num = *(int*)((nint)self + 80);
             // The saved value from offset 80 is used for both the first and the next pointer, and
             // the end comes from offset 84.
-            haa((std.StreamBuffer*)self, num, num, *(int*)((nint)self + 84));
+            SetGetArea((std.StreamBuffer*)self, num, num, *(int*)((nint)self + 84));
         }
     }
     internal unsafe static void FileBufferInitConverter(std.FileBuffer* self, std.ath* _Newcvt)
     {
-        // When gxz reports true for the converter, offset 56 is cleared and gzz is skipped, so no
-        // converter is kept.
+        // When AlwaysNoConversion reports true for the converter, offset 56 is cleared and
+        // InitStreamBuffer is skipped, so no converter is kept.
         if (AlwaysNoConversion((std.codecvt_base*)_Newcvt))
         {
             *(int*)((nint)self + 56) = 0;
             return;
         }
         *(int*)((nint)self + 56) = (int)_Newcvt;
-        // gzz is called only after the converter is stored at offset 56.
+        // InitStreamBuffer is called only after the converter is stored at offset 56.
         InitStreamBuffer((std.StreamBuffer*)self);
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -628,15 +629,17 @@ internal partial class Module1
     }
     internal unsafe static tagPOINT* PointAllocatorAllocate(std.cav* allocator, uint _Count)
     {
-        // A count above the limit calls edz before the multiplication below could overflow a uint.
+        // A count above the limit calls ThrowBadArrayNewLength before the multiplication below
+        // could overflow a uint.
         if (_Count > 536870911u)
-            edz();
+            ThrowBadArrayNewLength();
         uint num = _Count * 8u;
         void* result;
-        // Requests of 4096 bytes or more go through fme, and smaller ones go through new.
+        // Requests of 4096 bytes or more go through AllocateManuallyVectorAligned, and smaller ones
+        // go through new.
         if (num >= 4096u)
         {
-            result = fme(num);
+            result = AllocateManuallyVectorAligned(num);
         }
         else
         {
@@ -666,8 +669,8 @@ internal partial class Module1
     }
     internal unsafe static void BeamArrayRemoveAll(bzf* self)
     {
-        // This resizes the array to 0 through gqp.
-        gqp(self, 0, -1);
+        // This resizes the array to 0 through BeamArraySetSize.
+        BeamArraySetSize(self, 0, -1);
     }
     internal unsafe static CTrimbleVisionDialog.Beam* BeamArrayElementAt(bzf* self, int nIndex)
     {
@@ -691,7 +694,7 @@ internal partial class Module1
         // The current size is the index where the new element goes, so the return value is the new
         // element's index.
         int num = *(int*)((nint)self + 8);
-        gqq(self, num, newElement);
+        BeamArraySetAtGrow(self, num, newElement);
         return num;
     }
     internal unsafe static void BeamArraySerialize(bzf* self, CArchive* archive)
@@ -700,15 +703,15 @@ internal partial class Module1
         // otherwise it is read, and the array is resized to that count before the elements are
         // transferred.
         if ((*(int*)((nint)archive + 24) & 1) == 0)
-            gxd(archive, (uint)(*(int*)((nint)self + 8)));
+            CArchive_WriteCount(archive, (uint)(*(int*)((nint)self + 8)));
         else
         {
-            uint num = gxc(archive);
-            gqp(self, (int)num, -1);
+            uint num = CArchive_ReadCount(archive);
+            BeamArraySetSize(self, (int)num, -1);
         }
         // The elements are transferred only after the count step, so on load the storage already
         // holds the right number of elements.
-        gqu(archive, *(int*)((nint)self + 4), *(int*)((nint)self + 8));
+        SerializeBeamElements(archive, *(int*)((nint)self + 4), *(int*)((nint)self + 8));
     }
     internal unsafe static int CameraIdArrayGetSize(cbe* self)
     {
@@ -733,21 +736,21 @@ internal partial class Module1
     internal unsafe static int CameraIdArrayAdd(cbe* self, CTrimbleVisionDialog.CameraId* newElement)
     {
         int num = *(int*)((nint)self + 8);
-        gqs(self, num, newElement);
+        CameraIdArraySetAtGrow(self, num, newElement);
         return num;
     }
     internal unsafe static void CameraIdArraySerialize(cbe* self, CArchive* archive)
     {
-        // This follows the same count-then-elements order as BeamArraySerialize, using gqr for
-        // resizing and gqv for the elements.
+        // This follows the same count-then-elements order as BeamArraySerialize, using
+        // CameraIdArraySetSize for resizing and SerializeCameraIdElements for the elements.
         if ((*(int*)((nint)archive + 24) & 1) == 0)
-            gxd(archive, (uint)(*(int*)((nint)self + 8)));
+            CArchive_WriteCount(archive, (uint)(*(int*)((nint)self + 8)));
         else
         {
-            uint num = gxc(archive);
-            gqr(self, (int)num, -1);
+            uint num = CArchive_ReadCount(archive);
+            CameraIdArraySetSize(self, (int)num, -1);
         }
-        gqv(archive, *(int*)((nint)self + 4), *(int*)((nint)self + 8));
+        SerializeCameraIdElements(archive, *(int*)((nint)self + 4), *(int*)((nint)self + 8));
     }
     internal unsafe static double* ForwardDouble(double* _Arg)
     {
@@ -834,7 +837,7 @@ internal partial class Module1
     }
     internal unsafe static tagPOINT* UninitializedMovePoints(tagPOINT* _First, tagPOINT* _Last, tagPOINT* _Dest, std.cav* _Al)
     {
-        gqz(_First, _Last, _Dest);
+        CopyMemmovePoints(_First, _Last, _Dest);
         // The return value is _Dest advanced by the number of points moved; for example, 5 points
         // moved to 0x2000 return 0x2028.
         return (tagPOINT*)((((nint)_Last - (nint)_First) >> 3) * 8 + (nint)_Dest);

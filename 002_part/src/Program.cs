@@ -15,8 +15,8 @@ internal static class Program
     {
         // As the C runtime's start-up does: the module's globals are made, and their destructors
         // registered for the exit.
-        Module1.fsh();
-        Module1.fsf();
+        Module1.InitializeBitmapRegistry();
+        Module1.RegisterBitmapRegistryExit();
 
         // The application object holds its document at +0xBAC; the main receiver info is embedded
         // in the document at +0xB90, the localisation one at +0x38E8.
