@@ -63,10 +63,10 @@ internal partial class Module1
         return (byte*)(uint)*(int*)((nint)self + 4) + nIndex * elementSize;
     }
 
-    internal static unsafe void BeamArraySetSize(bzf* self, int nNewSize, int nGrowBy) => ArraySetSize(self, nNewSize, nGrowBy, 8);
-    internal static unsafe void CameraIdArraySetSize(cbe* self, int nNewSize, int nGrowBy) => ArraySetSize(self, nNewSize, nGrowBy, 4);
-    internal static unsafe void BeamArraySetAtGrow(bzf* self, int nIndex, CTrimbleVisionDialog.Beam* newElement) => *(long*)ArraySetAtGrow(self, nIndex, 8) = *(long*)newElement;
-    internal static unsafe void CameraIdArraySetAtGrow(cbe* self, int nIndex, CTrimbleVisionDialog.CameraId* newElement) => *(int*)ArraySetAtGrow(self, nIndex, 4) = *(int*)newElement;
+    internal static unsafe void BeamArraySetSize(BeamArray* self, int nNewSize, int nGrowBy) => ArraySetSize(self, nNewSize, nGrowBy, 8);
+    internal static unsafe void CameraIdArraySetSize(CameraIdArray* self, int nNewSize, int nGrowBy) => ArraySetSize(self, nNewSize, nGrowBy, 4);
+    internal static unsafe void BeamArraySetAtGrow(BeamArray* self, int nIndex, CTrimbleVisionDialog.Beam* newElement) => *(long*)ArraySetAtGrow(self, nIndex, 8) = *(long*)newElement;
+    internal static unsafe void CameraIdArraySetAtGrow(CameraIdArray* self, int nIndex, CTrimbleVisionDialog.CameraId* newElement) => *(int*)ArraySetAtGrow(self, nIndex, 4) = *(int*)newElement;
     internal static unsafe void CObArray_SetAtGrow(CObArray* self, int nIndex, CObject* newElement) => *(int*)ArraySetAtGrow(self, nIndex, 4) = (int)newElement;
 
     // SerializeElements of plain values copies their bytes: a CameraId is one 4-byte value, a
@@ -149,7 +149,7 @@ internal partial class Module1
     }
 
     /// <summary>GetBuffer: the characters, with room for at least `nMinBufferLength` of them.</summary>
-    internal static unsafe sbyte* CSimpleStringT_GetBuffer(ATL.avg* self, int nMinBufferLength)
+    internal static unsafe sbyte* CSimpleStringT_GetBuffer(ATL.CSimpleStringT* self, int nMinBufferLength)
     {
         sbyte* chars = (sbyte*)(uint)*(int*)self;
         int length = 0;
@@ -168,7 +168,7 @@ internal partial class Module1
     }
 
     /// <summary>Empty: gives the characters back to the manager.</summary>
-    internal static unsafe void CSimpleStringT_Empty(ATL.avg* self)
+    internal static unsafe void CSimpleStringT_Empty(ATL.CSimpleStringT* self)
     {
         int chars = *(int*)self;
         if (chars != 0)
@@ -176,10 +176,10 @@ internal partial class Module1
         *(int*)self = 0;
     }
 
-    internal static unsafe void CStringT_Destroy(ATL.gi* self) => CSimpleStringT_Empty((ATL.avg*)self);
+    internal static unsafe void CStringT_Destroy(ATL.CStringT* self) => CSimpleStringT_Empty((ATL.CSimpleStringT*)self);
 
     /// <summary>Compare with a C string: below, at or above zero as strcmp.</summary>
-    internal static unsafe int CStringT_Compare(ATL.gi* self, sbyte* psz)
+    internal static unsafe int CStringT_Compare(ATL.CStringT* self, sbyte* psz)
     {
         byte* chars = (byte*)(uint)*(int*)self;
         if (chars == null)

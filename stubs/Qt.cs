@@ -12,7 +12,7 @@ internal partial class Module1
     /// QMapData::createNode: a cleared 32-byte node holding copies of the key (+12) and the
     /// 16-byte value (+16), hung under `parent` on the side `left` says, and counted.
     /// </summary>
-    internal static unsafe ayc* QMapData_CreateNode(awi* d, QString* key, QVariant* value, int parent, bool left)
+    internal static unsafe QMapNode* QMapData_CreateNode(QMapData* d, QString* key, QVariant* value, int parent, bool left)
     {
         byte* node = (byte*)@new(32u);
         for (int i = 0; i < 32; i++)
@@ -40,7 +40,7 @@ internal partial class Module1
             *(int*)((nint)(uint)*(int*)value + 4) += 1;
         else if ((type & 0x3FFFFFFFu) - 8u <= 5u)
             ShareData((int*)(uint)*(int*)value);
-        return (ayc*)node;
+        return (QMapNode*)node;
     }
 
     /// <summary>One more reference on implicitly shared data; static and unsharable data have none.</summary>

@@ -137,7 +137,7 @@ internal partial class Module1
     /// vector&lt;GDALColorEntry&gt;::_Clear_and_reserve_geometric: drops the entries and their
     /// block, then buys a block grown by ColorEntryVectorCalculateGrowth's rule.
     /// </summary>
-    internal static unsafe void ColorEntryVectorClearAndReserveGeometric(std.ato* self, uint newSize)
+    internal static unsafe void ColorEntryVectorClearAndReserveGeometric(std.ColorEntryVector* self, uint newSize)
     {
         if (newSize > ColorEntryVectorMaxSize(self))
             ThrowLengthError();
@@ -146,19 +146,19 @@ internal partial class Module1
         ChangeVectorStorage(self, AllocateBytes(newCapacity * 8u), 0u, newCapacity * 8u);
     }
 
-    internal static unsafe std.avr* AllocateTreeNodes(std.awv* al, uint count) => (std.avr*)AllocateBytes(GetSizeOfTreeNodes(count));
+    internal static unsafe std.TreeNode* AllocateTreeNodes(std.TreeNodeAllocator* al, uint count) => (std.TreeNode*)AllocateBytes(GetSizeOfTreeNodes(count));
 
     /// <summary>
     /// Buys a 32-byte tree node through the holder helpers (allocator +0, node +4): links all
     /// pointing at the head, red (byte 12 zero), not the head (byte 13 zero), the 16-byte value
     /// at +16.
     /// </summary>
-    internal static unsafe std.avr* BuyTreeNode(std.awv* al, std.avr* myhead, std.alq* val)
+    internal static unsafe std.TreeNode* BuyTreeNode(std.TreeNodeAllocator* al, std.TreeNode* myhead, std.TreeValue* val)
     {
-        std.bjg* holder = (std.bjg*)@new(8u);
+        std.TreeTempNode* holder = (std.TreeTempNode*)@new(8u);
         InitTreeTempNode(holder, al);
         TreeTempNodeAllocate(holder);
-        std.avr* node = (std.avr*)*(int*)((nint)holder + 4);
+        std.TreeNode* node = (std.TreeNode*)*(int*)((nint)holder + 4);
         memmove((void*)((nint)node + 16), val, 16u);
         *(int*)node = (int)myhead;
         *(int*)((nint)node + 4) = (int)myhead;
@@ -174,7 +174,7 @@ internal partial class Module1
     /// basic_string compare, on a 24-byte string: 16 bytes of characters held in place (or a
     /// pointer to them once the capacity at +20 reaches 16), the length at +16.
     /// </summary>
-    internal static unsafe int BasicStringCompare(std.ir* left, std.ir* right)
+    internal static unsafe int BasicStringCompare(std.BasicString* left, std.BasicString* right)
     {
         byte* l = *(uint*)((nint)left + 20) >= 16u ? (byte*)*(int*)left : (byte*)left;
         byte* r = *(uint*)((nint)right + 20) >= 16u ? (byte*)*(int*)right : (byte*)right;

@@ -89,8 +89,8 @@ public unsafe class ContainerTests
     [Fact]
     public void VisionArraysStoreToAnArchiveAndLoadBack()
     {
-        bzf* beams = (bzf*)New(20), beams2 = (bzf*)New(20);
-        cbe* ids = (cbe*)New(20), ids2 = (cbe*)New(20);
+        BeamArray* beams = (BeamArray*)New(20), beams2 = (BeamArray*)New(20);
+        CameraIdArray* ids = (CameraIdArray*)New(20), ids2 = (CameraIdArray*)New(20);
         var b = (CTrimbleVisionDialog.Beam*)New(8);
         for (int i = 0; i < 40; i++)
         {
@@ -220,7 +220,7 @@ public unsafe class ContainerTests
         *loc = 0; // the classic locale never converts
         InitConversion(fb, (std.locale*)loc);
         Assert.Equal(0, W(fb, 56));
-        FileBufferInitConverter(fb, (std.ath*)New(12));
+        FileBufferInitConverter(fb, (std.CodeConvert*)New(12));
         Assert.NotEqual(0, W(fb, 56));
 
         var s = New(136); // an ifstream: file buffer +24 (FILE* +100), basic_ios +120 (locale +124, buffer +128)
@@ -266,15 +266,15 @@ public unsafe class ContainerTests
         var g = New(32); // seven CStrings, then a flag at +28
         for (int i = 0; i < 7; i++)
         {
-            var text = CSimpleStringT_GetBuffer((ATL.avg*)(g + 4 * i), 2);
+            var text = CSimpleStringT_GetBuffer((ATL.CSimpleStringT*)(g + 4 * i), 2);
             text[0] = (sbyte)'s';
             text[1] = (sbyte)('0' + i);
             text[2] = 0;
         }
         g[28] = 1;
-        Assert.True(StringEquals((ATL.gi*)(g + 8), NativeLayout.NativeString("s2")) && !StringEquals((ATL.gi*)g, NativeLayout.NativeString("s2")));
+        Assert.True(StringEquals((ATL.CStringT*)(g + 8), NativeLayout.NativeString("s2")) && !StringEquals((ATL.CStringT*)g, NativeLayout.NativeString("s2")));
         GenericSensorProperties_Clear((GenericSensorProperties*)g);
-        Assert.True(Enumerable.Range(0, 7).All(i => W(g, 4 * i) == 0) && g[28] == 0 && StringEquals((ATL.gi*)g, NativeLayout.NativeString("")));
+        Assert.True(Enumerable.Range(0, 7).All(i => W(g, 4 * i) == 0) && g[28] == 0 && StringEquals((ATL.CStringT*)g, NativeLayout.NativeString("")));
         var crs = New(92);
         Assert.Equal(0, *CCRS_GetName((CCRS*)crs));
         CSensorStatut_Release((CSensorStatut*)(crs + 84));
@@ -298,7 +298,7 @@ public unsafe class ContainerTests
         var key = New(16);
         *(int*)key = 1;
         byte* a = QNode(key, 0, null, null), b = QNode(key, 0, null, null), root = QNode(key, 1, a, b), d = New(24);
-        var copy = (byte*)QMapNode_Copy((ayc*)root, (awi*)d);
+        var copy = (byte*)QMapNode_Copy((QMapNode*)root, (QMapData*)d);
         byte* ca = (byte*)W(copy, 4), cb = (byte*)W(copy, 8);
         Assert.True(W(d, 4) == 3 && W(key, 0) == 4 && W(copy, 0) == 1 && ca != a);
         Assert.True(W(ca, 0) == (int)copy && W(cb, 0) == (int)copy && W(cb, 16) == (int)key);
@@ -316,12 +316,12 @@ public unsafe class ContainerTests
 
         byte* v = New(12), e = New(48);
         e[40] = 7;
-        ColorEntryVectorAssignRange((std.ato*)v, (GDALColorEntry*)e, (GDALColorEntry*)(e + 40), default);
+        ColorEntryVectorAssignRange((std.ColorEntryVector*)v, (GDALColorEntry*)e, (GDALColorEntry*)(e + 40), default);
         int first = W(v, 0);
         Assert.True(W(v, 8) - first == 40 && W(v, 4) - first == 40);
-        ColorEntryVectorAssignRange((std.ato*)v, (GDALColorEntry*)(e + 24), (GDALColorEntry*)(e + 48), default);
+        ColorEntryVectorAssignRange((std.ColorEntryVector*)v, (GDALColorEntry*)(e + 24), (GDALColorEntry*)(e + 48), default);
         Assert.True(W(v, 0) == first && W(v, 4) - first == 24 && ((byte*)first)[16] == 7);
-        ColorEntryVectorAssignRange((std.ato*)v, (GDALColorEntry*)e, (GDALColorEntry*)(e + 48), default);
+        ColorEntryVectorAssignRange((std.ColorEntryVector*)v, (GDALColorEntry*)e, (GDALColorEntry*)(e + 48), default);
         Assert.Equal(56, W(v, 8) - W(v, 0)); // 5 grows by half to 7
 
         // Tree nodes (left +0, right +8, colour and head flag +12/+13, value +16) under a head.
@@ -332,18 +332,18 @@ public unsafe class ContainerTests
         var nodes = new int[3];
         for (int i = 0; i < 3; i++)
         {
-            byte* n = (byte*)TreeBuyNodeWithValue((std.fo*)tree, (std.alq*)(e + 32));
+            byte* n = (byte*)TreeBuyNodeWithValue((std.Tree*)tree, (std.TreeValue*)(e + 32));
             Assert.True(W(n, 8) == (int)head && W(n, 12) == 0 && n[24] == 7);
             nodes[i] = (int)n;
         }
         *(int*)nodes[0] = nodes[1];
         *(int*)(nodes[0] + 8) = nodes[2];
-        EraseTree(null, null, (std.avr*)nodes[0]);
+        EraseTree(null, null, (std.TreeNode*)nodes[0]);
         // Freed, the three nodes are the next three handed out.
         Assert.Equal(nodes.OrderBy(n => n), new[] { 0, 1, 2 }.Select(i => (int)AllocateTreeNodes(null, 1)).OrderBy(n => n));
 
         var holder = New(8);
-        StringMapTempNodeAllocate(InitStringMapTempNode((std.bfd*)holder, null));
+        StringMapTempNodeAllocate(InitStringMapTempNode((std.StringMapTempNode*)holder, null));
         Assert.True(W(holder, 4) != 0 && (int)AllocateStringMapNodes(null, 100) % 32 == 0 && AllocateStringMapNodes(null, 0) == null);
         Assert.Throws<OutOfMemoryException>(() => AllocateStringMapNodes(null, 97612894u));
     }
@@ -358,7 +358,7 @@ public unsafe class ContainerTests
         byte* node = QNode(key, 1, null, null);
         *(int*)(node + 16) = (int)text;
         *(int*)(node + 24) = 10;
-        QMapNode_Copy((ayc*)node, (awi*)New(24));
+        QMapNode_Copy((QMapNode*)node, (QMapData*)New(24));
         Assert.True(W(key, 0) == 2 && W(text, 0) == 2);
     }
 
@@ -378,11 +378,11 @@ public unsafe class ContainerTests
         int* s = (int*)New(12);
         SwapCharPointers((sbyte**)Slots(s), (sbyte**)(s + 1));
         Assert.True(s[0] == 0x10002000 && s[1] == 0x10001000 && s[2] == 0x12345678);
-        Assert.True(ExchangeTreeNode((std.avr**)Slots(s), (std.avr**)(s + 1)) == (std.avr*)0x10001000 && s[1] == 0x10002000 && s[2] == 0x12345678);
-        Assert.True(ExchangeTreeNode((std.avr**)Slots(s), (void**)(s + 1)) == (std.avr*)0x10001000 && s[0] == 0x10002000);
-        Assert.True(ExchangeStringMapNode((std.bfe**)Slots(s), (void**)(s + 1)) == (std.bfe*)0x10001000 && s[0] == 0x10002000);
+        Assert.True(ExchangeTreeNode((std.TreeNode**)Slots(s), (std.TreeNode**)(s + 1)) == (std.TreeNode*)0x10001000 && s[1] == 0x10002000 && s[2] == 0x12345678);
+        Assert.True(ExchangeTreeNode((std.TreeNode**)Slots(s), (void**)(s + 1)) == (std.TreeNode*)0x10001000 && s[0] == 0x10002000);
+        Assert.True(ExchangeStringMapNode((std.StringMapNode**)Slots(s), (void**)(s + 1)) == (std.StringMapNode*)0x10001000 && s[0] == 0x10002000);
         Assert.True(UnwrapColorEntryIterator((GDALColorEntry**)s) == (GDALColorEntry*)0x10002000 && LoadColorEntryPointer((GDALColorEntry**)s) == (GDALColorEntry*)0x10002000);
-        Assert.True(GetKeyTupleKey((std.bgv*)s) == (CPLString*)0x10002000 && UnwrapPointIterator((tagPOINT**)s) == (tagPOINT*)0x10002000);
+        Assert.True(GetKeyTupleKey((std.KeyTuple*)s) == (CPLString*)0x10002000 && UnwrapPointIterator((tagPOINT**)s) == (tagPOINT*)0x10002000);
         // A GDI object's handle at +4; a CDC's attribute DC follows its DC handle.
         Assert.True(CGdiObject_GetSafeHandle((CGdiObject*)Slots(s)) == (void*)0x10002000 && CDC_GetSafeHdc((CDC*)s) == (HDC__*)0x10002000);
         int* state = (int*)AfxGetModuleState();

@@ -89,9 +89,9 @@ public unsafe class InstrumentDialogTests
         Item(dialog, 1001, "Static");
         bubble = (XBubbleData*)Module1.@new(64);
         Module1.XBubbleData_Attach(bubble, (CDialog*)dialog, 1001);
-        Module1.TiltRootAssign(Module1.TiltRootCreate((bzv*)(dialog + 496)), instrument);
+        Module1.TiltRootAssign(Module1.TiltRootCreate((TiltHandle*)(dialog + 496)), instrument);
         var handler = new tiltDelegate((CNivelleTrimbleDialog*)dialog);
-        Module1.TiltCallbackRootAssign(Module1.TiltCallbackRootCreate((bzu*)(dialog + 500)), handler);
+        Module1.TiltCallbackRootAssign(Module1.TiltCallbackRootCreate((TiltCallbackHandle*)(dialog + 500)), handler);
         instrument.TiltChanged += handler.OnTiltChanged;
         instrument.StartStreamingTiltValues();
         return dialog;

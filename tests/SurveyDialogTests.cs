@@ -252,7 +252,7 @@ public unsafe class SurveyDialogTests
         Assert.Equal(4, entityModifications[(int)station]);
 
         byte* target = (byte*)@new(92);
-        CSimpleStringT_GetBuffer((ATL.avg*)(target + 88), 4)[0] = (sbyte)'P';
+        CSimpleStringT_GetBuffer((ATL.CSimpleStringT*)(target + 88), 4)[0] = (sbyte)'P';
         CTarget_Reset((CTarget*)target);
         Assert.Equal((3, 1, 2, 1, (short)1), (*(int*)(target + 4), *(int*)(target + 8), *(int*)(target + 12), *(int*)(target + 16), *(short*)(target + 72)));
         Assert.Equal(5000.0, *(double*)(target + 64));

@@ -454,7 +454,7 @@ internal partial class Module1
 
     internal static unsafe sbyte* CCRS_GetName(CCRS* self)
     {
-        return CSimpleStringT_GetBuffer((ATL.avg*)((byte*)self + 88), 0);
+        return CSimpleStringT_GetBuffer((ATL.CSimpleStringT*)((byte*)self + 88), 0);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -535,13 +535,13 @@ internal partial class Module1
     internal static unsafe void GenericSensorProperties_Clear(GenericSensorProperties* self)
     {
         // Empties all seven strings, then clears the flag at 28.
-        CSimpleStringT_Empty((ATL.avg*)self);
-        CSimpleStringT_Empty((ATL.avg*)((byte*)self + 4));
-        CSimpleStringT_Empty((ATL.avg*)((byte*)self + 8));
-        CSimpleStringT_Empty((ATL.avg*)((byte*)self + 12));
-        CSimpleStringT_Empty((ATL.avg*)((byte*)self + 16));
-        CSimpleStringT_Empty((ATL.avg*)((byte*)self + 20));
-        CSimpleStringT_Empty((ATL.avg*)((byte*)self + 24));
+        CSimpleStringT_Empty((ATL.CSimpleStringT*)self);
+        CSimpleStringT_Empty((ATL.CSimpleStringT*)((byte*)self + 4));
+        CSimpleStringT_Empty((ATL.CSimpleStringT*)((byte*)self + 8));
+        CSimpleStringT_Empty((ATL.CSimpleStringT*)((byte*)self + 12));
+        CSimpleStringT_Empty((ATL.CSimpleStringT*)((byte*)self + 16));
+        CSimpleStringT_Empty((ATL.CSimpleStringT*)((byte*)self + 20));
+        CSimpleStringT_Empty((ATL.CSimpleStringT*)((byte*)self + 24));
         *(bool*)((byte*)self + 28) = false;
     }
 
@@ -560,7 +560,7 @@ internal partial class Module1
         *(double*)((byte*)self + 64) = 5000.0;
         *(short*)((byte*)self + 72) = 1;
         *(double*)((byte*)self + 80) = 0.0;
-        CSimpleStringT_Empty((ATL.avg*)((byte*)self + 88));
+        CSimpleStringT_Empty((ATL.CSimpleStringT*)((byte*)self + 88));
     }
 
     internal static unsafe sbyte* CRS232_GetPortName(CRS232* self)
@@ -805,7 +805,7 @@ internal partial class Module1
 
     internal static unsafe void CSensorStatut_Release(CSensorStatut* self)
     {
-        CStringT_Destroy((ATL.gi*)((byte*)self + 4));
+        CStringT_Destroy((ATL.CStringT*)((byte*)self + 4));
     }
 
     internal static unsafe int CGPSTrimbleBaseDialog_Close(CGPSTrimbleBaseDialog* self)
@@ -903,11 +903,11 @@ internal partial class Module1
         // Order matters. The flag at 488 is set first, then tilt streaming stops, then the 1500 ms
         // wait runs. During the wait the handler is still attached. It is removed only after the
         // wait, and then the dialog closes.
-        TiltRootGet((bzv*)((byte*)self + 496)).StopStreamingTiltValues();
+        TiltRootGet((TiltHandle*)((byte*)self + 496)).StopStreamingTiltValues();
         Sleep(1500u);
         // The handler is removed with a new delegate for the same object and method. Delegate
         // equality matches that pair, so the subscription made earlier is removed.
-        TiltRootGet((bzv*)((byte*)self + 496)).TiltChanged -= new System.EventHandler<Trimble.Ssi.Interfaces.Tilt.TiltChangedEventArgs>(TiltCallbackRootGet((bzu*)((byte*)self + 500)).OnTiltChanged);
+        TiltRootGet((TiltHandle*)((byte*)self + 496)).TiltChanged -= new System.EventHandler<Trimble.Ssi.Interfaces.Tilt.TiltChangedEventArgs>(TiltCallbackRootGet((TiltCallbackHandle*)((byte*)self + 500)).OnTiltChanged);
         GDialog_OnOK((GDialog*)self);
     }
 
@@ -915,9 +915,9 @@ internal partial class Module1
     {
         *(bool*)((byte*)self + 488) = true;
         // Same shutdown order as OnOK. Only the last call, which closes the dialog, differs.
-        TiltRootGet((bzv*)((byte*)self + 496)).StopStreamingTiltValues();
+        TiltRootGet((TiltHandle*)((byte*)self + 496)).StopStreamingTiltValues();
         Sleep(1500u);
-        TiltRootGet((bzv*)((byte*)self + 496)).TiltChanged -= new System.EventHandler<Trimble.Ssi.Interfaces.Tilt.TiltChangedEventArgs>(TiltCallbackRootGet((bzu*)((byte*)self + 500)).OnTiltChanged);
+        TiltRootGet((TiltHandle*)((byte*)self + 496)).TiltChanged -= new System.EventHandler<Trimble.Ssi.Interfaces.Tilt.TiltChangedEventArgs>(TiltCallbackRootGet((TiltCallbackHandle*)((byte*)self + 500)).OnTiltChanged);
         GDialog_OnCancel((GDialog*)self);
     }
 

@@ -44,7 +44,7 @@ internal partial class Module1
         return root;
     }
     [System.Security.SecuritySafeCritical]
-    internal unsafe static Trimble.Ssi.Interfaces.TotalStation.ISsiTrackLight TrackLightRootGet(bzr* root)
+    internal unsafe static Trimble.Ssi.Interfaces.TotalStation.ISsiTrackLight TrackLightRootGet(TrackLightHandle* root)
     {
         // Same slot rules as the joystick root: created by TrackLightRootCreate, assigned later,
         // and cleared to 0 by TrackLightRootFree.
@@ -56,7 +56,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static bzr* TrackLightRootAssign(bzr* root, Trimble.Ssi.Interfaces.TotalStation.ISsiTrackLight t)
+    internal unsafe static TrackLightHandle* TrackLightRootAssign(TrackLightHandle* root, Trimble.Ssi.Interfaces.TotalStation.ISsiTrackLight t)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -65,7 +65,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static void TrackLightRootFree(bzr* root)
+    internal unsafe static void TrackLightRootFree(TrackLightHandle* root)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -74,7 +74,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
-    internal unsafe static bzr* TrackLightRootCreate(bzr* root)
+    internal unsafe static TrackLightHandle* TrackLightRootCreate(TrackLightHandle* root)
     {
         // Created with a null target; TrackLightRootGet returns null until TrackLightRootAssign is
         // called.
@@ -83,7 +83,7 @@ internal partial class Module1
         return root;
     }
     [System.Security.SecuritySafeCritical]
-    internal unsafe static Trimble.Ssi.Interfaces.TotalStation.ISsiIdleAngles IdleAnglesRootGet(bzs* root)
+    internal unsafe static Trimble.Ssi.Interfaces.TotalStation.ISsiIdleAngles IdleAnglesRootGet(IdleAnglesHandle* root)
     {
         // Same create, assign, get and free pattern as the other roots, for the idle angles
         // object.
@@ -93,7 +93,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static bzs* IdleAnglesRootAssign(bzs* root, Trimble.Ssi.Interfaces.TotalStation.ISsiIdleAngles t)
+    internal unsafe static IdleAnglesHandle* IdleAnglesRootAssign(IdleAnglesHandle* root, Trimble.Ssi.Interfaces.TotalStation.ISsiIdleAngles t)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -102,7 +102,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static void IdleAnglesRootFree(bzs* root)
+    internal unsafe static void IdleAnglesRootFree(IdleAnglesHandle* root)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -111,14 +111,14 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
-    internal unsafe static bzs* IdleAnglesRootCreate(bzs* root)
+    internal unsafe static IdleAnglesHandle* IdleAnglesRootCreate(IdleAnglesHandle* root)
     {
         System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
         *(int*)root = (int)intPtr.ToPointer();
         return root;
     }
     [System.Security.SecuritySafeCritical]
-    internal unsafe static Trimble.Ssi.Interfaces.Servo.ISsiServo ServoRootGet(bzt* root)
+    internal unsafe static Trimble.Ssi.Interfaces.Servo.ISsiServo ServoRootGet(ServoHandle* root)
     {
         // Same create, assign, get and free pattern as the other roots, for the servo object.
         nint num = new System.IntPtr(*(int*)root);
@@ -127,7 +127,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static bzt* ServoRootAssign(bzt* root, Trimble.Ssi.Interfaces.Servo.ISsiServo t)
+    internal unsafe static ServoHandle* ServoRootAssign(ServoHandle* root, Trimble.Ssi.Interfaces.Servo.ISsiServo t)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -136,7 +136,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static void ServoRootFree(bzt* root)
+    internal unsafe static void ServoRootFree(ServoHandle* root)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -145,14 +145,14 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
-    internal unsafe static bzt* ServoRootCreate(bzt* root)
+    internal unsafe static ServoHandle* ServoRootCreate(ServoHandle* root)
     {
         System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
         *(int*)root = (int)intPtr.ToPointer();
         return root;
     }
     [System.Security.SecuritySafeCritical]
-    internal unsafe static tiltDelegate TiltCallbackRootGet(bzu* root)
+    internal unsafe static tiltDelegate TiltCallbackRootGet(TiltCallbackHandle* root)
     {
         // Holding the delegate in a handle keeps it from being collected while native code may
         // still call back through it.
@@ -162,7 +162,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static bzu* TiltCallbackRootAssign(bzu* root, tiltDelegate t)
+    internal unsafe static TiltCallbackHandle* TiltCallbackRootAssign(TiltCallbackHandle* root, tiltDelegate t)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -171,7 +171,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static void TiltCallbackRootFree(bzu* root)
+    internal unsafe static void TiltCallbackRootFree(TiltCallbackHandle* root)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -180,14 +180,14 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
-    internal unsafe static bzu* TiltCallbackRootCreate(bzu* root)
+    internal unsafe static TiltCallbackHandle* TiltCallbackRootCreate(TiltCallbackHandle* root)
     {
         System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
         *(int*)root = (int)intPtr.ToPointer();
         return root;
     }
     [System.Security.SecuritySafeCritical]
-    internal unsafe static Trimble.Ssi.Interfaces.Tilt.ISsiTilt TiltRootGet(bzv* root)
+    internal unsafe static Trimble.Ssi.Interfaces.Tilt.ISsiTilt TiltRootGet(TiltHandle* root)
     {
         // Same create, assign, get and free pattern as the other roots, for the tilt object.
         nint num = new System.IntPtr(*(int*)root);
@@ -196,7 +196,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static bzv* TiltRootAssign(bzv* root, Trimble.Ssi.Interfaces.Tilt.ISsiTilt t)
+    internal unsafe static TiltHandle* TiltRootAssign(TiltHandle* root, Trimble.Ssi.Interfaces.Tilt.ISsiTilt t)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -205,7 +205,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static void TiltRootFree(bzv* root)
+    internal unsafe static void TiltRootFree(TiltHandle* root)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -214,14 +214,14 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
-    internal unsafe static bzv* TiltRootCreate(bzv* root)
+    internal unsafe static TiltHandle* TiltRootCreate(TiltHandle* root)
     {
         System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
         *(int*)root = (int)intPtr.ToPointer();
         return root;
     }
     [System.Security.SecuritySafeCritical]
-    internal unsafe static Trimble.Ssi.Interfaces.Gnss.ReceiverFiles.ReceiverFileListContainer ReceiverFilesRootGet(bzw* root)
+    internal unsafe static Trimble.Ssi.Interfaces.Gnss.ReceiverFiles.ReceiverFileListContainer ReceiverFilesRootGet(ReceiverFilesHandle* root)
     {
         // Same create, assign, get and free pattern as the other roots, for the receiver file list
         // container.
@@ -231,7 +231,7 @@ internal partial class Module1
     }
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal unsafe static bzw* ReceiverFilesRootAssign(bzw* root, Trimble.Ssi.Interfaces.Gnss.ReceiverFiles.ReceiverFileListContainer t)
+    internal unsafe static ReceiverFilesHandle* ReceiverFilesRootAssign(ReceiverFilesHandle* root, Trimble.Ssi.Interfaces.Gnss.ReceiverFiles.ReceiverFileListContainer t)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -240,7 +240,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static void ReceiverFilesRootFree(bzw* root)
+    internal unsafe static void ReceiverFilesRootFree(ReceiverFilesHandle* root)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -249,21 +249,21 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
-    internal unsafe static bzw* ReceiverFilesRootCreate(bzw* root)
+    internal unsafe static ReceiverFilesHandle* ReceiverFilesRootCreate(ReceiverFilesHandle* root)
     {
         System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
         *(int*)root = (int)intPtr.ToPointer();
         return root;
     }
     [System.Security.SecuritySafeCritical]
-    internal unsafe static Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterExternalRadioSettings ExternalRadioRootGet(bzx* root)
+    internal unsafe static Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterExternalRadioSettings ExternalRadioRootGet(ExternalRadioHandle* root)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
         return (Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterExternalRadioSettings)gCHandle.Target;
     }
     [System.Security.SecuritySafeCritical]
-    internal unsafe static Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterExternalRadioSettings ExternalRadioRootDeref(bzx* root)
+    internal unsafe static Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterExternalRadioSettings ExternalRadioRootDeref(ExternalRadioHandle* root)
     {
         // ExternalRadioRootDeref does exactly the same thing as ExternalRadioRootGet.
         nint num = new System.IntPtr(*(int*)root);
@@ -272,7 +272,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static bzx* ExternalRadioRootAssign(bzx* root, Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterExternalRadioSettings t)
+    internal unsafe static ExternalRadioHandle* ExternalRadioRootAssign(ExternalRadioHandle* root, Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterExternalRadioSettings t)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -281,7 +281,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static void ExternalRadioRootFree(bzx* root)
+    internal unsafe static void ExternalRadioRootFree(ExternalRadioHandle* root)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -290,21 +290,21 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
-    internal unsafe static bzx* ExternalRadioRootCreate(bzx* root)
+    internal unsafe static ExternalRadioHandle* ExternalRadioRootCreate(ExternalRadioHandle* root)
     {
         System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
         *(int*)root = (int)intPtr.ToPointer();
         return root;
     }
     [System.Security.SecuritySafeCritical]
-    internal unsafe static Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterInternalRadioSettings InternalRadioRootGet(bzy* root)
+    internal unsafe static Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterInternalRadioSettings InternalRadioRootGet(InternalRadioHandle* root)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
         return (Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterInternalRadioSettings)gCHandle.Target;
     }
     [System.Security.SecuritySafeCritical]
-    internal unsafe static Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterInternalRadioSettings InternalRadioRootDeref(bzy* root)
+    internal unsafe static Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterInternalRadioSettings InternalRadioRootDeref(InternalRadioHandle* root)
     {
         // InternalRadioRootDeref does exactly the same thing as InternalRadioRootGet.
         nint num = new System.IntPtr(*(int*)root);
@@ -313,7 +313,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static bzy* InternalRadioRootAssign(bzy* root, Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterInternalRadioSettings t)
+    internal unsafe static InternalRadioHandle* InternalRadioRootAssign(InternalRadioHandle* root, Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterInternalRadioSettings t)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -322,7 +322,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static void InternalRadioRootFree(bzy* root)
+    internal unsafe static void InternalRadioRootFree(InternalRadioHandle* root)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -331,14 +331,14 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
-    internal unsafe static bzy* InternalRadioRootCreate(bzy* root)
+    internal unsafe static InternalRadioHandle* InternalRadioRootCreate(InternalRadioHandle* root)
     {
         System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
         *(int*)root = (int)intPtr.ToPointer();
         return root;
     }
     [System.Security.SecuritySafeCritical]
-    internal unsafe static positioningDelegate PositioningCallbackRootGet(bzz* root)
+    internal unsafe static positioningDelegate PositioningCallbackRootGet(PositioningCallbackHandle* root)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
@@ -346,7 +346,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static bzz* PositioningCallbackRootAssign(bzz* root, positioningDelegate t)
+    internal unsafe static PositioningCallbackHandle* PositioningCallbackRootAssign(PositioningCallbackHandle* root, positioningDelegate t)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -355,14 +355,14 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static void PositioningCallbackRootFree(bzz* root)
+    internal unsafe static void PositioningCallbackRootFree(PositioningCallbackHandle* root)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
         o.Free();
         *(int*)root = 0;
     }
-    internal unsafe static bzz* PositioningCallbackRootCreate(bzz* root, positioningDelegate t)
+    internal unsafe static PositioningCallbackHandle* PositioningCallbackRootCreate(PositioningCallbackHandle* root, positioningDelegate t)
     {
         // Unlike the null-target overload, this one holds the delegate from the start, so no
         // Assign call is needed before it is read.
@@ -372,14 +372,14 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
-    internal unsafe static bzz* PositioningCallbackRootCreate(bzz* root)
+    internal unsafe static PositioningCallbackHandle* PositioningCallbackRootCreate(PositioningCallbackHandle* root)
     {
         System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
         *(int*)root = (int)intPtr.ToPointer();
         return root;
     }
     [System.Security.SecuritySafeCritical]
-    internal unsafe static connectDelegate ConnectCallbackRootGet(caa* root)
+    internal unsafe static connectDelegate ConnectCallbackRootGet(ConnectCallbackHandle* root)
     {
         // Same create, assign, get and free pattern as the other roots, for the connect callback
         // delegate.
@@ -389,7 +389,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static caa* ConnectCallbackRootAssign(caa* root, connectDelegate t)
+    internal unsafe static ConnectCallbackHandle* ConnectCallbackRootAssign(ConnectCallbackHandle* root, connectDelegate t)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -398,7 +398,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static void ConnectCallbackRootFree(caa* root)
+    internal unsafe static void ConnectCallbackRootFree(ConnectCallbackHandle* root)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -407,7 +407,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
-    internal unsafe static caa* ConnectCallbackRootCreate(caa* root)
+    internal unsafe static ConnectCallbackHandle* ConnectCallbackRootCreate(ConnectCallbackHandle* root)
     {
         System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
         *(int*)root = (int)intPtr.ToPointer();
@@ -455,7 +455,7 @@ internal partial class Module1
         return root;
     }
     [System.Security.SecuritySafeCritical]
-    internal unsafe static Trimble.Ssi.ISensor SsiSensorRootGet(cac* root)
+    internal unsafe static Trimble.Ssi.ISensor SsiSensorRootGet(SsiSensorHandle* root)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
@@ -463,7 +463,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static cac* SsiSensorRootAssign(cac* root, Trimble.Ssi.ISensor t)
+    internal unsafe static SsiSensorHandle* SsiSensorRootAssign(SsiSensorHandle* root, Trimble.Ssi.ISensor t)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -472,7 +472,7 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal unsafe static void SsiSensorRootFree(cac* root)
+    internal unsafe static void SsiSensorRootFree(SsiSensorHandle* root)
     {
         nint num = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
@@ -481,33 +481,33 @@ internal partial class Module1
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
-    internal unsafe static cac* SsiSensorRootCreate(cac* root)
+    internal unsafe static SsiSensorHandle* SsiSensorRootCreate(SsiSensorHandle* root)
     {
         System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
         *(int*)root = (int)intPtr.ToPointer();
         return root;
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal unsafe static bool StringEquals(ATL.gi* str1, sbyte* psz2)
+    internal unsafe static bool StringEquals(ATL.CStringT* str1, sbyte* psz2)
     {
         // CStringT_Compare returns 0 for equal strings, so any nonzero result means the strings
         // differ.
         return CStringT_Compare(str1, psz2) == 0;
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal unsafe static bool SentryIsOk(std.asw.sentry* self)
+    internal unsafe static bool SentryIsOk(std.InputStream.sentry* self)
     {
         // The byte at offset 4 is the sentry's ok flag; any nonzero value counts as true.
         return *(sbyte*)((nint)self + 4) != 0;
     }
-    internal unsafe static long StreamPositionToOffset(std.awd* self)
+    internal unsafe static long StreamPositionToOffset(std.StreamPosition* self)
     {
         // The position is the sum of the two 64-bit fields at offsets 0 and 8.
         return *(long*)((nint)self + 8) + *(long*)self;
     }
-    internal unsafe static std.cav* PointVectorAllocator(std.PointVector* self)
+    internal unsafe static std.PointAllocator* PointVectorAllocator(std.PointVector* self)
     {
-        return (std.cav*)self;
+        return (std.PointAllocator*)self;
     }
     /// <summary>
     /// tagPOINT holds only plain values, so there is nothing to release for the range.
@@ -528,9 +528,9 @@ internal partial class Module1
         // uint.
         return 536870911u;
     }
-    internal unsafe static std.bzo* PlyPointVectorAllocator(std.PlyPointVector* self)
+    internal unsafe static std.PlyPointAllocator* PlyPointVectorAllocator(std.PlyPointVector* self)
     {
-        return (std.bzo*)self;
+        return (std.PlyPointAllocator*)self;
     }
     internal unsafe static void PlyPointVectorOrphanRange(std.PlyPointVector* self, PlyPoint* _First, PlyPoint* _Last)
     {
@@ -561,7 +561,7 @@ internal partial class Module1
             SetGetArea((std.StreamBuffer*)self, num, num, *(int*)((nint)self + 84));
         }
     }
-    internal unsafe static void FileBufferInitConverter(std.FileBuffer* self, std.ath* _Newcvt)
+    internal unsafe static void FileBufferInitConverter(std.FileBuffer* self, std.CodeConvert* _Newcvt)
     {
         // When AlwaysNoConversion reports true for the converter, offset 56 is cleared and
         // InitStreamBuffer is skipped, so no converter is kept.
@@ -608,26 +608,26 @@ internal partial class Module1
     {
         return AfxGetStringManager();
     }
-    internal unsafe static std.cav* PointVectorValueAllocator(std.caz* self)
+    internal unsafe static std.PointAllocator* PointVectorValueAllocator(std.PointVectorValue* self)
     {
-        return (std.cav*)self;
+        return (std.PointAllocator*)self;
     }
-    internal unsafe static std.cav* PointVectorAllocatorRef(std.PointVector* self)
+    internal unsafe static std.PointAllocator* PointVectorAllocatorRef(std.PointVector* self)
     {
-        return (std.cav*)self;
+        return (std.PointAllocator*)self;
     }
     internal unsafe static void PointVectorDestroyRange(std.PointVector* self, tagPOINT* _First, tagPOINT* _Last)
     {
     }
     internal unsafe static void PointVectorMoveRange(std.PointVector* self, tagPOINT* _First, tagPOINT* _Last, tagPOINT* _Dest)
     {
-        UninitializedMovePoints(_First, _Last, _Dest, (std.cav*)self);
+        UninitializedMovePoints(_First, _Last, _Dest, (std.PointAllocator*)self);
     }
-    internal unsafe static uint PointAllocatorMaxSize(std.cav* allocator)
+    internal unsafe static uint PointAllocatorMaxSize(std.PointAllocator* allocator)
     {
         return 536870911u;
     }
-    internal unsafe static tagPOINT* PointAllocatorAllocate(std.cav* allocator, uint _Count)
+    internal unsafe static tagPOINT* PointAllocatorAllocate(std.PointAllocator* allocator, uint _Count)
     {
         // A count above the limit calls ThrowBadArrayNewLength before the multiplication below
         // could overflow a uint.
@@ -651,28 +651,28 @@ internal partial class Module1
         }
         return (tagPOINT*)result;
     }
-    internal unsafe static std.cav* PointVectorValueAllocatorRef(std.caz* self)
+    internal unsafe static std.PointAllocator* PointVectorValueAllocatorRef(std.PointVectorValue* self)
     {
-        return (std.cav*)self;
+        return (std.PointAllocator*)self;
     }
     /// <summary>
     /// The copy uses the same move helper as PointVectorMoveRange; the tag argument is ignored.
     /// </summary>
-    internal unsafe static void PointVectorCopyRange(std.PointVector* self, tagPOINT* _First, tagPOINT* _Last, tagPOINT* _Dest, std.eo tag)
+    internal unsafe static void PointVectorCopyRange(std.PointVector* self, tagPOINT* _First, tagPOINT* _Last, tagPOINT* _Dest, std.true_type tag)
     {
-        UninitializedMovePoints(_First, _Last, _Dest, (std.cav*)self);
+        UninitializedMovePoints(_First, _Last, _Dest, (std.PointAllocator*)self);
     }
-    internal unsafe static int BeamArrayGetSize(bzf* self)
+    internal unsafe static int BeamArrayGetSize(BeamArray* self)
     {
         // The element count is stored at offset 8, and the data pointer is at offset 4.
         return *(int*)((nint)self + 8);
     }
-    internal unsafe static void BeamArrayRemoveAll(bzf* self)
+    internal unsafe static void BeamArrayRemoveAll(BeamArray* self)
     {
         // This resizes the array to 0 through BeamArraySetSize.
         BeamArraySetSize(self, 0, -1);
     }
-    internal unsafe static CTrimbleVisionDialog.Beam* BeamArrayElementAt(bzf* self, int nIndex)
+    internal unsafe static CTrimbleVisionDialog.Beam* BeamArrayElementAt(BeamArray* self, int nIndex)
     {
         // The index must be in the range [0, size); each Beam is 8 bytes from the data pointer, so
         // index 3 is 24 bytes in.
@@ -682,14 +682,14 @@ internal partial class Module1
         AfxThrowInvalidArgException();
         return null;
     }
-    internal unsafe static CTrimbleVisionDialog.Beam* BeamArrayGetAt(bzf* self, int nIndex)
+    internal unsafe static CTrimbleVisionDialog.Beam* BeamArrayGetAt(BeamArray* self, int nIndex)
     {
         if (nIndex >= 0 && nIndex < *(int*)((nint)self + 8))
             return (CTrimbleVisionDialog.Beam*)((nint)(nIndex * 8) + *(int*)((nint)self + 4));
         AfxThrowInvalidArgException();
         return null;
     }
-    internal unsafe static int BeamArrayAdd(bzf* self, CTrimbleVisionDialog.Beam* newElement)
+    internal unsafe static int BeamArrayAdd(BeamArray* self, CTrimbleVisionDialog.Beam* newElement)
     {
         // The current size is the index where the new element goes, so the return value is the new
         // element's index.
@@ -697,7 +697,7 @@ internal partial class Module1
         BeamArraySetAtGrow(self, num, newElement);
         return num;
     }
-    internal unsafe static void BeamArraySerialize(bzf* self, CArchive* archive)
+    internal unsafe static void BeamArraySerialize(BeamArray* self, CArchive* archive)
     {
         // When bit 0 of the archive mode word at offset 24 is clear, the count is written;
         // otherwise it is read, and the array is resized to that count before the elements are
@@ -713,18 +713,18 @@ internal partial class Module1
         // holds the right number of elements.
         SerializeBeamElements(archive, *(int*)((nint)self + 4), *(int*)((nint)self + 8));
     }
-    internal unsafe static int CameraIdArrayGetSize(cbe* self)
+    internal unsafe static int CameraIdArrayGetSize(CameraIdArray* self)
     {
         return *(int*)((nint)self + 8);
     }
-    internal unsafe static int CameraIdArrayIsEmpty(cbe* self)
+    internal unsafe static int CameraIdArrayIsEmpty(CameraIdArray* self)
     {
         // The result is an int, 1 for empty and 0 otherwise, rather than a bool.
         if (*(int*)((nint)self + 8) != 0)
             return 0;
         return 1;
     }
-    internal unsafe static CTrimbleVisionDialog.CameraId* CameraIdArrayElementAt(cbe* self, int nIndex)
+    internal unsafe static CTrimbleVisionDialog.CameraId* CameraIdArrayElementAt(CameraIdArray* self, int nIndex)
     {
         // The index must be in the range [0, size); each CameraId is 4 bytes from the data
         // pointer.
@@ -733,13 +733,13 @@ internal partial class Module1
         AfxThrowInvalidArgException();
         return null;
     }
-    internal unsafe static int CameraIdArrayAdd(cbe* self, CTrimbleVisionDialog.CameraId* newElement)
+    internal unsafe static int CameraIdArrayAdd(CameraIdArray* self, CTrimbleVisionDialog.CameraId* newElement)
     {
         int num = *(int*)((nint)self + 8);
         CameraIdArraySetAtGrow(self, num, newElement);
         return num;
     }
-    internal unsafe static void CameraIdArraySerialize(cbe* self, CArchive* archive)
+    internal unsafe static void CameraIdArraySerialize(CameraIdArray* self, CArchive* archive)
     {
         // This follows the same count-then-elements order as BeamArraySerialize, using
         // CameraIdArraySetSize for resizing and SerializeCameraIdElements for the elements.
@@ -760,7 +760,7 @@ internal partial class Module1
     {
         return _Ptr;
     }
-    internal unsafe static void ConstructPlyPoint(std.bzo* allocator, PlyPoint* _Ptr, double* x, double* y, double* z)
+    internal unsafe static void ConstructPlyPoint(std.PlyPointAllocator* allocator, PlyPoint* _Ptr, double* x, double* y, double* z)
     {
         // The PlyPoint layout is x, y and z as doubles at offsets 0, 8 and 16, then three color
         // bytes at offsets 24 to 26, which are zeroed here.
@@ -777,7 +777,7 @@ internal partial class Module1
     {
         return _Arg;
     }
-    internal unsafe static void ConstructColoredPlyPoint(std.bzo* allocator, PlyPoint* _Ptr, double* x, double* y, double* z, byte* red, byte* green, byte* blue)
+    internal unsafe static void ConstructColoredPlyPoint(std.PlyPointAllocator* allocator, PlyPoint* _Ptr, double* x, double* y, double* z, byte* red, byte* green, byte* blue)
     {
         // All inputs are read before any field is written, so the result stays correct even if an
         // argument points into the target.
@@ -805,7 +805,7 @@ internal partial class Module1
     {
         return _Ptr;
     }
-    internal unsafe static std.caz* InitPointVectorStorage(std.caz* self, std._Zero_then_variadic_args_t tag)
+    internal unsafe static std.PointVectorValue* InitPointVectorStorage(std.PointVectorValue* self, std._Zero_then_variadic_args_t tag)
     {
         *(int*)self = 0;
         *(int*)((nint)self + 4) = 0;
@@ -821,10 +821,10 @@ internal partial class Module1
         *(int*)((nint)self + 8) = 0;
         return self;
     }
-    internal unsafe static void DestroyPlyPointRange(PlyPoint* _First, PlyPoint* _Last, std.bzo* _Al)
+    internal unsafe static void DestroyPlyPointRange(PlyPoint* _First, PlyPoint* _Last, std.PlyPointAllocator* _Al)
     {
     }
-    internal unsafe static std.ath* ForwardConverter(std.ath* _Val)
+    internal unsafe static std.CodeConvert* ForwardConverter(std.CodeConvert* _Val)
     {
         return _Val;
     }
@@ -832,10 +832,10 @@ internal partial class Module1
     {
         return _Val;
     }
-    internal unsafe static void DestroyPointRange(tagPOINT* _First, tagPOINT* _Last, std.cav* _Al)
+    internal unsafe static void DestroyPointRange(tagPOINT* _First, tagPOINT* _Last, std.PointAllocator* _Al)
     {
     }
-    internal unsafe static tagPOINT* UninitializedMovePoints(tagPOINT* _First, tagPOINT* _Last, tagPOINT* _Dest, std.cav* _Al)
+    internal unsafe static tagPOINT* UninitializedMovePoints(tagPOINT* _First, tagPOINT* _Last, tagPOINT* _Dest, std.PointAllocator* _Al)
     {
         CopyMemmovePoints(_First, _Last, _Dest);
         // The return value is _Dest advanced by the number of points moved; for example, 5 points
@@ -846,7 +846,7 @@ internal partial class Module1
     {
         return (tagPOINT*)*(int*)_It;
     }
-    internal unsafe static tagPOINT* PointBackoutRelease(std.cbh* self)
+    internal unsafe static tagPOINT* PointBackoutRelease(std.PointBackout* self)
     {
         // Setting first equal to last marks the range as released, so the range held by the guard
         // is empty.
@@ -854,17 +854,17 @@ internal partial class Module1
         *(int*)self = num;
         return (tagPOINT*)num;
     }
-    internal unsafe static void PointBackoutDestroy(std.cbh* self)
+    internal unsafe static void PointBackoutDestroy(std.PointBackout* self)
     {
     }
-    internal unsafe static std.cbh* PointBackoutInit(std.cbh* self, tagPOINT* _Dest, std.cav* _Al_)
+    internal unsafe static std.PointBackout* PointBackoutInit(std.PointBackout* self, tagPOINT* _Dest, std.PointAllocator* _Al_)
     {
         *(int*)self = (int)_Dest;
         *(int*)((nint)self + 4) = (int)_Dest;
         *(int*)((nint)self + 8) = (int)_Al_;
         return self;
     }
-    internal unsafe static std._Facet_base* FacetPointerRelease(std.bfr* self)
+    internal unsafe static std._Facet_base* FacetPointerRelease(std.FacetPointer* self)
     {
         // The slot is cleared and its old value returned, so ownership of the facet passes to the
         // caller.

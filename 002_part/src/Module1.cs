@@ -7,9 +7,9 @@ internal partial class Module1
     /// new position. The element starts 8 bytes into the node. A null next link leaves the position
     /// at null, which ends the walk.
     /// </summary>
-    internal unsafe static uint* CList_GetNext(bcu* a, __POSITION** rPosition)
+    internal unsafe static uint* CList_GetNext(CList* a, __POSITION** rPosition)
     {
-        var CNode = (bcu.CNode*)*(int*)rPosition;
+        var CNode = (CList.CNode*)*(int*)rPosition;
         *(int*)rPosition = *(int*)CNode;
         return (uint*)((nint)CNode + 8);
     }
@@ -17,12 +17,12 @@ internal partial class Module1
     /// <summary>
     /// Destroys every element of the list block, then frees the block itself.
     /// </summary>
-    internal unsafe static void QList_Dealloc(mr* a, QListData.Data* d)
+    internal unsafe static void QList_Dealloc(QList* a, QListData.Data* d)
     {
         // The word at offset 8 is the begin index and the word at offset 12 is the end index.
         // Element slots are 4 bytes wide and start at offset 16. For example, begin 2 and end 5
         // destroy the slots at offsets 24, 28 and 32.
-        QList_NodeDestruct(a, (mr.Node*)(((nint)(*(int*)((nint)d + 8)) * 4) + (nint)d + 16), (mr.Node*)(((nint)(*(int*)((nint)d + 12)) * 4) + (nint)d + 16));
+        QList_NodeDestruct(a, (QList.Node*)(((nint)(*(int*)((nint)d + 8)) * 4) + (nint)d + 16), (QList.Node*)(((nint)(*(int*)((nint)d + 12)) * 4) + (nint)d + 16));
         // The block is freed only after the elements are destroyed, because the elements live
         // inside it.
         QListData_Dispose(d);
@@ -33,14 +33,14 @@ internal partial class Module1
     /// is at offset 12, the value at offset 16, the left child at offset 4 and the right child at
     /// offset 8.
     /// </summary>
-    internal unsafe static ayc* QMapNode_Copy(ayc* a, awi* d)
+    internal unsafe static QMapNode* QMapNode_Copy(QMapNode* a, QMapData* d)
     {
-        ayc* copy = QMapData_CreateNode(d, (QString*)((nint)a + 12), (QVariant*)((nint)a + 16), 0, false);
+        QMapNode* copy = QMapData_CreateNode(d, (QString*)((nint)a + 12), (QVariant*)((nint)a + 16), 0, false);
         QMapNodeBase_SetColor((QMapNodeBase*)copy, QMapNodeBase_Color((QMapNodeBase*)a));
         int left = *(int*)((nint)a + 4);
         if ((uint)left != 0u)
         {
-            ayc* leftCopy = QMapNode_Copy((ayc*)((uint)left), d);
+            QMapNode* leftCopy = QMapNode_Copy((QMapNode*)((uint)left), d);
             *(int*)((nint)copy + 4) = (int)leftCopy;
             // Each copied child is linked back to its new parent, never to the parent in the
             // source tree.
@@ -54,7 +54,7 @@ internal partial class Module1
         int right = *(int*)((nint)a + 8);
         if ((uint)right != 0u)
         {
-            ayc* rightCopy = QMapNode_Copy((ayc*)((uint)right), d);
+            QMapNode* rightCopy = QMapNode_Copy((QMapNode*)((uint)right), d);
             *(int*)((nint)copy + 8) = (int)rightCopy;
             QMapNodeBase_SetParent((QMapNodeBase*)rightCopy, (QMapNodeBase*)copy);
         }
@@ -130,31 +130,31 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe std.awv* ForwardTreeNodeAllocator(std.awv* _Arg)
+    internal static unsafe std.TreeNodeAllocator* ForwardTreeNodeAllocator(std.TreeNodeAllocator* _Arg)
     {
         return _Arg;
     }
 
-    internal unsafe static std.bep* InitTreeComparePair(std.bep* a, std._One_then_variadic_args_t tag, std.aww* _Val1, std._One_then_variadic_args_t* tagArg, std.awv* allocator)
+    internal unsafe static std.TreeComparePair* InitTreeComparePair(std.TreeComparePair* a, std._One_then_variadic_args_t tag, std.TreeCompare* _Val1, std._One_then_variadic_args_t* tagArg, std.TreeNodeAllocator* allocator)
     {
         *(int*)a = 0;
         *(int*)((nint)a + 4) = 0;
         return a;
     }
 
-    internal unsafe static std.avr* ExchangeTreeNode(std.avr** _Val, std.avr** _New_val)
+    internal unsafe static std.TreeNode* ExchangeTreeNode(std.TreeNode** _Val, std.TreeNode** _New_val)
     {
-        std.avr* old = (std.avr*)*(int*)_Val;
+        std.TreeNode* old = (std.TreeNode*)*(int*)_Val;
         *(int*)_Val = *(int*)_New_val;
         return old;
     }
 
-    internal unsafe static void DeallocateTreeNode(std.awv* _Al, std.avr* _Ptr)
+    internal unsafe static void DeallocateTreeNode(std.TreeNodeAllocator* _Al, std.TreeNode* _Ptr)
     {
         Module1.delete((void*)_Ptr, (uint)32);
     }
 
-    internal unsafe static void FreeTreeNode(std.awv* _Al, std.avr* _Ptr)
+    internal unsafe static void FreeTreeNode(std.TreeNodeAllocator* _Al, std.TreeNode* _Ptr)
     {
         Module1.delete((void*)_Ptr, (uint)32);
     }
@@ -163,12 +163,12 @@ internal partial class Module1
     /// True only when the bound node is not the end marker (byte 13 is zero) and `_Keyval` is not
     /// less than the bound's key at offset 16.
     /// </summary>
-    internal unsafe static bool StringMapLowerBoundDuplicate(std.bga* a, std.bfe* _Bound, CPLString* _Keyval)
+    internal unsafe static bool StringMapLowerBoundDuplicate(std.StringMap* a, std.StringMapNode* _Bound, CPLString* _Keyval)
     {
-        return *(sbyte*)((nint)_Bound + 13) == 0 && !StringLessThan((std.ir*)_Keyval, (std.ir*)((nint)_Bound + 16));
+        return *(sbyte*)((nint)_Bound + 13) == 0 && !StringLessThan((std.BasicString*)_Keyval, (std.BasicString*)((nint)_Bound + 16));
     }
 
-    internal unsafe static std.ben* MakeStringMapInsertResult(std.ben* a, std.bfe** _Val1, bool* _Val2)
+    internal unsafe static std.StringMapInsertResult* MakeStringMapInsertResult(std.StringMapInsertResult* a, std.StringMapNode** _Val1, bool* _Val2)
     {
         *(int*)a = *(int*)_Val1;
         *(bool*)((nint)a + 4) = *_Val2;
@@ -180,30 +180,30 @@ internal partial class Module1
         return _Arg;
     }
 
-    internal unsafe static std.bgv* ConstructKeyTuple(std.bgv* a, CPLString* _Swaparg)
+    internal unsafe static std.KeyTuple* ConstructKeyTuple(std.KeyTuple* a, CPLString* _Swaparg)
     {
         *(int*)a = (int)_Swaparg;
         return a;
     }
 
-    internal static unsafe std.jb* ForwardEmptyTuple(std.jb* _Arg)
+    internal static unsafe std.EmptyTuple* ForwardEmptyTuple(std.EmptyTuple* _Arg)
     {
         return _Arg;
     }
 
-    internal unsafe static std.ben* ConstructStringMapInsertResult(std.ben* a, std.bfe** _Val1, bool* _Val2)
+    internal unsafe static std.StringMapInsertResult* ConstructStringMapInsertResult(std.StringMapInsertResult* a, std.StringMapNode** _Val1, bool* _Val2)
     {
         *(int*)a = *(int*)_Val1;
         *(bool*)((nint)a + 4) = *_Val2;
         return a;
     }
 
-    internal static unsafe std.axn* ForwardColorEntryAllocator(std.axn* _Arg)
+    internal static unsafe std.ColorEntryAllocator* ForwardColorEntryAllocator(std.ColorEntryAllocator* _Arg)
     {
         return _Arg;
     }
 
-    internal unsafe static GDALColorEntry* UninitializedMoveColorEntries(GDALColorEntry* _First, GDALColorEntry* _Last, GDALColorEntry* _Dest, std.axn* _Al)
+    internal unsafe static GDALColorEntry* UninitializedMoveColorEntries(GDALColorEntry* _First, GDALColorEntry* _Last, GDALColorEntry* _Dest, std.ColorEntryAllocator* _Al)
     {
         CopyMemmoveColorEntries(_First, _Last, _Dest);
         return (GDALColorEntry*)(((((nint)_Last - (nint)_First) >> 3) * 8) + (nint)_Dest);
@@ -223,7 +223,7 @@ internal partial class Module1
     /// Returns the index of the first byte at or after `_Start_at` that is not in the needle set,
     /// or uint.MaxValue if there is none. With an empty needle, `_Start_at` itself is returned.
     /// </summary>
-    internal unsafe static uint fgn(sbyte* _Haystack, uint _Hay_size, uint _Start_at, sbyte* _Needle, uint _Needle_size, std.en tag)
+    internal unsafe static uint fgn(sbyte* _Haystack, uint _Hay_size, uint _Start_at, sbyte* _Needle, uint _Needle_size, std.false_type tag)
     {
         if (_Start_at < _Hay_size)
         {
@@ -254,7 +254,7 @@ internal partial class Module1
     /// Returns the index of the first byte at or after `_Start_at` that is in the needle set. An
     /// empty needle, or a start at or past the end, gives uint.MaxValue.
     /// </summary>
-    internal unsafe static uint fgr(sbyte* _Haystack, uint _Hay_size, uint _Start_at, sbyte* _Needle, uint _Needle_size, std.en tag)
+    internal unsafe static uint fgr(sbyte* _Haystack, uint _Hay_size, uint _Start_at, sbyte* _Needle, uint _Needle_size, std.false_type tag)
     {
         if (_Needle_size != 0u && _Start_at < _Hay_size)
         {
@@ -323,7 +323,7 @@ internal partial class Module1
     /// count exceeds the current capacity. The end pointer at offset 4 is then set past the last
     /// copied entry.
     /// </summary>
-    internal unsafe static void ColorEntryVectorAssignRange(std.ato* a, GDALColorEntry* _First, GDALColorEntry* _Last, std.forward_iterator_tag tag)
+    internal unsafe static void ColorEntryVectorAssignRange(std.ColorEntryVector* a, GDALColorEntry* _First, GDALColorEntry* _Last, std.forward_iterator_tag tag)
     {
         uint count = (uint)(int)(((nint)_Last - (nint)_First) >> 3);
         GDALColorEntry** ptr = (GDALColorEntry**)((nint)a + 4);
@@ -378,7 +378,7 @@ internal partial class Module1
         return null;
     }
 
-    internal unsafe static void ConstructTreeNodePointer(std.avr** _Obj, std.avr** a)
+    internal unsafe static void ConstructTreeNodePointer(std.TreeNode** _Obj, std.TreeNode** a)
     {
         *(int*)_Obj = *(int*)a;
     }
@@ -388,28 +388,28 @@ internal partial class Module1
         return _Arg;
     }
 
-    internal unsafe static void DestroyStringMapNodePointer(std.bfe** _Obj)
+    internal unsafe static void DestroyStringMapNodePointer(std.StringMapNode** _Obj)
     {
     }
 
-    internal static unsafe std.bgz* StringMapValueAddress(std.bgz* _Val)
+    internal static unsafe std.StringMapValue* StringMapValueAddress(std.StringMapValue* _Val)
     {
         return _Val;
     }
 
-    internal unsafe static std.bfe* ExchangeStringMapNode(std.bfe** _Val, void** _New_val)
+    internal unsafe static std.StringMapNode* ExchangeStringMapNode(std.StringMapNode** _Val, void** _New_val)
     {
-        std.bfe* old = (std.bfe*)*(int*)_Val;
+        std.StringMapNode* old = (std.StringMapNode*)*(int*)_Val;
         *(int*)_Val = *(int*)_New_val;
         return old;
     }
 
-    internal unsafe static int* AtomicAddressAs(std.bhb* _Source)
+    internal unsafe static int* AtomicAddressAs(std.AtomicStorage* _Source)
     {
         return (int*)_Source;
     }
 
-    internal unsafe static int* AtomicConstAddressAs(std.bhb* _Source)
+    internal unsafe static int* AtomicConstAddressAs(std.AtomicStorage* _Source)
     {
         return (int*)_Source;
     }
@@ -428,7 +428,7 @@ internal partial class Module1
         return _Count * 32u;
     }
 
-    internal static unsafe std.bfz* StringMapStorageAddress(std.bfz* _Val)
+    internal static unsafe std.StringMapStorage* StringMapStorageAddress(std.StringMapStorage* _Val)
     {
         return _Val;
     }
@@ -436,21 +436,21 @@ internal partial class Module1
     /// <summary>
     /// Copies the word at offset 4 into offset 0 and returns it.
     /// </summary>
-    internal unsafe static GDALColorEntry* ColorEntryBackoutRelease(std.bhi* a)
+    internal unsafe static GDALColorEntry* ColorEntryBackoutRelease(std.ColorEntryBackout* a)
     {
         int value = *(int*)((IntPtr)a + 4);
         *(int*)a = value;
         return (GDALColorEntry*)value;
     }
 
-    internal unsafe static void ColorEntryBackoutDestroy(std.bhi* a)
+    internal unsafe static void ColorEntryBackoutDestroy(std.ColorEntryBackout* a)
     {
     }
 
     /// <summary>
     /// The first and last pointers both start at `_Dest`, and the allocator goes at offset 8.
     /// </summary>
-    internal unsafe static std.bhi* ColorEntryBackoutInit(std.bhi* a, GDALColorEntry* _Dest, std.axn* _Al_)
+    internal unsafe static std.ColorEntryBackout* ColorEntryBackoutInit(std.ColorEntryBackout* a, GDALColorEntry* _Dest, std.ColorEntryAllocator* _Al_)
     {
         *(int*)a = (int)_Dest;
         *(int*)((IntPtr)a + 4) = (int)_Dest;
@@ -458,52 +458,52 @@ internal partial class Module1
         return a;
     }
 
-    internal unsafe static bgr* QHash_ConcreteNode(QHashData.Node* node)
+    internal unsafe static QHashNode* QHash_ConcreteNode(QHashData.Node* node)
     {
-        return (bgr*)node;
+        return (QHashNode*)node;
     }
 
-    internal unsafe static std.avs* InitTreeStorage(std.avs* a)
+    internal unsafe static std.TreeStorage* InitTreeStorage(std.TreeStorage* a)
     {
         *((int*)a) = 0;
         *(int*)((IntPtr)a + 4) = 0;
         return a;
     }
 
-    internal unsafe static bool StringLessInvoke(std.biy* a, CPLString* _Left, CPLString* _Right)
+    internal unsafe static bool StringLessInvoke(std.StringLess* a, CPLString* _Left, CPLString* _Right)
     {
-        return StringLessThan((std.ir*)_Left, (std.ir*)_Right);
+        return StringLessThan((std.BasicString*)_Left, (std.BasicString*)_Right);
     }
 
-    internal unsafe static std.bfz* GetStringMapStorage(std.bga* a)
+    internal unsafe static std.StringMapStorage* GetStringMapStorage(std.StringMap* a)
     {
-        return (std.bfz*)a;
+        return (std.StringMapStorage*)a;
     }
 
-    internal unsafe static std.biy* GetStringMapCompare(std.bga* a)
+    internal unsafe static std.StringLess* GetStringMapCompare(std.StringMap* a)
     {
-        return (std.biy*)a;
+        return (std.StringLess*)a;
     }
 
     /// <summary>
     /// The holder is cleared before the allocation, so it holds null if the allocation throws.
     /// </summary>
-    internal unsafe static void StringMapTempNodeAllocate(std.bfd* a)
+    internal unsafe static void StringMapTempNodeAllocate(std.StringMapTempNode* a)
     {
         *(int*)((IntPtr)a + 4) = 0;
-        *(int*)((IntPtr)a + 4) = (int)AllocateStringMapNodes((std.bgb*)*(int*)a, 1u);
+        *(int*)((IntPtr)a + 4) = (int)AllocateStringMapNodes((std.StringMapNodeAllocator*)*(int*)a, 1u);
     }
 
-    internal unsafe static std.bfd* InitStringMapTempNode(std.bfd* a, std.bgb* _Al_)
+    internal unsafe static std.StringMapTempNode* InitStringMapTempNode(std.StringMapTempNode* a, std.StringMapNodeAllocator* _Al_)
     {
         *(int*)a = (int)_Al_;
         *((int*)a + 1) = 0;
         return a;
     }
 
-    internal static unsafe std.biy* GetStringMapCompareFromPair(std.bjb* _Coll)
+    internal static unsafe std.StringLess* GetStringMapCompareFromPair(std.StringMapComparePair* _Coll)
     {
-        return (std.biy*)_Coll;
+        return (std.StringLess*)_Coll;
     }
 
     /// <summary>
@@ -511,7 +511,7 @@ internal partial class Module1
     /// capacity, or to `_Newsize` if that is larger, and is capped at 536870911. For example,
     /// capacity 10 becomes 15, or 20 if 20 is asked for.
     /// </summary>
-    internal unsafe static uint ColorEntryVectorCalculateGrowth(std.ato* a, uint _Newsize)
+    internal unsafe static uint ColorEntryVectorCalculateGrowth(std.ColorEntryVector* a, uint _Newsize)
     {
         uint capacity = (uint)((*(int*)((nint)a + 8) - *(int*)a) >> 3);
         uint half = capacity >> 1;
@@ -535,7 +535,7 @@ internal partial class Module1
         return result;
     }
 
-    internal unsafe static uint ColorEntryVectorMaxSize(std.ato* a)
+    internal unsafe static uint ColorEntryVectorMaxSize(std.ColorEntryVector* a)
     {
         return 536870911u;
     }
@@ -544,7 +544,7 @@ internal partial class Module1
     /// Allocates `_Count` nodes of 44 bytes each. 97612893 is the largest count whose byte size
     /// still fits in 32 bits.
     /// </summary>
-    internal unsafe static std.bfe* AllocateStringMapNodes(std.bgb* a, uint _Count)
+    internal unsafe static std.StringMapNode* AllocateStringMapNodes(std.StringMapNodeAllocator* a, uint _Count)
     {
         if (_Count > 97612893u)
         {
@@ -568,15 +568,15 @@ internal partial class Module1
             block = null;
         }
 
-        return (std.bfe*)block;
+        return (std.StringMapNode*)block;
     }
 
-    internal unsafe static uint ColorEntryVectorCapacity(std.ato* a)
+    internal unsafe static uint ColorEntryVectorCapacity(std.ColorEntryVector* a)
     {
         return (uint)((*(int*)((IntPtr)a + 8) - *(int*)a) >> 3);
     }
 
-    internal unsafe static uint ColorEntryAllocatorMaxSize(std.axn* _Al)
+    internal unsafe static uint ColorEntryAllocatorMaxSize(std.ColorEntryAllocator* _Al)
     {
         return 536870911u;
     }
@@ -585,27 +585,27 @@ internal partial class Module1
     /// Destroys the 4-byte slots in reverse order, from just before `to` back down to `from`. When
     /// `from` equals `to`, nothing is destroyed.
     /// </summary>
-    internal unsafe static void QList_NodeDestruct(mr* a, mr.Node* from, mr.Node* to)
+    internal unsafe static void QList_NodeDestruct(QList* a, QList.Node* from, QList.Node* to)
     {
         if (from != to)
         {
             do
             {
-                to = (mr.Node*)((IntPtr)to - 4);
+                to = (QList.Node*)((IntPtr)to - 4);
                 QString_Destroy((QString*)to);
             }
             while (to != from);
         }
     }
 
-    internal unsafe static std.ayr* InitTreeAllocatorPair(std.ayr* a, std._One_then_variadic_args_t tag, std.awv* _Val1)
+    internal unsafe static std.TreeAllocatorPair* InitTreeAllocatorPair(std.TreeAllocatorPair* a, std._One_then_variadic_args_t tag, std.TreeNodeAllocator* _Val1)
     {
         *(int*)a = 0;
         *(int*)((IntPtr)a + 4) = 0;
         return a;
     }
 
-    internal static unsafe std.aww* ForwardTreeCompare(std.aww* _Arg)
+    internal static unsafe std.TreeCompare* ForwardTreeCompare(std.TreeCompare* _Arg)
     {
         return _Arg;
     }
@@ -615,25 +615,25 @@ internal partial class Module1
         return _Arg;
     }
 
-    internal static unsafe std.alq* TreeValueAddress(std.alq* _Val)
+    internal static unsafe std.TreeValue* TreeValueAddress(std.TreeValue* _Val)
     {
         return _Val;
     }
 
-    internal unsafe static void DestroyTreeValue(std.awv* _Al, std.alq* _Ptr)
+    internal unsafe static void DestroyTreeValue(std.TreeNodeAllocator* _Al, std.TreeValue* _Ptr)
     {
     }
 
-    internal unsafe static void DestroyTreeNodePointer(std.avr** _Obj)
+    internal unsafe static void DestroyTreeNodePointer(std.TreeNode** _Obj)
     {
     }
 
-    internal static unsafe CPLString* StringMapValueKey(std.bgz* _Val)
+    internal static unsafe CPLString* StringMapValueKey(std.StringMapValue* _Val)
     {
         return (CPLString*)_Val;
     }
 
-    internal static unsafe std.bfe** ForwardStringMapNodePointer(std.bfe** _Arg)
+    internal static unsafe std.StringMapNode** ForwardStringMapNodePointer(std.StringMapNode** _Arg)
     {
         return _Arg;
     }
@@ -643,7 +643,7 @@ internal partial class Module1
         return _Arg;
     }
 
-    internal unsafe static std.bgv* InitKeyTuple(std.bgv* a, CPLString* _This_arg)
+    internal unsafe static std.KeyTuple* InitKeyTuple(std.KeyTuple* a, CPLString* _This_arg)
     {
         *(int*)a = (int)_This_arg;
         return a;
@@ -654,22 +654,22 @@ internal partial class Module1
         return _Arg;
     }
 
-    internal static unsafe std.bgv* ForwardKeyTuple(std.bgv* _Arg)
+    internal static unsafe std.KeyTuple* ForwardKeyTuple(std.KeyTuple* _Arg)
     {
         return _Arg;
     }
 
-    internal static unsafe std.jb* MoveEmptyTuple(std.jb* _Arg)
+    internal static unsafe std.EmptyTuple* MoveEmptyTuple(std.EmptyTuple* _Arg)
     {
         return _Arg;
     }
 
-    internal unsafe static void ConstructStringMapNodePointer(std.bfe** _Obj, std.bfe** a)
+    internal unsafe static void ConstructStringMapNodePointer(std.StringMapNode** _Obj, std.StringMapNode** a)
     {
         *(int*)_Obj = *(int*)a;
     }
 
-    internal static unsafe std.bfe** MoveStringMapNodePointer(std.bfe** _Arg)
+    internal static unsafe std.StringMapNode** MoveStringMapNodePointer(std.StringMapNode** _Arg)
     {
         return _Arg;
     }
@@ -719,27 +719,27 @@ internal partial class Module1
         return CopyMemmoveColorEntries(_First, _Last, _Dest);
     }
 
-    internal unsafe static std.avr** TreeNodePointerAddress(std.avr** _Val)
+    internal unsafe static std.TreeNode** TreeNodePointerAddress(std.TreeNode** _Val)
     {
         return _Val;
     }
 
-    internal unsafe static void* VoidifyTreeNodePointer(std.avr** _It)
+    internal unsafe static void* VoidifyTreeNodePointer(std.TreeNode** _It)
     {
         return (void*)_It;
     }
 
-    internal unsafe static std.avr** ForwardTreeNodePointer(std.avr** _Arg)
+    internal unsafe static std.TreeNode** ForwardTreeNodePointer(std.TreeNode** _Arg)
     {
         return _Arg;
     }
 
-    internal unsafe static bool StringLessThan(std.ir* _Left, std.ir* _Right)
+    internal unsafe static bool StringLessThan(std.BasicString* _Left, std.BasicString* _Right)
     {
         return ((BasicStringCompare(_Left, _Right) < 0) ? true : false);
     }
 
-    internal static unsafe std.bfz* ConstStringMapStorageAddress(std.bfz* _Val)
+    internal static unsafe std.StringMapStorage* ConstStringMapStorageAddress(std.StringMapStorage* _Val)
     {
         return _Val;
     }
@@ -754,48 +754,48 @@ internal partial class Module1
         return _Count * 44u;
     }
 
-    internal unsafe static std.avr* TreeCopyOrMove(std.fo* a, std.alq* _Val, std.fo._Copy_tag copyTag, std.en tag)
+    internal unsafe static std.TreeNode* TreeCopyOrMove(std.Tree* a, std.TreeValue* _Val, std.Tree._Copy_tag copyTag, std.false_type tag)
     {
-        return BuyTreeNode((std.awv*)a, (std.avr*)*(int*)a, _Val);
+        return BuyTreeNode((std.TreeNodeAllocator*)a, (std.TreeNode*)*(int*)a, _Val);
     }
 
     /// <summary>
     /// Frees a whole subtree. The right side is handled by recursion and the left side by the loop.
     /// A node whose byte at offset 13 is nonzero ends the walk and is not freed.
     /// </summary>
-    internal unsafe static void EraseTree(std.avs* a, std.awv* _Al, std.avr* _Rootnode)
+    internal unsafe static void EraseTree(std.TreeStorage* a, std.TreeNodeAllocator* _Al, std.TreeNode* _Rootnode)
     {
         while (*(sbyte*)((IntPtr)_Rootnode + 13) == 0)
         {
-            EraseTree(a, _Al, (std.avr*)*(int*)((IntPtr)_Rootnode + 8));
-            std.avr* ptr = _Rootnode;
-            _Rootnode = (std.avr*)*(int*)_Rootnode;
+            EraseTree(a, _Al, (std.TreeNode*)*(int*)((IntPtr)_Rootnode + 8));
+            std.TreeNode* ptr = _Rootnode;
+            _Rootnode = (std.TreeNode*)*(int*)_Rootnode;
             Module1.delete((void*)ptr, (uint)32);
         }
     }
 
-    internal unsafe static std.bgv* ConstructKeyTupleExact(std.bgv* a, std._Exact_args_t tag, CPLString* _This_arg)
+    internal unsafe static std.KeyTuple* ConstructKeyTupleExact(std.KeyTuple* a, std._Exact_args_t tag, CPLString* _This_arg)
     {
         *(int*)a = (int)_This_arg;
         return a;
     }
 
-    internal static unsafe void* VoidifyStringMapValue(std.bgz* _It)
+    internal static unsafe void* VoidifyStringMapValue(std.StringMapValue* _It)
     {
         return (void*)_It;
     }
 
-    internal static unsafe std.bfe** StringMapNodePointerAddress(std.bfe** _Val)
+    internal static unsafe std.StringMapNode** StringMapNodePointerAddress(std.StringMapNode** _Val)
     {
         return _Val;
     }
 
-    internal static unsafe void* VoidifyStringMapNodePointer(std.bfe** _It)
+    internal static unsafe void* VoidifyStringMapNodePointer(std.StringMapNode** _It)
     {
         return (void*)_It;
     }
 
-    internal static unsafe std.bfe** ForwardStringMapNodePointerReference(std.bfe** _Arg)
+    internal static unsafe std.StringMapNode** ForwardStringMapNodePointerReference(std.StringMapNode** _Arg)
     {
         return _Arg;
     }
@@ -813,23 +813,23 @@ internal partial class Module1
         *(int*)_Where = *(int*)_Where + _Off * 8;
     }
 
-    internal unsafe static std.avr* TreeBuyNodeWithValue(std.fo* a, std.alq* _Val)
+    internal unsafe static std.TreeNode* TreeBuyNodeWithValue(std.Tree* a, std.TreeValue* _Val)
     {
-        return BuyTreeNode((std.awv*)a, (std.avr*)*(int*)a, _Val);
+        return BuyTreeNode((std.TreeNodeAllocator*)a, (std.TreeNode*)*(int*)a, _Val);
     }
 
-    internal unsafe static std.jb* ConstructEmptyTuple(std.jb* a, std._Exact_args_t tag)
+    internal unsafe static std.EmptyTuple* ConstructEmptyTuple(std.EmptyTuple* a, std._Exact_args_t tag)
     {
         return a;
     }
 
-    internal unsafe static std.bjf* ConstructKeyTupleValue(std.bjf* a, CPLString* _Arg)
+    internal unsafe static std.KeyTupleValue* ConstructKeyTupleValue(std.KeyTupleValue* a, CPLString* _Arg)
     {
         *(int*)a = (int)_Arg;
         return a;
     }
 
-    internal static unsafe CPLString* GetKeyTupleKey(std.bgv* _Tuple)
+    internal static unsafe CPLString* GetKeyTupleKey(std.KeyTuple* _Tuple)
     {
         return (CPLString*)*(int*)_Tuple;
     }
@@ -839,12 +839,12 @@ internal partial class Module1
         return (void*)_It;
     }
 
-    internal static unsafe std.alq* ForwardTreeValue(std.alq* _Arg)
+    internal static unsafe std.TreeValue* ForwardTreeValue(std.TreeValue* _Arg)
     {
         return _Arg;
     }
 
-    internal static unsafe std.bgv* MoveKeyTuple(std.bgv* _Arg)
+    internal static unsafe std.KeyTuple* MoveKeyTuple(std.KeyTuple* _Arg)
     {
         return _Arg;
     }
@@ -852,9 +852,9 @@ internal partial class Module1
     /// <summary>
     /// Frees the 32-byte node only if the holder still owns it.
     /// </summary>
-    internal unsafe static void DestroyTreeTempNode(std.bjg* a)
+    internal unsafe static void DestroyTreeTempNode(std.TreeTempNode* a)
     {
-        std.avr* node = (std.avr*)*(int*)((IntPtr)a + 4);
+        std.TreeNode* node = (std.TreeNode*)*(int*)((IntPtr)a + 4);
         if (node != null)
         {
             Module1.delete((void*)node, (uint)32);
@@ -864,57 +864,57 @@ internal partial class Module1
     /// <summary>
     /// The holder is cleared before the allocation, so it holds null if the allocation throws.
     /// </summary>
-    internal unsafe static void TreeTempNodeAllocate(std.bjg* a)
+    internal unsafe static void TreeTempNodeAllocate(std.TreeTempNode* a)
     {
         *(int*)((IntPtr)a + 4) = 0;
-        *(int*)((IntPtr)a + 4) = (int)AllocateTreeNodes(*(std.awv**)a, 1u);
+        *(int*)((IntPtr)a + 4) = (int)AllocateTreeNodes(*(std.TreeNodeAllocator**)a, 1u);
     }
 
     /// <summary>
     /// Hands the node to the caller and clears the holder, so the holder will not free it later.
     /// </summary>
-    internal unsafe static std.avr* TreeTempNodeRelease(std.bjg* a)
+    internal unsafe static std.TreeNode* TreeTempNodeRelease(std.TreeTempNode* a)
     {
-        std.avr* result = (std.avr*)*(int*)((IntPtr)a + 4);
+        std.TreeNode* result = (std.TreeNode*)*(int*)((IntPtr)a + 4);
         *(int*)((IntPtr)a + 4) = 0;
         return result;
     }
 
-    internal unsafe static std.bjg* InitTreeTempNode(std.bjg* a, std.awv* _Al_)
+    internal unsafe static std.TreeTempNode* InitTreeTempNode(std.TreeTempNode* a, std.TreeNodeAllocator* _Al_)
     {
         *(int*)a = (int)_Al_;
         *((int*)a + 1) = 0;
         return a;
     }
 
-    internal unsafe static void MoveConstructTreeNodePointer(std.avr** _Obj, std.avr** a)
+    internal unsafe static void MoveConstructTreeNodePointer(std.TreeNode** _Obj, std.TreeNode** a)
     {
         *(int*)_Obj = *(int*)a;
     }
 
-    internal unsafe static std.avr* ExchangeTreeNode(std.avr** _Val, void** _New_val)
+    internal unsafe static std.TreeNode* ExchangeTreeNode(std.TreeNode** _Val, void** _New_val)
     {
-        std.avr* old = (std.avr*)*(int*)_Val;
+        std.TreeNode* old = (std.TreeNode*)*(int*)_Val;
         *(int*)_Val = *(int*)_New_val;
         return old;
     }
 
-    internal unsafe static void* VoidifyTreeValue(std.alq* _It)
+    internal unsafe static void* VoidifyTreeValue(std.TreeValue* _It)
     {
         return (void*)_It;
     }
 
-    internal unsafe static std.avr** MoveTreeNodePointer(std.avr** _Arg)
+    internal unsafe static std.TreeNode** MoveTreeNodePointer(std.TreeNode** _Arg)
     {
         return _Arg;
     }
 
-    internal unsafe static void* @new(uint size, void* _Where, ad.__clr_placement_new_t tag)
+    internal unsafe static void* @new(uint size, void* _Where, __clr_placement_new_t tag)
     {
         return _Where;
     }
 
-    internal unsafe static void delete(void* block, void* _Where, ad.__clr_placement_new_t tag)
+    internal unsafe static void delete(void* block, void* _Where, __clr_placement_new_t tag)
     {
     }
 
@@ -1062,11 +1062,11 @@ internal partial class Module1
     /// Out-of-range indices throw. An in-range index gives the data pointer in slot 1 plus 4 bytes
     /// per element.
     /// </summary>
-    internal unsafe static ATL.gi* CStringArray_ElementAt(CStringArray* a, int nIndex)
+    internal unsafe static ATL.CStringT* CStringArray_ElementAt(CStringArray* a, int nIndex)
     {
         if (nIndex >= 0 && nIndex < *((int*)a + 2))
         {
-            return (ATL.gi*)((long)((long)nIndex * 4L + *((int*)a + 1)));
+            return (ATL.CStringT*)((long)((long)nIndex * 4L + *((int*)a + 1)));
         }
 
         AfxThrowInvalidArgException();

@@ -29,7 +29,7 @@ internal struct CStringArray { }
 internal struct CWinApp { }
 internal struct CWnd { }
 internal struct __POSITION { }
-internal struct bcu
+internal struct CList
 {
     internal struct CNode { }
 }
@@ -55,13 +55,13 @@ internal struct QHashData
 internal struct QString { }
 internal struct QVariant { }
 internal struct QMapNodeBase { }
-internal struct mr
+internal struct QList
 {
     internal struct Node { }
 }
-internal struct ayc { }
-internal struct awi { }
-internal struct bgr { }
+internal struct QMapNode { }
+internal struct QMapData { }
+internal struct QHashNode { }
 internal struct GDALColorEntry { }
 internal struct CPLString { }
 internal struct AudioData { }
@@ -105,19 +105,19 @@ internal struct XBubbleData { }
 internal struct XCadApp { }
 internal struct XEntity { }
 internal struct XExtendedDialog { }
-internal struct bzf { }
-internal struct cbe { }
-internal struct bzr { }
-internal struct bzs { }
-internal struct bzt { }
-internal struct bzu { }
-internal struct bzv { }
-internal struct bzw { }
-internal struct bzx { }
-internal struct bzy { }
-internal struct bzz { }
-internal struct caa { }
-internal struct cac { }
+internal struct BeamArray { }
+internal struct CameraIdArray { }
+internal struct TrackLightHandle { }
+internal struct IdleAnglesHandle { }
+internal struct ServoHandle { }
+internal struct TiltCallbackHandle { }
+internal struct TiltHandle { }
+internal struct ReceiverFilesHandle { }
+internal struct ExternalRadioHandle { }
+internal struct InternalRadioHandle { }
+internal struct PositioningCallbackHandle { }
+internal struct ConnectCallbackHandle { }
+internal struct SsiSensorHandle { }
 internal struct FocusFeatureHandle { }
 internal struct FrameHandle { }
 internal struct JoystickControlHandle { }
@@ -149,50 +149,49 @@ namespace std
     internal struct forward_iterator_tag { }
     internal struct locale { }
     internal struct piecewise_construct_t { }
-    internal struct alq { }
-    internal struct asw
+    internal struct TreeValue { }
+    internal struct InputStream
     {
         internal struct sentry { }
     }
-    internal struct ath { }
-    internal struct ato { }
+    internal struct ColorEntryVector { }
     internal struct atr { }
-    internal struct avr { }
-    internal struct avs { }
-    internal struct awd { }
-    internal struct awv { }
-    internal struct aww { }
-    internal struct axn { }
+    internal struct TreeNode { }
+    internal struct TreeStorage { }
+    internal struct StreamPosition { }
+    internal struct TreeNodeAllocator { }
+    internal struct TreeCompare { }
+    internal struct ColorEntryAllocator { }
     internal struct axq { }
-    internal struct ayr { }
-    internal struct ben { }
-    internal struct bep { }
-    internal struct bfd { }
-    internal struct bfe { }
-    internal struct bfr { }
-    internal struct bfz { }
-    internal struct bga { }
-    internal struct bgb { }
-    internal struct bgv { }
-    internal struct bgz { }
-    internal struct bhb { }
-    internal struct bhi { }
-    internal struct biy { }
-    internal struct bjb { }
-    internal struct bjf { }
-    internal struct bjg { }
-    internal struct bzo { }
-    internal struct cav { }
-    internal struct caz { }
-    internal struct cbh { }
-    internal struct en { }
-    internal struct eo { }
-    internal struct fo
+    internal struct TreeAllocatorPair { }
+    internal struct StringMapInsertResult { }
+    internal struct TreeComparePair { }
+    internal struct StringMapTempNode { }
+    internal struct StringMapNode { }
+    internal struct FacetPointer { }
+    internal struct StringMapStorage { }
+    internal struct StringMap { }
+    internal struct StringMapNodeAllocator { }
+    internal struct KeyTuple { }
+    internal struct StringMapValue { }
+    internal struct AtomicStorage { }
+    internal struct ColorEntryBackout { }
+    internal struct StringLess { }
+    internal struct StringMapComparePair { }
+    internal struct KeyTupleValue { }
+    internal struct TreeTempNode { }
+    internal struct PlyPointAllocator { }
+    internal struct PointAllocator { }
+    internal struct PointVectorValue { }
+    internal struct PointBackout { }
+    internal struct false_type { }
+    internal struct true_type { }
+    internal struct Tree
     {
         internal struct _Copy_tag { }
     }
-    internal struct ir { }
-    internal struct jb { }
+    internal struct BasicString { }
+    internal struct EmptyTuple { }
 }
 
 namespace ATL
@@ -203,11 +202,8 @@ namespace ATL
     }
     internal struct CTime { }
     internal struct IAtlStringMgr { }
-    internal struct avg { }
-    internal struct gi { }
+    internal struct CSimpleStringT { }
+    internal struct CStringT { }
 }
 
-namespace ad
-{
-    internal struct __clr_placement_new_t { }
-}
+internal struct __clr_placement_new_t { }
