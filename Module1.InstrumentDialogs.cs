@@ -96,8 +96,8 @@ internal partial class Module1
 		*(int*)((byte*)dialog + 444) = (int)tracklightState;
 		// The checked radio button follows the state: 6502 for any state other than off and 6503
 		// for off; the message is sent to the group through item 6502.
-		int num = ((tracklightState != TrackLightOff) ? 6502 : 6503);
-		SendMessageA(*(int*)((byte*)GetDlgItem((CWnd*)dialog, 6502) + 32), 1129u, (uint)num, 0);
+		int checkedButton = (tracklightState != TrackLightOff) ? 6502 : 6503;
+		SendMessageA(*(int*)((byte*)GetDlgItem((CWnd*)dialog, 6502) + 32), 1129u, (uint)checkedButton, 0);
 	}
 
 	internal unsafe static void OnSearch(CJoystickTrimbleDialog* dialog)
@@ -201,11 +201,11 @@ internal partial class Module1
 	internal unsafe static void EmplaceBackWithUnusedCapacity(std.PlyPointVector* points, double* x, double* y, double* z)
 	{
 		PlyPoint* ptr = (PlyPoint*)*(int*)((byte*)points + 4);
-		double num = *y;
-		double num2 = *z;
+		double yValue = *y;
+		double zValue = *z;
 		*(double*)ptr = *x;
-		*(double*)((byte*)ptr + 8) = num;
-		*(double*)((byte*)ptr + 16) = num2;
+		*(double*)((byte*)ptr + 8) = yValue;
+		*(double*)((byte*)ptr + 16) = zValue;
 		*((sbyte*)ptr + 24) = 0;
 		*((sbyte*)ptr + 25) = 0;
 		*((sbyte*)ptr + 26) = 0;
@@ -239,14 +239,14 @@ internal partial class Module1
 		PlyPoint* ptr = (PlyPoint*)*(int*)((byte*)points + 4);
 		// All inputs are read into locals before any store, so the point is built correctly even
 		// if an argument aliases the slot being written.
-		double num = *y;
-		double num2 = *z;
+		double yValue = *y;
+		double zValue = *z;
 		byte red = *r;
 		byte green = *g;
 		byte blue = *b;
 		*(double*)ptr = *x;
-		*(double*)((byte*)ptr + 8) = num;
-		*(double*)((byte*)ptr + 16) = num2;
+		*(double*)((byte*)ptr + 8) = yValue;
+		*(double*)((byte*)ptr + 16) = zValue;
 		*((byte*)ptr + 24) = red;
 		*((byte*)ptr + 25) = green;
 		*((byte*)ptr + 26) = blue;
@@ -360,33 +360,33 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void SelectNextSnapFocus(CTrimbleVisionDialog* dialog)
 	{
-		int num = *(int*)((byte*)dialog + 1156);
-		if (num >= *(int*)((byte*)dialog + 1168) - 1)
+		int currentIndex = *(int*)((byte*)dialog + 1156);
+		if (currentIndex >= *(int*)((byte*)dialog + 1168) - 1)
 		{
 			return;
 		}
-		UpdateSnapFocusList(dialog, num + 1);
+		UpdateSnapFocusList(dialog, currentIndex + 1);
 		// After the move, previous is enabled only when the index is above zero and next only when
 		// it is below the end, so the buttons match the remaining range.
-		int num2 = (*(int*)((byte*)dialog + 1156) > 0) ? 1 : 0;
-		EnableWindow(GetDlgItem((CWnd*)dialog, 25314), num2);
-		int num3 = (*(int*)((byte*)dialog + 1156) < *(int*)((byte*)dialog + 1168) - 1) ? 1 : 0;
-		EnableWindow(GetDlgItem((CWnd*)dialog, 25313), num3);
+		int hasPrevious = (*(int*)((byte*)dialog + 1156) > 0) ? 1 : 0;
+		EnableWindow(GetDlgItem((CWnd*)dialog, 25314), hasPrevious);
+		int hasNext = (*(int*)((byte*)dialog + 1156) < *(int*)((byte*)dialog + 1168) - 1) ? 1 : 0;
+		EnableWindow(GetDlgItem((CWnd*)dialog, 25313), hasNext);
 	}
 
 	internal unsafe static void SelectPreviousSnapFocus(CTrimbleVisionDialog* dialog)
 	{
-		int num = *(int*)((byte*)dialog + 1156);
+		int currentIndex = *(int*)((byte*)dialog + 1156);
 		// At the first entry this returns and leaves the buttons as they were.
-		if (num <= 0)
+		if (currentIndex <= 0)
 		{
 			return;
 		}
-		UpdateSnapFocusList(dialog, num - 1);
-		int num2 = (*(int*)((byte*)dialog + 1156) > 0) ? 1 : 0;
-		EnableWindow(GetDlgItem((CWnd*)dialog, 25314), num2);
-		int num3 = (*(int*)((byte*)dialog + 1156) < *(int*)((byte*)dialog + 1168) - 1) ? 1 : 0;
-		EnableWindow(GetDlgItem((CWnd*)dialog, 25313), num3);
+		UpdateSnapFocusList(dialog, currentIndex - 1);
+		int hasPrevious = (*(int*)((byte*)dialog + 1156) > 0) ? 1 : 0;
+		EnableWindow(GetDlgItem((CWnd*)dialog, 25314), hasPrevious);
+		int hasNext = (*(int*)((byte*)dialog + 1156) < *(int*)((byte*)dialog + 1168) - 1) ? 1 : 0;
+		EnableWindow(GetDlgItem((CWnd*)dialog, 25313), hasNext);
 	}
 
 	/// <summary>
@@ -447,34 +447,28 @@ internal partial class Module1
 
 	internal unsafe static void OnTurnForward(CTrimbleVisionDialog* dialog)
 	{
-		double num;
 		if (*((byte*)dialog + 1152) != 0)
 		{
 			RedrawImageMemory(dialog);
 			// Turns the camera a quarter circle, pi/2 radians, with the direction set by the same
 			// face flag.
-			num = (*((byte*)dialog + 1153) != 0) ? (-1.5707963267948966) : 1.5707963267948966;
-			RotateCamera(dialog, num, 0.0);
+			RotateCamera(dialog, (*((byte*)dialog + 1153) != 0) ? -Math.PI / 2 : Math.PI / 2, 0.0);
 			StopRedrawImageMemory(dialog);
 			return;
 		}
-		num = (*((byte*)dialog + 1153) != 0) ? (-1.5707963267948966) : 1.5707963267948966;
-		RotateCamera(dialog, num, 0.0);
+		RotateCamera(dialog, (*((byte*)dialog + 1153) != 0) ? -Math.PI / 2 : Math.PI / 2, 0.0);
 	}
 
 	internal unsafe static void OnTurnBack(CTrimbleVisionDialog* dialog)
 	{
-		double num;
 		if (*((byte*)dialog + 1152) != 0)
 		{
 			RedrawImageMemory(dialog);
-			num = (*((byte*)dialog + 1153) != 0) ? 1.5707963267948966 : (-1.5707963267948966);
-			RotateCamera(dialog, num, 0.0);
+			RotateCamera(dialog, (*((byte*)dialog + 1153) != 0) ? Math.PI / 2 : -Math.PI / 2, 0.0);
 			StopRedrawImageMemory(dialog);
 			return;
 		}
-		num = (*((byte*)dialog + 1153) != 0) ? 1.5707963267948966 : (-1.5707963267948966);
-		RotateCamera(dialog, num, 0.0);
+		RotateCamera(dialog, (*((byte*)dialog + 1153) != 0) ? Math.PI / 2 : -Math.PI / 2, 0.0);
 	}
 
 	internal unsafe static void OnManualFocus(CTrimbleVisionDialog* dialog)
@@ -524,8 +518,8 @@ internal partial class Module1
 		ICaptureParameterVideoDigitalZoom captureParameterVideoDigitalZoom = (ICaptureParameterVideoDigitalZoom)((ICameraFeature)GetVideoFeature((VideoFeatureHandle*)((byte*)dialog + 1232))).CreateCaptureParameter(VideoDigitalZoomParameter);
 		// The zoom slider position is turned into a magnification by the camera's digital zoom
 		// parameter, not scaled linearly here.
-		int num = SendMessageA(*(int*)((byte*)dialog + 664), 1024u, 0u, 0);
-		return (float)captureParameterVideoDigitalZoom.GetMagnification(num);
+		int sliderPosition = SendMessageA(*(int*)((byte*)dialog + 664), 1024u, 0u, 0);
+		return (float)captureParameterVideoDigitalZoom.GetMagnification(sliderPosition);
 	}
 
 	internal unsafe static void DoDataExchange(CSearchTrimbleDialog* dialog, CDataExchange* pDX)
@@ -545,19 +539,19 @@ internal partial class Module1
 	{
 		// Handle slots store a GCHandle as a 32-bit int; the getters cast the target, which is
 		// null until a Set call.
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		return (searchDelegate)gcHandle.Target;
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		return (searchDelegate)slotHandle.Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal unsafe static SearchDelegateHandle* SetSearchDelegate(SearchDelegateHandle* handle, searchDelegate t)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
 		// Replaces the target of the existing handle, so the slot must already be allocated.
-		gcHandle.Target = (object)t;
+		slotHandle.Target = t;
 		return handle;
 	}
 
@@ -565,11 +559,11 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static void FreeHandle(SearchDelegateHandle* handle)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
 		// Free must run once per Alloc; the slot is zeroed afterwards so a stale handle value is
 		// not left in it.
-		gcHandle.Free();
+		slotHandle.Free();
 		*(int*)handle = 0;
 	}
 
@@ -578,26 +572,26 @@ internal partial class Module1
 	internal unsafe static SearchDelegateHandle* AllocHandle(SearchDelegateHandle* handle)
 	{
 		// Allocates a handle with a null target so later Set calls only change its target.
-		IntPtr ptr = (IntPtr)GCHandle.Alloc((object)null);
-		*(int*)handle = (int)ptr.ToPointer();
+		IntPtr slotValue = (IntPtr)GCHandle.Alloc(null);
+		*(int*)handle = (int)slotValue.ToPointer();
 		return handle;
 	}
 
 	[SecuritySafeCritical]
 	internal unsafe static ISsiSearch GetSearch(SearchHandle* handle)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		return (ISsiSearch)gcHandle.Target;
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		return (ISsiSearch)slotHandle.Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal unsafe static SearchHandle* SetSearch(SearchHandle* handle, ISsiSearch t)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		gcHandle.Target = (object)t;
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		slotHandle.Target = t;
 		return handle;
 	}
 
@@ -605,9 +599,9 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static void FreeHandle(SearchHandle* handle)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		gcHandle.Free();
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		slotHandle.Free();
 		*(int*)handle = 0;
 	}
 
@@ -615,8 +609,8 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static SearchHandle* AllocHandle(SearchHandle* handle)
 	{
-		IntPtr ptr = (IntPtr)GCHandle.Alloc((object)null);
-		*(int*)handle = (int)ptr.ToPointer();
+		IntPtr slotValue = (IntPtr)GCHandle.Alloc(null);
+		*(int*)handle = (int)slotValue.ToPointer();
 		return handle;
 	}
 
@@ -671,18 +665,18 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal unsafe static IFrame GetFrame(FrameHandle* handle)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		return (IFrame)gcHandle.Target;
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		return (IFrame)slotHandle.Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal unsafe static FrameHandle* SetFrame(FrameHandle* handle, IFrame t)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		gcHandle.Target = (object)t;
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		slotHandle.Target = t;
 		return handle;
 	}
 
@@ -690,9 +684,9 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static void FreeHandle(FrameHandle* handle)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		gcHandle.Free();
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		slotHandle.Free();
 		*(int*)handle = 0;
 	}
 
@@ -700,26 +694,26 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal unsafe static FrameHandle* AllocHandle(FrameHandle* handle)
 	{
-		IntPtr ptr = (IntPtr)GCHandle.Alloc((object)null);
-		*(int*)handle = (int)ptr.ToPointer();
+		IntPtr slotValue = (IntPtr)GCHandle.Alloc(null);
+		*(int*)handle = (int)slotValue.ToPointer();
 		return handle;
 	}
 
 	[SecuritySafeCritical]
 	internal unsafe static VisionDelegate GetVisionDelegate(VisionDelegateHandle* handle)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		return (VisionDelegate)gcHandle.Target;
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		return (VisionDelegate)slotHandle.Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
 	internal unsafe static VisionDelegateHandle* SetVisionDelegate(VisionDelegateHandle* handle, VisionDelegate t)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		gcHandle.Target = (object)t;
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		slotHandle.Target = t;
 		return handle;
 	}
 
@@ -727,9 +721,9 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static void FreeHandle(VisionDelegateHandle* handle)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		gcHandle.Free();
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		slotHandle.Free();
 		*(int*)handle = 0;
 	}
 
@@ -737,34 +731,34 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal unsafe static VisionDelegateHandle* AllocHandle(VisionDelegateHandle* handle)
 	{
-		IntPtr ptr = (IntPtr)GCHandle.Alloc((object)null);
-		*(int*)handle = (int)ptr.ToPointer();
+		IntPtr slotValue = (IntPtr)GCHandle.Alloc(null);
+		*(int*)handle = (int)slotValue.ToPointer();
 		return handle;
 	}
 
 	[SecuritySafeCritical]
 	internal unsafe static ICameraFeatureFocus GetFocusFeature(FocusFeatureHandle* handle)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		return (ICameraFeatureFocus)gcHandle.Target;
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		return (ICameraFeatureFocus)slotHandle.Target;
 	}
 
 	[SecuritySafeCritical]
 	internal unsafe static ICameraFeatureFocus GetFocusFeatureConst(FocusFeatureHandle* handle)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		return (ICameraFeatureFocus)gcHandle.Target;
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		return (ICameraFeatureFocus)slotHandle.Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
 	internal unsafe static FocusFeatureHandle* SetFocusFeature(FocusFeatureHandle* handle, ICameraFeatureFocus t)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		gcHandle.Target = (object)t;
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		slotHandle.Target = t;
 		return handle;
 	}
 
@@ -772,9 +766,9 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static void FreeHandle(FocusFeatureHandle* handle)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		gcHandle.Free();
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		slotHandle.Free();
 		*(int*)handle = 0;
 	}
 
@@ -782,34 +776,34 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static FocusFeatureHandle* AllocHandle(FocusFeatureHandle* handle)
 	{
-		IntPtr ptr = (IntPtr)GCHandle.Alloc((object)null);
-		*(int*)handle = (int)ptr.ToPointer();
+		IntPtr slotValue = (IntPtr)GCHandle.Alloc(null);
+		*(int*)handle = (int)slotValue.ToPointer();
 		return handle;
 	}
 
 	[SecuritySafeCritical]
 	internal unsafe static ICameraFeatureVideo GetVideoFeature(VideoFeatureHandle* handle)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		return (ICameraFeatureVideo)gcHandle.Target;
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		return (ICameraFeatureVideo)slotHandle.Target;
 	}
 
 	[SecuritySafeCritical]
 	internal unsafe static ICameraFeatureVideo GetVideoFeatureConst(VideoFeatureHandle* handle)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		return (ICameraFeatureVideo)gcHandle.Target;
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		return (ICameraFeatureVideo)slotHandle.Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal unsafe static VideoFeatureHandle* SetVideoFeature(VideoFeatureHandle* handle, ICameraFeatureVideo t)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		gcHandle.Target = (object)t;
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		slotHandle.Target = t;
 		return handle;
 	}
 
@@ -817,9 +811,9 @@ internal partial class Module1
 	[SecurityCritical]
 	internal unsafe static void FreeHandle(VideoFeatureHandle* handle)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		gcHandle.Free();
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		slotHandle.Free();
 		*(int*)handle = 0;
 	}
 
@@ -827,26 +821,26 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal unsafe static VideoFeatureHandle* AllocHandle(VideoFeatureHandle* handle)
 	{
-		IntPtr ptr = (IntPtr)GCHandle.Alloc((object)null);
-		*(int*)handle = (int)ptr.ToPointer();
+		IntPtr slotValue = (IntPtr)GCHandle.Alloc(null);
+		*(int*)handle = (int)slotValue.ToPointer();
 		return handle;
 	}
 
 	[SecuritySafeCritical]
 	internal unsafe static ITrimbleSensor GetSensor(SensorHandle* handle)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		return (ITrimbleSensor)gcHandle.Target;
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		return (ITrimbleSensor)slotHandle.Target;
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	internal unsafe static SensorHandle* SetSensor(SensorHandle* handle, ITrimbleSensor t)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		gcHandle.Target = (object)t;
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		slotHandle.Target = t;
 		return handle;
 	}
 
@@ -854,9 +848,9 @@ internal partial class Module1
 	[SecurityCritical]
 	internal unsafe static void FreeHandle(SensorHandle* handle)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		gcHandle.Free();
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		slotHandle.Free();
 		*(int*)handle = 0;
 	}
 
@@ -864,8 +858,8 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static SensorHandle* AllocHandle(SensorHandle* handle)
 	{
-		IntPtr ptr = (IntPtr)GCHandle.Alloc((object)null);
-		*(int*)handle = (int)ptr.ToPointer();
+		IntPtr slotValue = (IntPtr)GCHandle.Alloc(null);
+		*(int*)handle = (int)slotValue.ToPointer();
 		return handle;
 	}
 
@@ -938,11 +932,11 @@ internal partial class Module1
 	{
 		// A null buffer with zero size selects mode 4, which turns off buffering; otherwise mode 0
 		// is used with the caller's buffer.
-		int num = ((_Buffer == null && _Count == 0L) ? 4 : 0);
+		int bufferingMode = (_Buffer == null && _Count == 0L) ? 4 : 0;
 		uint file = (uint)*(int*)((byte*)buffer + 76);
 		// Fails and returns null when no file is open or setvbuf rejects the request; on success
 		// the file buffer is reinitialised for the same file.
-		if (file != 0u && setvbuf((_iobuf*)file, _Buffer, num, (uint)_Count) == 0)
+		if (file != 0u && setvbuf((_iobuf*)file, _Buffer, bufferingMode, (uint)_Count) == 0)
 		{
 			InitFileBuffer(buffer, *(int*)((byte*)buffer + 76), std.FileBuffer._Initfl._Openfl);
 			return (std.StreamBuffer*)buffer;
@@ -1017,8 +1011,8 @@ internal partial class Module1
 	[SecuritySafeCritical]
 	internal unsafe static ISsiJoystick GetJoystick(JoystickHandle* handle)
 	{
-		IntPtr intPtr = new IntPtr(*(int*)handle);
-		GCHandle gcHandle = (GCHandle)intPtr;
-		return (ISsiJoystick)gcHandle.Target;
+		IntPtr slotValue = new IntPtr(*(int*)handle);
+		GCHandle slotHandle = (GCHandle)slotValue;
+		return (ISsiJoystick)slotHandle.Target;
 	}
 }

@@ -7,11 +7,11 @@ internal partial class Module1
         // The slot holds a GCHandle value stored as a 32-bit int; it must come from one of the
         // JoystickRootCreate overloads and must not have been freed, since a zeroed slot gives a
         // handle whose Target throws InvalidOperationException.
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
         // GCHandle is a struct, but setting Target on the copy changes the shared handle table
         // entry, so the native slot sees the new object without being rewritten.
-        o.Target = (object)t;
+        slotHandle.Target = t;
         return root;
     }
     [System.Diagnostics.DebuggerStepThrough]
@@ -20,17 +20,17 @@ internal partial class Module1
     {
         // After Free the slot is set to 0; freeing the same slot again casts 0 to a GCHandle, and
         // Free on that throws InvalidOperationException.
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Free();
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Free();
         *(int*)root = 0;
     }
     internal unsafe static JoystickHandle* JoystickRootCreate(JoystickHandle* root, Trimble.Ssi.Interfaces.Joystick.ISsiJoystick t)
     {
         // A normal (unpinned) handle keeps the joystick reachable while only native code holds the
         // slot; it stays alive until JoystickRootFree runs.
-        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(t);
-        *(int*)root = (int)intPtr.ToPointer();
+        System.IntPtr slotValue = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(t);
+        *(int*)root = (int)slotValue.ToPointer();
         return root;
     }
     [System.Diagnostics.DebuggerStepThrough]
@@ -39,8 +39,8 @@ internal partial class Module1
     {
         // Allocating with a null target reserves the handle now; the object is supplied later
         // through JoystickRootAssign.
-        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
-        *(int*)root = (int)intPtr.ToPointer();
+        System.IntPtr slotValue = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)slotValue.ToPointer();
         return root;
     }
     [System.Security.SecuritySafeCritical]
@@ -48,28 +48,28 @@ internal partial class Module1
     {
         // Same slot rules as the joystick root: created by TrackLightRootCreate, assigned later,
         // and cleared to 0 by TrackLightRootFree.
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
         // The cast throws InvalidCastException if the slot was assigned an object of another type,
         // and returns null while nothing has been assigned yet.
-        return (Trimble.Ssi.Interfaces.TotalStation.ISsiTrackLight)gCHandle.Target;
+        return (Trimble.Ssi.Interfaces.TotalStation.ISsiTrackLight)slotHandle.Target;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static TrackLightHandle* TrackLightRootAssign(TrackLightHandle* root, Trimble.Ssi.Interfaces.TotalStation.ISsiTrackLight t)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Target = (object)t;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Target = t;
         return root;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static void TrackLightRootFree(TrackLightHandle* root)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Free();
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Free();
         *(int*)root = 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
@@ -78,8 +78,8 @@ internal partial class Module1
     {
         // Created with a null target; TrackLightRootGet returns null until TrackLightRootAssign is
         // called.
-        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
-        *(int*)root = (int)intPtr.ToPointer();
+        System.IntPtr slotValue = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)slotValue.ToPointer();
         return root;
     }
     [System.Security.SecuritySafeCritical]
@@ -87,68 +87,68 @@ internal partial class Module1
     {
         // Same create, assign, get and free pattern as the other roots, for the idle angles
         // object.
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
-        return (Trimble.Ssi.Interfaces.TotalStation.ISsiIdleAngles)gCHandle.Target;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        return (Trimble.Ssi.Interfaces.TotalStation.ISsiIdleAngles)slotHandle.Target;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static IdleAnglesHandle* IdleAnglesRootAssign(IdleAnglesHandle* root, Trimble.Ssi.Interfaces.TotalStation.ISsiIdleAngles t)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Target = (object)t;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Target = t;
         return root;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static void IdleAnglesRootFree(IdleAnglesHandle* root)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Free();
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Free();
         *(int*)root = 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
     internal unsafe static IdleAnglesHandle* IdleAnglesRootCreate(IdleAnglesHandle* root)
     {
-        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
-        *(int*)root = (int)intPtr.ToPointer();
+        System.IntPtr slotValue = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)slotValue.ToPointer();
         return root;
     }
     [System.Security.SecuritySafeCritical]
     internal unsafe static Trimble.Ssi.Interfaces.Servo.ISsiServo ServoRootGet(ServoHandle* root)
     {
         // Same create, assign, get and free pattern as the other roots, for the servo object.
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
-        return (Trimble.Ssi.Interfaces.Servo.ISsiServo)gCHandle.Target;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        return (Trimble.Ssi.Interfaces.Servo.ISsiServo)slotHandle.Target;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static ServoHandle* ServoRootAssign(ServoHandle* root, Trimble.Ssi.Interfaces.Servo.ISsiServo t)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Target = (object)t;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Target = t;
         return root;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static void ServoRootFree(ServoHandle* root)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Free();
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Free();
         *(int*)root = 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
     internal unsafe static ServoHandle* ServoRootCreate(ServoHandle* root)
     {
-        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
-        *(int*)root = (int)intPtr.ToPointer();
+        System.IntPtr slotValue = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)slotValue.ToPointer();
         return root;
     }
     [System.Security.SecuritySafeCritical]
@@ -156,68 +156,68 @@ internal partial class Module1
     {
         // Holding the delegate in a handle keeps it from being collected while native code may
         // still call back through it.
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
-        return (tiltDelegate)gCHandle.Target;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        return (tiltDelegate)slotHandle.Target;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static TiltCallbackHandle* TiltCallbackRootAssign(TiltCallbackHandle* root, tiltDelegate t)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Target = (object)t;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Target = t;
         return root;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static void TiltCallbackRootFree(TiltCallbackHandle* root)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Free();
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Free();
         *(int*)root = 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
     internal unsafe static TiltCallbackHandle* TiltCallbackRootCreate(TiltCallbackHandle* root)
     {
-        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
-        *(int*)root = (int)intPtr.ToPointer();
+        System.IntPtr slotValue = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)slotValue.ToPointer();
         return root;
     }
     [System.Security.SecuritySafeCritical]
     internal unsafe static Trimble.Ssi.Interfaces.Tilt.ISsiTilt TiltRootGet(TiltHandle* root)
     {
         // Same create, assign, get and free pattern as the other roots, for the tilt object.
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
-        return (Trimble.Ssi.Interfaces.Tilt.ISsiTilt)gCHandle.Target;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        return (Trimble.Ssi.Interfaces.Tilt.ISsiTilt)slotHandle.Target;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static TiltHandle* TiltRootAssign(TiltHandle* root, Trimble.Ssi.Interfaces.Tilt.ISsiTilt t)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Target = (object)t;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Target = t;
         return root;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static void TiltRootFree(TiltHandle* root)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Free();
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Free();
         *(int*)root = 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
     internal unsafe static TiltHandle* TiltRootCreate(TiltHandle* root)
     {
-        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
-        *(int*)root = (int)intPtr.ToPointer();
+        System.IntPtr slotValue = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)slotValue.ToPointer();
         return root;
     }
     [System.Security.SecuritySafeCritical]
@@ -225,157 +225,157 @@ internal partial class Module1
     {
         // Same create, assign, get and free pattern as the other roots, for the receiver file list
         // container.
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
-        return (Trimble.Ssi.Interfaces.Gnss.ReceiverFiles.ReceiverFileListContainer)gCHandle.Target;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        return (Trimble.Ssi.Interfaces.Gnss.ReceiverFiles.ReceiverFileListContainer)slotHandle.Target;
     }
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
     internal unsafe static ReceiverFilesHandle* ReceiverFilesRootAssign(ReceiverFilesHandle* root, Trimble.Ssi.Interfaces.Gnss.ReceiverFiles.ReceiverFileListContainer t)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Target = (object)t;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Target = t;
         return root;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static void ReceiverFilesRootFree(ReceiverFilesHandle* root)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Free();
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Free();
         *(int*)root = 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
     internal unsafe static ReceiverFilesHandle* ReceiverFilesRootCreate(ReceiverFilesHandle* root)
     {
-        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
-        *(int*)root = (int)intPtr.ToPointer();
+        System.IntPtr slotValue = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)slotValue.ToPointer();
         return root;
     }
     [System.Security.SecuritySafeCritical]
     internal unsafe static Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterExternalRadioSettings ExternalRadioRootGet(ExternalRadioHandle* root)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
-        return (Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterExternalRadioSettings)gCHandle.Target;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        return (Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterExternalRadioSettings)slotHandle.Target;
     }
     [System.Security.SecuritySafeCritical]
     internal unsafe static Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterExternalRadioSettings ExternalRadioRootDeref(ExternalRadioHandle* root)
     {
         // ExternalRadioRootDeref does exactly the same thing as ExternalRadioRootGet.
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
-        return (Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterExternalRadioSettings)gCHandle.Target;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        return (Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterExternalRadioSettings)slotHandle.Target;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static ExternalRadioHandle* ExternalRadioRootAssign(ExternalRadioHandle* root, Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterExternalRadioSettings t)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Target = (object)t;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Target = t;
         return root;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static void ExternalRadioRootFree(ExternalRadioHandle* root)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Free();
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Free();
         *(int*)root = 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
     internal unsafe static ExternalRadioHandle* ExternalRadioRootCreate(ExternalRadioHandle* root)
     {
-        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
-        *(int*)root = (int)intPtr.ToPointer();
+        System.IntPtr slotValue = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)slotValue.ToPointer();
         return root;
     }
     [System.Security.SecuritySafeCritical]
     internal unsafe static Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterInternalRadioSettings InternalRadioRootGet(InternalRadioHandle* root)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
-        return (Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterInternalRadioSettings)gCHandle.Target;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        return (Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterInternalRadioSettings)slotHandle.Target;
     }
     [System.Security.SecuritySafeCritical]
     internal unsafe static Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterInternalRadioSettings InternalRadioRootDeref(InternalRadioHandle* root)
     {
         // InternalRadioRootDeref does exactly the same thing as InternalRadioRootGet.
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
-        return (Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterInternalRadioSettings)gCHandle.Target;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        return (Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterInternalRadioSettings)slotHandle.Target;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static InternalRadioHandle* InternalRadioRootAssign(InternalRadioHandle* root, Trimble.Ssi.Interfaces.Gnss.Rtk.ILinkParameterInternalRadioSettings t)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Target = (object)t;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Target = t;
         return root;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static void InternalRadioRootFree(InternalRadioHandle* root)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Free();
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Free();
         *(int*)root = 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
     internal unsafe static InternalRadioHandle* InternalRadioRootCreate(InternalRadioHandle* root)
     {
-        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
-        *(int*)root = (int)intPtr.ToPointer();
+        System.IntPtr slotValue = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)slotValue.ToPointer();
         return root;
     }
     [System.Security.SecuritySafeCritical]
     internal unsafe static positioningDelegate PositioningCallbackRootGet(PositioningCallbackHandle* root)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
-        return (positioningDelegate)gCHandle.Target;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        return (positioningDelegate)slotHandle.Target;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static PositioningCallbackHandle* PositioningCallbackRootAssign(PositioningCallbackHandle* root, positioningDelegate t)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Target = (object)t;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Target = t;
         return root;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static void PositioningCallbackRootFree(PositioningCallbackHandle* root)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Free();
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Free();
         *(int*)root = 0;
     }
     internal unsafe static PositioningCallbackHandle* PositioningCallbackRootCreate(PositioningCallbackHandle* root, positioningDelegate t)
     {
         // Unlike the null-target overload, this one holds the delegate from the start, so no
         // Assign call is needed before it is read.
-        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(t);
-        *(int*)root = (int)intPtr.ToPointer();
+        System.IntPtr slotValue = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(t);
+        *(int*)root = (int)slotValue.ToPointer();
         return root;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
     internal unsafe static PositioningCallbackHandle* PositioningCallbackRootCreate(PositioningCallbackHandle* root)
     {
-        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
-        *(int*)root = (int)intPtr.ToPointer();
+        System.IntPtr slotValue = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)slotValue.ToPointer();
         return root;
     }
     [System.Security.SecuritySafeCritical]
@@ -383,108 +383,108 @@ internal partial class Module1
     {
         // Same create, assign, get and free pattern as the other roots, for the connect callback
         // delegate.
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
-        return (connectDelegate)gCHandle.Target;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        return (connectDelegate)slotHandle.Target;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static ConnectCallbackHandle* ConnectCallbackRootAssign(ConnectCallbackHandle* root, connectDelegate t)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Target = (object)t;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Target = t;
         return root;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static void ConnectCallbackRootFree(ConnectCallbackHandle* root)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Free();
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Free();
         *(int*)root = 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
     internal unsafe static ConnectCallbackHandle* ConnectCallbackRootCreate(ConnectCallbackHandle* root)
     {
-        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
-        *(int*)root = (int)intPtr.ToPointer();
+        System.IntPtr slotValue = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)slotValue.ToPointer();
         return root;
     }
     [System.Security.SecuritySafeCritical]
     internal unsafe static CTrimbleSensor SensorRootGet(JoystickControlHandle* root)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
-        return (CTrimbleSensor)gCHandle.Target;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        return (CTrimbleSensor)slotHandle.Target;
     }
     [System.Security.SecuritySafeCritical]
     internal unsafe static CTrimbleSensor SensorRootDeref(JoystickControlHandle* root)
     {
         // SensorRootDeref does exactly the same thing as SensorRootGet.
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
-        return (CTrimbleSensor)gCHandle.Target;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        return (CTrimbleSensor)slotHandle.Target;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static JoystickControlHandle* SensorRootAssign(JoystickControlHandle* root, CTrimbleSensor t)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Target = (object)t;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Target = t;
         return root;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static void SensorRootFree(JoystickControlHandle* root)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Free();
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Free();
         *(int*)root = 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
     internal unsafe static JoystickControlHandle* SensorRootCreate(JoystickControlHandle* root)
     {
-        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
-        *(int*)root = (int)intPtr.ToPointer();
+        System.IntPtr slotValue = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)slotValue.ToPointer();
         return root;
     }
     [System.Security.SecuritySafeCritical]
     internal unsafe static Trimble.Ssi.ISensor SsiSensorRootGet(SsiSensorHandle* root)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)num;
-        return (Trimble.Ssi.ISensor)gCHandle.Target;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        return (Trimble.Ssi.ISensor)slotHandle.Target;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static SsiSensorHandle* SsiSensorRootAssign(SsiSensorHandle* root, Trimble.Ssi.ISensor t)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Target = (object)t;
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Target = t;
         return root;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
     internal unsafe static void SsiSensorRootFree(SsiSensorHandle* root)
     {
-        nint num = new System.IntPtr(*(int*)root);
-        System.Runtime.InteropServices.GCHandle o = (System.Runtime.InteropServices.GCHandle)num;
-        o.Free();
+        nint slotValue = new System.IntPtr(*(int*)root);
+        System.Runtime.InteropServices.GCHandle slotHandle = (System.Runtime.InteropServices.GCHandle)slotValue;
+        slotHandle.Free();
         *(int*)root = 0;
     }
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
     internal unsafe static SsiSensorHandle* SsiSensorRootCreate(SsiSensorHandle* root)
     {
-        System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
-        *(int*)root = (int)intPtr.ToPointer();
+        System.IntPtr slotValue = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
+        *(int*)root = (int)slotValue.ToPointer();
         return root;
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -555,10 +555,10 @@ internal partial class Module1
         // otherwise nothing changes.
         if ((nint)GetBackPosition((std.StreamBuffer*)self) == (nint)self + 60)
         {
-            int num = *(int*)((nint)self + 80);
+            int savedFirst = *(int*)((nint)self + 80);
             // The saved value from offset 80 is used for both the first and the next pointer, and
             // the end comes from offset 84.
-            SetGetArea((std.StreamBuffer*)self, num, num, *(int*)((nint)self + 84));
+            SetGetArea((std.StreamBuffer*)self, savedFirst, savedFirst, *(int*)((nint)self + 84));
         }
     }
     internal unsafe static void FileBufferInitConverter(std.FileBuffer* self, std.CodeConvert* _Newcvt)
@@ -587,9 +587,9 @@ internal partial class Module1
     internal unsafe static int CharTraitsNotEof(int* _Meta)
     {
         // The eof value -1 maps to 0, so the result never equals CharTraitsEof.
-        int num = *_Meta;
-        if (num != -1)
-            return num;
+        int meta = *_Meta;
+        if (meta != -1)
+            return meta;
         else
             return 0;
     }
@@ -633,19 +633,19 @@ internal partial class Module1
         // could overflow a uint.
         if (_Count > 536870911u)
             ThrowBadArrayNewLength();
-        uint num = _Count * 8u;
+        uint requestBytes = _Count * 8u;
         void* result;
         // Requests of 4096 bytes or more go through AllocateManuallyVectorAligned, and smaller ones
         // go through new.
-        if (num >= 4096u)
+        if (requestBytes >= 4096u)
         {
-            result = AllocateManuallyVectorAligned(num);
+            result = AllocateManuallyVectorAligned(requestBytes);
         }
         else
         {
             // A count of 0 allocates nothing and returns null.
-            if (num != 0u)
-                result = @new(num);
+            if (requestBytes != 0u)
+                result = @new(requestBytes);
             else
                 result = null;
         }
@@ -693,9 +693,9 @@ internal partial class Module1
     {
         // The current size is the index where the new element goes, so the return value is the new
         // element's index.
-        int num = *(int*)((nint)self + 8);
-        BeamArraySetAtGrow(self, num, newElement);
-        return num;
+        int newIndex = *(int*)((nint)self + 8);
+        BeamArraySetAtGrow(self, newIndex, newElement);
+        return newIndex;
     }
     internal unsafe static void BeamArraySerialize(BeamArray* self, CArchive* archive)
     {
@@ -706,8 +706,8 @@ internal partial class Module1
             CArchive_WriteCount(archive, (uint)(*(int*)((nint)self + 8)));
         else
         {
-            uint num = CArchive_ReadCount(archive);
-            BeamArraySetSize(self, (int)num, -1);
+            uint storedCount = CArchive_ReadCount(archive);
+            BeamArraySetSize(self, (int)storedCount, -1);
         }
         // The elements are transferred only after the count step, so on load the storage already
         // holds the right number of elements.
@@ -735,9 +735,9 @@ internal partial class Module1
     }
     internal unsafe static int CameraIdArrayAdd(CameraIdArray* self, CTrimbleVisionDialog.CameraId* newElement)
     {
-        int num = *(int*)((nint)self + 8);
-        CameraIdArraySetAtGrow(self, num, newElement);
-        return num;
+        int newIndex = *(int*)((nint)self + 8);
+        CameraIdArraySetAtGrow(self, newIndex, newElement);
+        return newIndex;
     }
     internal unsafe static void CameraIdArraySerialize(CameraIdArray* self, CArchive* archive)
     {
@@ -747,8 +747,8 @@ internal partial class Module1
             CArchive_WriteCount(archive, (uint)(*(int*)((nint)self + 8)));
         else
         {
-            uint num = CArchive_ReadCount(archive);
-            CameraIdArraySetSize(self, (int)num, -1);
+            uint storedCount = CArchive_ReadCount(archive);
+            CameraIdArraySetSize(self, (int)storedCount, -1);
         }
         SerializeCameraIdElements(archive, *(int*)((nint)self + 4), *(int*)((nint)self + 8));
     }
@@ -764,11 +764,11 @@ internal partial class Module1
     {
         // The PlyPoint layout is x, y and z as doubles at offsets 0, 8 and 16, then three color
         // bytes at offsets 24 to 26, which are zeroed here.
-        double num = *y;
-        double num2 = *z;
+        double yValue = *y;
+        double zValue = *z;
         *(double*)_Ptr = *x;
-        *(double*)((nint)_Ptr + 8) = num;
-        *(double*)((nint)_Ptr + 16) = num2;
+        *(double*)((nint)_Ptr + 8) = yValue;
+        *(double*)((nint)_Ptr + 16) = zValue;
         *(sbyte*)((nint)_Ptr + 24) = 0;
         *(sbyte*)((nint)_Ptr + 25) = 0;
         *(sbyte*)((nint)_Ptr + 26) = 0;
@@ -781,17 +781,17 @@ internal partial class Module1
     {
         // All inputs are read before any field is written, so the result stays correct even if an
         // argument points into the target.
-        byte b2 = *blue;
-        byte b3 = *green;
-        byte b4 = *red;
-        double num = *z;
-        double num2 = *y;
+        byte blueValue = *blue;
+        byte greenValue = *green;
+        byte redValue = *red;
+        double zValue = *z;
+        double yValue = *y;
         *(double*)_Ptr = *x;
-        *(double*)((nint)_Ptr + 8) = num2;
-        *(double*)((nint)_Ptr + 16) = num;
-        *(sbyte*)((nint)_Ptr + 24) = (sbyte)b4;
-        *(sbyte*)((nint)_Ptr + 25) = (sbyte)b3;
-        *(sbyte*)((nint)_Ptr + 26) = (sbyte)b2;
+        *(double*)((nint)_Ptr + 8) = yValue;
+        *(double*)((nint)_Ptr + 16) = zValue;
+        *(sbyte*)((nint)_Ptr + 24) = (sbyte)redValue;
+        *(sbyte*)((nint)_Ptr + 25) = (sbyte)greenValue;
+        *(sbyte*)((nint)_Ptr + 26) = (sbyte)blueValue;
     }
     internal unsafe static tagPOINT* PointAddress(tagPOINT* _Ptr)
     {
@@ -850,9 +850,9 @@ internal partial class Module1
     {
         // Setting first equal to last marks the range as released, so the range held by the guard
         // is empty.
-        int num = *(int*)((nint)self + 4);
-        *(int*)self = num;
-        return (tagPOINT*)num;
+        int lastPoint = *(int*)((nint)self + 4);
+        *(int*)self = lastPoint;
+        return (tagPOINT*)lastPoint;
     }
     internal unsafe static void PointBackoutDestroy(std.PointBackout* self)
     {
@@ -868,8 +868,8 @@ internal partial class Module1
     {
         // The slot is cleared and its old value returned, so ownership of the facet passes to the
         // caller.
-        int num = *(int*)self;
+        int releasedFacet = *(int*)self;
         *(int*)self = 0;
-        return (std._Facet_base*)num;
+        return (std._Facet_base*)releasedFacet;
     }
 }

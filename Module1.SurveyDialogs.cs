@@ -337,10 +337,10 @@ internal partial class Module1
         // Decodes the position back to an index, then looks for the next selected item after it.
         // That one is stored as the new position (0 once none is left), and the decoded index is
         // returned.
-        uint num = (uint)(*(int*)pos - 1);
+        uint itemIndex = (uint)(*(int*)pos - 1);
         int hWnd = *(int*)((byte*)self + 32);
-        *(int*)pos = SendMessageA(hWnd, 4108u, num, 2) + 1;
-        return (int)num;
+        *(int*)pos = SendMessageA(hWnd, 4108u, itemIndex, 2) + 1;
+        return (int)itemIndex;
     }
 
     internal static unsafe int CListCtrl_SetColumnWidth(CListCtrl* self, int nCol, int cx)
@@ -381,12 +381,12 @@ internal partial class Module1
     {
         // fgetc returns EOF (-1) at end of file or on error. Any other value is a byte 0..255,
         // stored as signed.
-        int num = fgetc(_File);
-        if (num == -1)
+        int readByte = fgetc(_File);
+        if (readByte == -1)
         {
             return false;
         }
-        *_Byte = (sbyte)num;
+        *_Byte = (sbyte)readByte;
         return true;
     }
 
@@ -590,12 +590,12 @@ internal partial class Module1
 
     internal static unsafe void XBubbleData_Attach(XBubbleData* self, CDialog* pDialog, int id)
     {
-        int num = *(int*)((byte*)GetDlgItem((CWnd*)pDialog, id) + 32);
-        *(int*)self = num;
+        int controlWindow = *(int*)((byte*)GetDlgItem((CWnd*)pDialog, id) + 32);
+        *(int*)self = controlWindow;
         // The window handle is stored in the first field. A pointer to this object goes in
         // GWL_USERDATA (-21) so the control can find its data. The object must stay alive as long
         // as the window.
-        SetWindowLongA(num, -21, self);
+        SetWindowLongA(controlWindow, -21, self);
     }
 
     internal static unsafe void XBubbleData_Redraw(XBubbleData* self)
@@ -821,18 +821,18 @@ internal partial class Module1
         // CB_GETCURSEL returns 0 for the first entry. Only that entry shows the first three
         // controls (SW_SHOW = 5) and hides the rest (SW_HIDE = 0). No selection (-1) counts as
         // nonzero and shows the second group.
-        int num = SendMessageA(*(int*)((byte*)self + 400), 327u, 0u, 0);
-        ShowWindow(GetDlgItem((CWnd*)self, 4304), (num == 0) ? 5 : 0);
-        ShowWindow(GetDlgItem((CWnd*)self, 4989), (num == 0) ? 5 : 0);
-        ShowWindow(GetDlgItem((CWnd*)self, 11391), (num == 0) ? 5 : 0);
-        ShowWindow(GetDlgItem((CWnd*)self, 4519), (num != 0) ? 5 : 0);
-        ShowWindow(GetDlgItem((CWnd*)self, 3292), (num != 0) ? 5 : 0);
-        ShowWindow(GetDlgItem((CWnd*)self, 11209), (num != 0) ? 5 : 0);
-        ShowWindow(GetDlgItem((CWnd*)self, 4520), (num != 0) ? 5 : 0);
-        ShowWindow(GetDlgItem((CWnd*)self, 59126), (num != 0) ? 5 : 0);
-        ShowWindow(GetDlgItem((CWnd*)self, 59127), (num != 0) ? 5 : 0);
-        ShowWindow(GetDlgItem((CWnd*)self, 59128), (num != 0) ? 5 : 0);
-        ShowWindow(GetDlgItem((CWnd*)self, 59129), (num != 0) ? 5 : 0);
+        int comboSelection = SendMessageA(*(int*)((byte*)self + 400), 327u, 0u, 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 4304), (comboSelection == 0) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 4989), (comboSelection == 0) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 11391), (comboSelection == 0) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 4519), (comboSelection != 0) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 3292), (comboSelection != 0) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 11209), (comboSelection != 0) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 4520), (comboSelection != 0) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 59126), (comboSelection != 0) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 59127), (comboSelection != 0) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 59128), (comboSelection != 0) ? 5 : 0);
+        ShowWindow(GetDlgItem((CWnd*)self, 59129), (comboSelection != 0) ? 5 : 0);
     }
 
     internal static unsafe AFX_MSGMAP* CGPSTrimbleBaseDialog_GetMessageMap(CGPSTrimbleBaseDialog* self)
@@ -858,8 +858,8 @@ internal partial class Module1
     {
         // Selection 1 shows the first four controls and selection 2 shows the next seven. Any
         // other selection, including none (-1), hides all eleven.
-        int num = (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 1) ? 5 : 0;
-        ShowWindow(GetDlgItem((CWnd*)self, 4582), num);
+        int showFirstGroup = (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 1) ? 5 : 0;
+        ShowWindow(GetDlgItem((CWnd*)self, 4582), showFirstGroup);
         // Each line asks the combo box again. A change of selection during these calls could leave
         // the groups mixed.
         ShowWindow(GetDlgItem((CWnd*)self, 2820), (SendMessageA(*(int*)((byte*)self + 328), 327u, 0u, 0) == 1) ? 5 : 0);
@@ -933,7 +933,7 @@ internal partial class Module1
         *(int*)((byte*)self + 316) = (int)tracklightState;
         // A nonzero state selects control ID 6502 and zero selects 6503. The choice is passed as
         // wParam to control 6502, and the state is kept at offset 316.
-        int wParam = (((int)tracklightState != 0) ? 6502 : 6503);
+        int wParam = (tracklightState != TrackLightOff) ? 6502 : 6503;
         SendMessageA(*(int*)((byte*)GetDlgItem((CWnd*)self, 6502) + 32), 1129u, (uint)wParam, 0);
     }
 
