@@ -7,7 +7,7 @@ internal partial class Module1
     /// new position. The element starts 8 bytes into the node. A null next link leaves the position
     /// at null, which ends the walk.
     /// </summary>
-    internal unsafe static uint* CList_GetNext(CList* a, __POSITION** rPosition)
+    internal unsafe static uint* CList_GetNext(CList* self, __POSITION** rPosition)
     {
         var CNode = (CList.CNode*)*(int*)rPosition;
         *(int*)rPosition = *(int*)CNode;
@@ -17,12 +17,12 @@ internal partial class Module1
     /// <summary>
     /// Destroys every element of the list block, then frees the block itself.
     /// </summary>
-    internal unsafe static void QList_Dealloc(QList* a, QListData.Data* d)
+    internal unsafe static void QList_Dealloc(QList* self, QListData.Data* d)
     {
         // The word at offset 8 is the begin index and the word at offset 12 is the end index.
         // Element slots are 4 bytes wide and start at offset 16. For example, begin 2 and end 5
         // destroy the slots at offsets 24, 28 and 32.
-        QList_NodeDestruct(a, (QList.Node*)(((nint)(*(int*)((nint)d + 8)) * 4) + (nint)d + 16), (QList.Node*)(((nint)(*(int*)((nint)d + 12)) * 4) + (nint)d + 16));
+        QList_NodeDestruct(self, (QList.Node*)(((nint)(*(int*)((nint)d + 8)) * 4) + (nint)d + 16), (QList.Node*)(((nint)(*(int*)((nint)d + 12)) * 4) + (nint)d + 16));
         // The block is freed only after the elements are destroyed, because the elements live
         // inside it.
         QListData_Dispose(d);
@@ -33,11 +33,11 @@ internal partial class Module1
     /// is at offset 12, the value at offset 16, the left child at offset 4 and the right child at
     /// offset 8.
     /// </summary>
-    internal unsafe static QMapNode* QMapNode_Copy(QMapNode* a, QMapData* d)
+    internal unsafe static QMapNode* QMapNode_Copy(QMapNode* self, QMapData* d)
     {
-        QMapNode* copy = QMapData_CreateNode(d, (QString*)((nint)a + 12), (QVariant*)((nint)a + 16), 0, false);
-        QMapNodeBase_SetColor((QMapNodeBase*)copy, QMapNodeBase_Color((QMapNodeBase*)a));
-        int left = *(int*)((nint)a + 4);
+        QMapNode* copy = QMapData_CreateNode(d, (QString*)((nint)self + 12), (QVariant*)((nint)self + 16), 0, false);
+        QMapNodeBase_SetColor((QMapNodeBase*)copy, QMapNodeBase_Color((QMapNodeBase*)self));
+        int left = *(int*)((nint)self + 4);
         if ((uint)left != 0u)
         {
             QMapNode* leftCopy = QMapNode_Copy((QMapNode*)((uint)left), d);
@@ -51,7 +51,7 @@ internal partial class Module1
             *(int*)((nint)copy + 4) = 0;
         }
 
-        int right = *(int*)((nint)a + 8);
+        int right = *(int*)((nint)self + 8);
         if ((uint)right != 0u)
         {
             QMapNode* rightCopy = QMapNode_Copy((QMapNode*)((uint)right), d);
@@ -135,11 +135,11 @@ internal partial class Module1
         return _Arg;
     }
 
-    internal unsafe static std.TreeComparePair* InitTreeComparePair(std.TreeComparePair* a, std._One_then_variadic_args_t tag, std.TreeCompare* _Val1, std._One_then_variadic_args_t* tagArg, std.TreeNodeAllocator* allocator)
+    internal unsafe static std.TreeComparePair* InitTreeComparePair(std.TreeComparePair* self, std._One_then_variadic_args_t tag, std.TreeCompare* _Val1, std._One_then_variadic_args_t* tagArg, std.TreeNodeAllocator* allocator)
     {
-        *(int*)a = 0;
-        *(int*)((nint)a + 4) = 0;
-        return a;
+        *(int*)self = 0;
+        *(int*)((nint)self + 4) = 0;
+        return self;
     }
 
     internal unsafe static std.TreeNode* ExchangeTreeNode(std.TreeNode** _Val, std.TreeNode** _New_val)
@@ -151,28 +151,28 @@ internal partial class Module1
 
     internal unsafe static void DeallocateTreeNode(std.TreeNodeAllocator* _Al, std.TreeNode* _Ptr)
     {
-        Module1.delete((void*)_Ptr, (uint)32);
+        delete(_Ptr, 32u);
     }
 
     internal unsafe static void FreeTreeNode(std.TreeNodeAllocator* _Al, std.TreeNode* _Ptr)
     {
-        Module1.delete((void*)_Ptr, (uint)32);
+        delete(_Ptr, 32u);
     }
 
     /// <summary>
     /// True only when the bound node is not the end marker (byte 13 is zero) and `_Keyval` is not
     /// less than the bound's key at offset 16.
     /// </summary>
-    internal unsafe static bool StringMapLowerBoundDuplicate(std.StringMap* a, std.StringMapNode* _Bound, CPLString* _Keyval)
+    internal unsafe static bool StringMapLowerBoundDuplicate(std.StringMap* self, std.StringMapNode* _Bound, CPLString* _Keyval)
     {
         return *(sbyte*)((nint)_Bound + 13) == 0 && !StringLessThan((std.BasicString*)_Keyval, (std.BasicString*)((nint)_Bound + 16));
     }
 
-    internal unsafe static std.StringMapInsertResult* MakeStringMapInsertResult(std.StringMapInsertResult* a, std.StringMapNode** _Val1, bool* _Val2)
+    internal unsafe static std.StringMapInsertResult* MakeStringMapInsertResult(std.StringMapInsertResult* self, std.StringMapNode** _Val1, bool* _Val2)
     {
-        *(int*)a = *(int*)_Val1;
-        *(bool*)((nint)a + 4) = *_Val2;
-        return a;
+        *(int*)self = *(int*)_Val1;
+        *(bool*)((nint)self + 4) = *_Val2;
+        return self;
     }
 
     internal static unsafe CPLString* ForwardCPLString(CPLString* _Arg)
@@ -180,10 +180,10 @@ internal partial class Module1
         return _Arg;
     }
 
-    internal unsafe static std.KeyTuple* ConstructKeyTuple(std.KeyTuple* a, CPLString* _Swaparg)
+    internal unsafe static std.KeyTuple* ConstructKeyTuple(std.KeyTuple* self, CPLString* _Swaparg)
     {
-        *(int*)a = (int)_Swaparg;
-        return a;
+        *(int*)self = (int)_Swaparg;
+        return self;
     }
 
     internal static unsafe std.EmptyTuple* ForwardEmptyTuple(std.EmptyTuple* _Arg)
@@ -191,11 +191,11 @@ internal partial class Module1
         return _Arg;
     }
 
-    internal unsafe static std.StringMapInsertResult* ConstructStringMapInsertResult(std.StringMapInsertResult* a, std.StringMapNode** _Val1, bool* _Val2)
+    internal unsafe static std.StringMapInsertResult* ConstructStringMapInsertResult(std.StringMapInsertResult* self, std.StringMapNode** _Val1, bool* _Val2)
     {
-        *(int*)a = *(int*)_Val1;
-        *(bool*)((nint)a + 4) = *_Val2;
-        return a;
+        *(int*)self = *(int*)_Val1;
+        *(bool*)((nint)self + 4) = *_Val2;
+        return self;
     }
 
     internal static unsafe std.ColorEntryAllocator* ForwardColorEntryAllocator(std.ColorEntryAllocator* _Arg)
@@ -323,16 +323,16 @@ internal partial class Module1
     /// count exceeds the current capacity. The end pointer at offset 4 is then set past the last
     /// copied entry.
     /// </summary>
-    internal unsafe static void ColorEntryVectorAssignRange(std.ColorEntryVector* a, GDALColorEntry* _First, GDALColorEntry* _Last, std.forward_iterator_tag tag)
+    internal unsafe static void ColorEntryVectorAssignRange(std.ColorEntryVector* self, GDALColorEntry* _First, GDALColorEntry* _Last, std.forward_iterator_tag tag)
     {
         uint count = (uint)(int)(((nint)_Last - (nint)_First) >> 3);
-        GDALColorEntry** ptr = (GDALColorEntry**)((nint)a + 4);
-        if (count > (uint)((*(int*)((nint)a + 8) - *(int*)a) >> 3))
+        GDALColorEntry** ptr = (GDALColorEntry**)((nint)self + 4);
+        if (count > (uint)((*(int*)((nint)self + 8) - *(int*)self) >> 3))
         {
-            ColorEntryVectorClearAndReserveGeometric(a, count);
+            ColorEntryVectorClearAndReserveGeometric(self, count);
         }
 
-        GDALColorEntry* first = (GDALColorEntry*)*(int*)a;
+        GDALColorEntry* first = (GDALColorEntry*)*(int*)self;
         *(int*)ptr = (int)CopyMemmoveColorEntries(_First, _Last, first);
     }
 
@@ -364,7 +364,7 @@ internal partial class Module1
             ThrowBadArrayNewLength();
         }
 
-        uint block = (uint)Module1.@new(_Nbytes);
+        uint block = (uint)@new(_Nbytes);
         if (block != 0u)
         {
             // For example, a raw block at 0x1000 gives (0x1023 & ~31) = 0x1020. The raw address is
@@ -378,9 +378,9 @@ internal partial class Module1
         return null;
     }
 
-    internal unsafe static void ConstructTreeNodePointer(std.TreeNode** _Obj, std.TreeNode** a)
+    internal unsafe static void ConstructTreeNodePointer(std.TreeNode** _Obj, std.TreeNode** source)
     {
-        *(int*)_Obj = *(int*)a;
+        *(int*)_Obj = *(int*)source;
     }
 
     internal unsafe static char** MoveWideCharPointer(char** _Arg)
@@ -436,26 +436,26 @@ internal partial class Module1
     /// <summary>
     /// Copies the word at offset 4 into offset 0 and returns it.
     /// </summary>
-    internal unsafe static GDALColorEntry* ColorEntryBackoutRelease(std.ColorEntryBackout* a)
+    internal unsafe static GDALColorEntry* ColorEntryBackoutRelease(std.ColorEntryBackout* self)
     {
-        int value = *(int*)((IntPtr)a + 4);
-        *(int*)a = value;
+        int value = *(int*)((nint)self + 4);
+        *(int*)self = value;
         return (GDALColorEntry*)value;
     }
 
-    internal unsafe static void ColorEntryBackoutDestroy(std.ColorEntryBackout* a)
+    internal unsafe static void ColorEntryBackoutDestroy(std.ColorEntryBackout* self)
     {
     }
 
     /// <summary>
     /// The first and last pointers both start at `_Dest`, and the allocator goes at offset 8.
     /// </summary>
-    internal unsafe static std.ColorEntryBackout* ColorEntryBackoutInit(std.ColorEntryBackout* a, GDALColorEntry* _Dest, std.ColorEntryAllocator* _Al_)
+    internal unsafe static std.ColorEntryBackout* ColorEntryBackoutInit(std.ColorEntryBackout* self, GDALColorEntry* _Dest, std.ColorEntryAllocator* _Al_)
     {
-        *(int*)a = (int)_Dest;
-        *(int*)((IntPtr)a + 4) = (int)_Dest;
-        *(int*)((IntPtr)a + 8) = (int)_Al_;
-        return a;
+        *(int*)self = (int)_Dest;
+        *(int*)((nint)self + 4) = (int)_Dest;
+        *(int*)((nint)self + 8) = (int)_Al_;
+        return self;
     }
 
     internal unsafe static QHashNode* QHash_ConcreteNode(QHashData.Node* node)
@@ -463,42 +463,42 @@ internal partial class Module1
         return (QHashNode*)node;
     }
 
-    internal unsafe static std.TreeStorage* InitTreeStorage(std.TreeStorage* a)
+    internal unsafe static std.TreeStorage* InitTreeStorage(std.TreeStorage* self)
     {
-        *((int*)a) = 0;
-        *(int*)((IntPtr)a + 4) = 0;
-        return a;
+        *((int*)self) = 0;
+        *(int*)((nint)self + 4) = 0;
+        return self;
     }
 
-    internal unsafe static bool StringLessInvoke(std.StringLess* a, CPLString* _Left, CPLString* _Right)
+    internal unsafe static bool StringLessInvoke(std.StringLess* self, CPLString* _Left, CPLString* _Right)
     {
         return StringLessThan((std.BasicString*)_Left, (std.BasicString*)_Right);
     }
 
-    internal unsafe static std.StringMapStorage* GetStringMapStorage(std.StringMap* a)
+    internal unsafe static std.StringMapStorage* GetStringMapStorage(std.StringMap* self)
     {
-        return (std.StringMapStorage*)a;
+        return (std.StringMapStorage*)self;
     }
 
-    internal unsafe static std.StringLess* GetStringMapCompare(std.StringMap* a)
+    internal unsafe static std.StringLess* GetStringMapCompare(std.StringMap* self)
     {
-        return (std.StringLess*)a;
+        return (std.StringLess*)self;
     }
 
     /// <summary>
     /// The holder is cleared before the allocation, so it holds null if the allocation throws.
     /// </summary>
-    internal unsafe static void StringMapTempNodeAllocate(std.StringMapTempNode* a)
+    internal unsafe static void StringMapTempNodeAllocate(std.StringMapTempNode* self)
     {
-        *(int*)((IntPtr)a + 4) = 0;
-        *(int*)((IntPtr)a + 4) = (int)AllocateStringMapNodes((std.StringMapNodeAllocator*)*(int*)a, 1u);
+        *(int*)((nint)self + 4) = 0;
+        *(int*)((nint)self + 4) = (int)AllocateStringMapNodes((std.StringMapNodeAllocator*)*(int*)self, 1u);
     }
 
-    internal unsafe static std.StringMapTempNode* InitStringMapTempNode(std.StringMapTempNode* a, std.StringMapNodeAllocator* _Al_)
+    internal unsafe static std.StringMapTempNode* InitStringMapTempNode(std.StringMapTempNode* self, std.StringMapNodeAllocator* _Al_)
     {
-        *(int*)a = (int)_Al_;
-        *((int*)a + 1) = 0;
-        return a;
+        *(int*)self = (int)_Al_;
+        *((int*)self + 1) = 0;
+        return self;
     }
 
     internal static unsafe std.StringLess* GetStringMapCompareFromPair(std.StringMapComparePair* _Coll)
@@ -511,9 +511,9 @@ internal partial class Module1
     /// capacity, or to `_Newsize` if that is larger, and is capped at 536870911. For example,
     /// capacity 10 becomes 15, or 20 if 20 is asked for.
     /// </summary>
-    internal unsafe static uint ColorEntryVectorCalculateGrowth(std.ColorEntryVector* a, uint _Newsize)
+    internal unsafe static uint ColorEntryVectorCalculateGrowth(std.ColorEntryVector* self, uint _Newsize)
     {
-        uint capacity = (uint)((*(int*)((nint)a + 8) - *(int*)a) >> 3);
+        uint capacity = (uint)((*(int*)((nint)self + 8) - *(int*)self) >> 3);
         uint half = capacity >> 1;
         // This check comes before the addition so that `half + capacity` cannot go past the cap.
         if (capacity > 536870911u - half)
@@ -535,7 +535,7 @@ internal partial class Module1
         return result;
     }
 
-    internal unsafe static uint ColorEntryVectorMaxSize(std.ColorEntryVector* a)
+    internal unsafe static uint ColorEntryVectorMaxSize(std.ColorEntryVector* self)
     {
         return 536870911u;
     }
@@ -544,7 +544,7 @@ internal partial class Module1
     /// Allocates `_Count` nodes of 44 bytes each. 97612893 is the largest count whose byte size
     /// still fits in 32 bits.
     /// </summary>
-    internal unsafe static std.StringMapNode* AllocateStringMapNodes(std.StringMapNodeAllocator* a, uint _Count)
+    internal unsafe static std.StringMapNode* AllocateStringMapNodes(std.StringMapNodeAllocator* self, uint _Count)
     {
         if (_Count > 97612893u)
         {
@@ -571,9 +571,9 @@ internal partial class Module1
         return (std.StringMapNode*)block;
     }
 
-    internal unsafe static uint ColorEntryVectorCapacity(std.ColorEntryVector* a)
+    internal unsafe static uint ColorEntryVectorCapacity(std.ColorEntryVector* self)
     {
-        return (uint)((*(int*)((IntPtr)a + 8) - *(int*)a) >> 3);
+        return (uint)((*(int*)((nint)self + 8) - *(int*)self) >> 3);
     }
 
     internal unsafe static uint ColorEntryAllocatorMaxSize(std.ColorEntryAllocator* _Al)
@@ -585,24 +585,24 @@ internal partial class Module1
     /// Destroys the 4-byte slots in reverse order, from just before `to` back down to `from`. When
     /// `from` equals `to`, nothing is destroyed.
     /// </summary>
-    internal unsafe static void QList_NodeDestruct(QList* a, QList.Node* from, QList.Node* to)
+    internal unsafe static void QList_NodeDestruct(QList* self, QList.Node* from, QList.Node* to)
     {
         if (from != to)
         {
             do
             {
-                to = (QList.Node*)((IntPtr)to - 4);
+                to = (QList.Node*)((nint)to - 4);
                 QString_Destroy((QString*)to);
             }
             while (to != from);
         }
     }
 
-    internal unsafe static std.TreeAllocatorPair* InitTreeAllocatorPair(std.TreeAllocatorPair* a, std._One_then_variadic_args_t tag, std.TreeNodeAllocator* _Val1)
+    internal unsafe static std.TreeAllocatorPair* InitTreeAllocatorPair(std.TreeAllocatorPair* self, std._One_then_variadic_args_t tag, std.TreeNodeAllocator* _Val1)
     {
-        *(int*)a = 0;
-        *(int*)((IntPtr)a + 4) = 0;
-        return a;
+        *(int*)self = 0;
+        *(int*)((nint)self + 4) = 0;
+        return self;
     }
 
     internal static unsafe std.TreeCompare* ForwardTreeCompare(std.TreeCompare* _Arg)
@@ -643,10 +643,10 @@ internal partial class Module1
         return _Arg;
     }
 
-    internal unsafe static std.KeyTuple* InitKeyTuple(std.KeyTuple* a, CPLString* _This_arg)
+    internal unsafe static std.KeyTuple* InitKeyTuple(std.KeyTuple* self, CPLString* _This_arg)
     {
-        *(int*)a = (int)_This_arg;
-        return a;
+        *(int*)self = (int)_This_arg;
+        return self;
     }
 
     internal static unsafe std.piecewise_construct_t* ForwardPiecewiseConstruct(std.piecewise_construct_t* _Arg)
@@ -664,9 +664,9 @@ internal partial class Module1
         return _Arg;
     }
 
-    internal unsafe static void ConstructStringMapNodePointer(std.StringMapNode** _Obj, std.StringMapNode** a)
+    internal unsafe static void ConstructStringMapNodePointer(std.StringMapNode** _Obj, std.StringMapNode** source)
     {
-        *(int*)_Obj = *(int*)a;
+        *(int*)_Obj = *(int*)source;
     }
 
     internal static unsafe std.StringMapNode** MoveStringMapNodePointer(std.StringMapNode** _Arg)
@@ -736,7 +736,7 @@ internal partial class Module1
 
     internal unsafe static bool StringLessThan(std.BasicString* _Left, std.BasicString* _Right)
     {
-        return ((BasicStringCompare(_Left, _Right) < 0) ? true : false);
+        return BasicStringCompare(_Left, _Right) < 0;
     }
 
     internal static unsafe std.StringMapStorage* ConstStringMapStorageAddress(std.StringMapStorage* _Val)
@@ -754,30 +754,30 @@ internal partial class Module1
         return _Count * 44u;
     }
 
-    internal unsafe static std.TreeNode* TreeCopyOrMove(std.Tree* a, std.TreeValue* _Val, std.Tree._Copy_tag copyTag, std.false_type tag)
+    internal unsafe static std.TreeNode* TreeCopyOrMove(std.Tree* self, std.TreeValue* _Val, std.Tree._Copy_tag copyTag, std.false_type tag)
     {
-        return BuyTreeNode((std.TreeNodeAllocator*)a, (std.TreeNode*)*(int*)a, _Val);
+        return BuyTreeNode((std.TreeNodeAllocator*)self, (std.TreeNode*)*(int*)self, _Val);
     }
 
     /// <summary>
     /// Frees a whole subtree. The right side is handled by recursion and the left side by the loop.
     /// A node whose byte at offset 13 is nonzero ends the walk and is not freed.
     /// </summary>
-    internal unsafe static void EraseTree(std.TreeStorage* a, std.TreeNodeAllocator* _Al, std.TreeNode* _Rootnode)
+    internal unsafe static void EraseTree(std.TreeStorage* self, std.TreeNodeAllocator* _Al, std.TreeNode* _Rootnode)
     {
-        while (*(sbyte*)((IntPtr)_Rootnode + 13) == 0)
+        while (*(sbyte*)((nint)_Rootnode + 13) == 0)
         {
-            EraseTree(a, _Al, (std.TreeNode*)*(int*)((IntPtr)_Rootnode + 8));
+            EraseTree(self, _Al, (std.TreeNode*)*(int*)((nint)_Rootnode + 8));
             std.TreeNode* ptr = _Rootnode;
             _Rootnode = (std.TreeNode*)*(int*)_Rootnode;
-            Module1.delete((void*)ptr, (uint)32);
+            delete(ptr, 32u);
         }
     }
 
-    internal unsafe static std.KeyTuple* ConstructKeyTupleExact(std.KeyTuple* a, std._Exact_args_t tag, CPLString* _This_arg)
+    internal unsafe static std.KeyTuple* ConstructKeyTupleExact(std.KeyTuple* self, std._Exact_args_t tag, CPLString* _This_arg)
     {
-        *(int*)a = (int)_This_arg;
-        return a;
+        *(int*)self = (int)_This_arg;
+        return self;
     }
 
     internal static unsafe void* VoidifyStringMapValue(std.StringMapValue* _It)
@@ -813,20 +813,20 @@ internal partial class Module1
         *(int*)_Where = *(int*)_Where + _Off * 8;
     }
 
-    internal unsafe static std.TreeNode* TreeBuyNodeWithValue(std.Tree* a, std.TreeValue* _Val)
+    internal unsafe static std.TreeNode* TreeBuyNodeWithValue(std.Tree* self, std.TreeValue* _Val)
     {
-        return BuyTreeNode((std.TreeNodeAllocator*)a, (std.TreeNode*)*(int*)a, _Val);
+        return BuyTreeNode((std.TreeNodeAllocator*)self, (std.TreeNode*)*(int*)self, _Val);
     }
 
-    internal unsafe static std.EmptyTuple* ConstructEmptyTuple(std.EmptyTuple* a, std._Exact_args_t tag)
+    internal unsafe static std.EmptyTuple* ConstructEmptyTuple(std.EmptyTuple* self, std._Exact_args_t tag)
     {
-        return a;
+        return self;
     }
 
-    internal unsafe static std.KeyTupleValue* ConstructKeyTupleValue(std.KeyTupleValue* a, CPLString* _Arg)
+    internal unsafe static std.KeyTupleValue* ConstructKeyTupleValue(std.KeyTupleValue* self, CPLString* _Arg)
     {
-        *(int*)a = (int)_Arg;
-        return a;
+        *(int*)self = (int)_Arg;
+        return self;
     }
 
     internal static unsafe CPLString* GetKeyTupleKey(std.KeyTuple* _Tuple)
@@ -852,44 +852,44 @@ internal partial class Module1
     /// <summary>
     /// Frees the 32-byte node only if the holder still owns it.
     /// </summary>
-    internal unsafe static void DestroyTreeTempNode(std.TreeTempNode* a)
+    internal unsafe static void DestroyTreeTempNode(std.TreeTempNode* self)
     {
-        std.TreeNode* node = (std.TreeNode*)*(int*)((IntPtr)a + 4);
+        std.TreeNode* node = (std.TreeNode*)*(int*)((nint)self + 4);
         if (node != null)
         {
-            Module1.delete((void*)node, (uint)32);
+            delete(node, 32u);
         }
     }
 
     /// <summary>
     /// The holder is cleared before the allocation, so it holds null if the allocation throws.
     /// </summary>
-    internal unsafe static void TreeTempNodeAllocate(std.TreeTempNode* a)
+    internal unsafe static void TreeTempNodeAllocate(std.TreeTempNode* self)
     {
-        *(int*)((IntPtr)a + 4) = 0;
-        *(int*)((IntPtr)a + 4) = (int)AllocateTreeNodes(*(std.TreeNodeAllocator**)a, 1u);
+        *(int*)((nint)self + 4) = 0;
+        *(int*)((nint)self + 4) = (int)AllocateTreeNodes(*(std.TreeNodeAllocator**)self, 1u);
     }
 
     /// <summary>
     /// Hands the node to the caller and clears the holder, so the holder will not free it later.
     /// </summary>
-    internal unsafe static std.TreeNode* TreeTempNodeRelease(std.TreeTempNode* a)
+    internal unsafe static std.TreeNode* TreeTempNodeRelease(std.TreeTempNode* self)
     {
-        std.TreeNode* result = (std.TreeNode*)*(int*)((IntPtr)a + 4);
-        *(int*)((IntPtr)a + 4) = 0;
+        std.TreeNode* result = (std.TreeNode*)*(int*)((nint)self + 4);
+        *(int*)((nint)self + 4) = 0;
         return result;
     }
 
-    internal unsafe static std.TreeTempNode* InitTreeTempNode(std.TreeTempNode* a, std.TreeNodeAllocator* _Al_)
+    internal unsafe static std.TreeTempNode* InitTreeTempNode(std.TreeTempNode* self, std.TreeNodeAllocator* _Al_)
     {
-        *(int*)a = (int)_Al_;
-        *((int*)a + 1) = 0;
-        return a;
+        *(int*)self = (int)_Al_;
+        *((int*)self + 1) = 0;
+        return self;
     }
 
-    internal unsafe static void MoveConstructTreeNodePointer(std.TreeNode** _Obj, std.TreeNode** a)
+    internal unsafe static void MoveConstructTreeNodePointer(std.TreeNode** _Obj, std.TreeNode** source)
     {
-        *(int*)_Obj = *(int*)a;
+        *(int*)_Obj = *(int*)source;
     }
 
     internal unsafe static std.TreeNode* ExchangeTreeNode(std.TreeNode** _Val, void** _New_val)
@@ -987,86 +987,86 @@ internal partial class Module1
         }
     }
 
-    internal unsafe static ATL.CTime* CTime_Construct(ATL.CTime* a, long time)
+    internal unsafe static ATL.CTime* CTime_Construct(ATL.CTime* self, long time)
     {
-        *(long*)a = time;
-        return a;
+        *(long*)self = time;
+        return self;
     }
 
-    internal unsafe static CPoint* CPoint_Construct(CPoint* a, int initX, int initY)
+    internal unsafe static CPoint* CPoint_Construct(CPoint* self, int initX, int initY)
     {
-        *(int*)a = initX;
-        *(int*)((IntPtr)a + 4) = initY;
-        return a;
+        *(int*)self = initX;
+        *(int*)((nint)self + 4) = initY;
+        return self;
     }
 
-    internal unsafe static CRect* CRect_Construct(CRect* a, int l, int initY, int r, int b)
+    internal unsafe static CRect* CRect_Construct(CRect* self, int l, int initY, int r, int b)
     {
-        *(int*)a = l;
-        *(int*)((IntPtr)a + 4) = initY;
-        *(int*)((IntPtr)a + 8) = r;
-        *(int*)((IntPtr)a + 12) = b;
-        return a;
+        *(int*)self = l;
+        *(int*)((nint)self + 4) = initY;
+        *(int*)((nint)self + 8) = r;
+        *(int*)((nint)self + 12) = b;
+        return self;
     }
 
     /// <summary>
     /// Width is right minus left.
     /// </summary>
-    internal unsafe static int CRect_Width(CRect* a)
+    internal unsafe static int CRect_Width(CRect* self)
     {
-        return *((int*)a + 2) - *(int*)a;
+        return *((int*)self + 2) - *(int*)self;
     }
 
     /// <summary>
     /// Height is bottom minus top.
     /// </summary>
-    internal unsafe static int CRect_Height(CRect* a)
+    internal unsafe static int CRect_Height(CRect* self)
     {
-        return *((int*)a + 3) - *((int*)a + 1);
+        return *((int*)self + 3) - *((int*)self + 1);
     }
 
-    internal static unsafe tagRECT* CRect_ToLPRECT(CRect* a)
+    internal static unsafe tagRECT* CRect_ToLPRECT(CRect* self)
     {
-        return (tagRECT*)a;
+        return (tagRECT*)self;
     }
 
-    internal unsafe static int CObArray_GetSize(CObArray* a)
+    internal unsafe static int CObArray_GetSize(CObArray* self)
     {
-        return *((int*)a + 2);
+        return *((int*)self + 2);
     }
 
     /// <summary>
     /// With an empty array this returns -1.
     /// </summary>
-    internal unsafe static int CObArray_GetUpperBound(CObArray* a)
+    internal unsafe static int CObArray_GetUpperBound(CObArray* self)
     {
-        return *((int*)a + 2) - 1;
+        return *((int*)self + 2) - 1;
     }
 
     /// <summary>
     /// Appends the element at index equal to the current count, and returns that index.
     /// </summary>
-    internal unsafe static int CObArray_Add(CObArray* a, CObject* newElement)
+    internal unsafe static int CObArray_Add(CObArray* self, CObject* newElement)
     {
-        int index = *((int*)a + 2);
-        CObArray_SetAtGrow(a, index, newElement);
+        int index = *((int*)self + 2);
+        CObArray_SetAtGrow(self, index, newElement);
         return index;
     }
 
-    internal unsafe static int CStringArray_GetUpperBound(CStringArray* a)
+    internal unsafe static int CStringArray_GetUpperBound(CStringArray* self)
     {
-        return *((int*)a + 2) - 1;
+        return *((int*)self + 2) - 1;
     }
 
     /// <summary>
     /// Out-of-range indices throw. An in-range index gives the data pointer in slot 1 plus 4 bytes
     /// per element.
     /// </summary>
-    internal unsafe static ATL.CStringT* CStringArray_ElementAt(CStringArray* a, int nIndex)
+    internal unsafe static ATL.CStringT* CStringArray_ElementAt(CStringArray* self, int nIndex)
     {
-        if (nIndex >= 0 && nIndex < *((int*)a + 2))
+        if (nIndex >= 0 && nIndex < *((int*)self + 2))
         {
-            return (ATL.CStringT*)((long)((long)nIndex * 4L + *((int*)a + 1)));
+            return (ATL.CStringT*)((long)((long)nIndex * 4L + *((int*)self + 1)));
         }
 
         AfxThrowInvalidArgException();
@@ -1075,7 +1075,7 @@ internal partial class Module1
 
     internal unsafe static void* CObject_New(uint nSize)
     {
-        return Module1.@new(nSize);
+        return @new(nSize);
     }
 
     internal unsafe static void RegisterBitmapRegistryExit()
@@ -1091,25 +1091,25 @@ internal partial class Module1
 
     internal unsafe static CWinApp* AfxGetApp()
     {
-        return (CWinApp*)*(int*)((IntPtr)AfxGetModuleState() + 4);
+        return (CWinApp*)*(int*)((nint)AfxGetModuleState() + 4);
     }
 
-    internal unsafe static void* CGdiObject_GetSafeHandle(CGdiObject* a)
+    internal unsafe static void* CGdiObject_GetSafeHandle(CGdiObject* self)
     {
         // A null object yields a null handle.
-        return (a != null) ? (void*)*(int*)((IntPtr)a + 4) : null;
+        return (self != null) ? (void*)*(int*)((nint)self + 4) : null;
     }
 
-    internal unsafe static int CBrush_CreateHatchBrush(CBrush* a, int nIndex, uint crColor)
+    internal unsafe static int CBrush_CreateHatchBrush(CBrush* self, int nIndex, uint crColor)
     {
         var hBrush = CreateHatchBrush(nIndex, crColor);
-        return CGdiObject_Attach((CGdiObject*)a, (void*)hBrush);
+        return CGdiObject_Attach((CGdiObject*)self, (void*)hBrush);
     }
 
-    internal unsafe static int CFont_CreateFontIndirect(CFont* a, tagLOGFONTA* lpLogFont)
+    internal unsafe static int CFont_CreateFontIndirect(CFont* self, tagLOGFONTA* lpLogFont)
     {
         var hObject = CreateFontIndirectA(lpLogFont);
-        return CGdiObject_Attach((CGdiObject*)a, (void*)hObject);
+        return CGdiObject_Attach((CGdiObject*)self, (void*)hObject);
     }
 
     internal static unsafe CBitmap* CBitmap_FromHandle(HBITMAP__* hBitmap)
@@ -1117,27 +1117,27 @@ internal partial class Module1
         return (CBitmap*)CGdiObject_FromHandle((void*)hBitmap);
     }
 
-    internal unsafe static int CRgn_CreateRectRgn(CRgn* a, int x1, int initY1, int x2, int y2)
+    internal unsafe static int CRgn_CreateRectRgn(CRgn* self, int x1, int initY1, int x2, int y2)
     {
         var hObject = CreateRectRgn(x1, initY1, x2, y2);
-        return CGdiObject_Attach((CGdiObject*)a, (void*)hObject);
+        return CGdiObject_Attach((CGdiObject*)self, (void*)hObject);
     }
 
     /// <summary>
     /// A null object yields a null handle.
     /// </summary>
-    internal unsafe static HDC__* CDC_GetSafeHdc(CDC* a)
+    internal unsafe static HDC__* CDC_GetSafeHdc(CDC* self)
     {
-        return (a != null) ? (HDC__*)*(int*)((IntPtr)a + 4) : null;
+        return (self != null) ? (HDC__*)*(int*)((nint)self + 4) : null;
     }
 
     /// <summary>
     /// A null `pDC` passes a null handle, so the new memory DC is compatible with the screen.
     /// </summary>
-    internal unsafe static int CDC_CreateCompatibleDC(CDC* a, CDC* pDC)
+    internal unsafe static int CDC_CreateCompatibleDC(CDC* self, CDC* pDC)
     {
-        HDC__* pDC2 = (pDC != null) ? (HDC__*)*(int*)((IntPtr)pDC + 4) : null;
+        HDC__* pDC2 = (pDC != null) ? (HDC__*)*(int*)((nint)pDC + 4) : null;
         var dc = CreateCompatibleDC(pDC2);
-        return CDC_Attach(a, dc);
+        return CDC_Attach(self, dc);
     }
 }
