@@ -9,9 +9,9 @@ internal partial class Module1
     /// </summary>
     internal unsafe static uint* CList_GetNext(CList* self, __POSITION** rPosition)
     {
-        var CNode = (CList.CNode*)*(int*)rPosition;
-        *(int*)rPosition = *(int*)CNode;
-        return (uint*)((nint)CNode + 8);
+        var node = (CList.CNode*)*(int*)rPosition;
+        *(int*)rPosition = *(int*)node;
+        return (uint*)((nint)node + 8);
     }
 
     /// <summary>
@@ -223,7 +223,7 @@ internal partial class Module1
     /// Returns the index of the first byte at or after `_Start_at` that is not in the needle set,
     /// or uint.MaxValue if there is none. With an empty needle, `_Start_at` itself is returned.
     /// </summary>
-    internal unsafe static uint fgn(sbyte* _Haystack, uint _Hay_size, uint _Start_at, sbyte* _Needle, uint _Needle_size, std.false_type tag)
+    internal unsafe static uint FindFirstNotOf(sbyte* _Haystack, uint _Hay_size, uint _Start_at, sbyte* _Needle, uint _Needle_size, std.false_type tag)
     {
         if (_Start_at < _Hay_size)
         {
@@ -254,7 +254,7 @@ internal partial class Module1
     /// Returns the index of the first byte at or after `_Start_at` that is in the needle set. An
     /// empty needle, or a start at or past the end, gives uint.MaxValue.
     /// </summary>
-    internal unsafe static uint fgr(sbyte* _Haystack, uint _Hay_size, uint _Start_at, sbyte* _Needle, uint _Needle_size, std.false_type tag)
+    internal unsafe static uint FindFirstOf(sbyte* _Haystack, uint _Hay_size, uint _Start_at, sbyte* _Needle, uint _Needle_size, std.false_type tag)
     {
         if (_Needle_size != 0u && _Start_at < _Hay_size)
         {
@@ -1000,10 +1000,10 @@ internal partial class Module1
         return self;
     }
 
-    internal unsafe static CRect* CRect_Construct(CRect* self, int l, int initY, int r, int b)
+    internal unsafe static CRect* CRect_Construct(CRect* self, int l, int t, int r, int b)
     {
         *(int*)self = l;
-        *(int*)((nint)self + 4) = initY;
+        *(int*)((nint)self + 4) = t;
         *(int*)((nint)self + 8) = r;
         *(int*)((nint)self + 12) = b;
         return self;
@@ -1102,14 +1102,12 @@ internal partial class Module1
 
     internal unsafe static int CBrush_CreateHatchBrush(CBrush* self, int nIndex, uint crColor)
     {
-        var hBrush = CreateHatchBrush(nIndex, crColor);
-        return CGdiObject_Attach((CGdiObject*)self, (void*)hBrush);
+        return CGdiObject_Attach((CGdiObject*)self, CreateHatchBrush(nIndex, crColor));
     }
 
     internal unsafe static int CFont_CreateFontIndirect(CFont* self, tagLOGFONTA* lpLogFont)
     {
-        var hObject = CreateFontIndirectA(lpLogFont);
-        return CGdiObject_Attach((CGdiObject*)self, (void*)hObject);
+        return CGdiObject_Attach((CGdiObject*)self, CreateFontIndirectA(lpLogFont));
     }
 
     internal static unsafe CBitmap* CBitmap_FromHandle(HBITMAP__* hBitmap)
@@ -1117,10 +1115,9 @@ internal partial class Module1
         return (CBitmap*)CGdiObject_FromHandle((void*)hBitmap);
     }
 
-    internal unsafe static int CRgn_CreateRectRgn(CRgn* self, int x1, int initY1, int x2, int y2)
+    internal unsafe static int CRgn_CreateRectRgn(CRgn* self, int x1, int y1, int x2, int y2)
     {
-        var hObject = CreateRectRgn(x1, initY1, x2, y2);
-        return CGdiObject_Attach((CGdiObject*)self, (void*)hObject);
+        return CGdiObject_Attach((CGdiObject*)self, CreateRectRgn(x1, y1, x2, y2));
     }
 
     /// <summary>
@@ -1136,8 +1133,6 @@ internal partial class Module1
     /// </summary>
     internal unsafe static int CDC_CreateCompatibleDC(CDC* self, CDC* pDC)
     {
-        HDC__* pDC2 = (pDC != null) ? (HDC__*)*(int*)((nint)pDC + 4) : null;
-        var dc = CreateCompatibleDC(pDC2);
-        return CDC_Attach(self, dc);
+        return CDC_Attach(self, CreateCompatibleDC(CDC_GetSafeHdc(pDC)));
     }
 }

@@ -245,8 +245,8 @@ public unsafe class ContainerTests
     public void StringsSearchCopyCompareAndMapErrors()
     {
         sbyte* h = NativeLayout.NativeString("abcabd"), ab = NativeLayout.NativeString("ab"), d = (sbyte*)New(8);
-        Assert.True(fgn(h, 6, 0, ab, 2, default) == 2 && fgn(h, 6, 4, ab, 0, default) == 4);
-        Assert.True(fgr(h, 6, 3, NativeLayout.NativeString("dc"), 2, default) == 5 && fgr(h, 6, 0, ab, 0, default) == uint.MaxValue);
+        Assert.True(FindFirstNotOf(h, 6, 0, ab, 2, default) == 2 && FindFirstNotOf(h, 6, 4, ab, 0, default) == 4);
+        Assert.True(FindFirstOf(h, 6, 3, NativeLayout.NativeString("dc"), 2, default) == 5 && FindFirstOf(h, 6, 0, ab, 0, default) == uint.MaxValue);
         d[3] = 9;
         _tcsncpy(d, ab, 4);
         Assert.True(d[1] == 'b' && d[3] == 0 && _tcscmp(ab, h) < 0 && _tcscmp(ab, d) == 0);
