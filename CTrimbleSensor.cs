@@ -128,7 +128,7 @@ internal partial class CTrimbleSensor : ITrimbleSensor
         // The MFC module state holds the application object pointer at offset 4. This handler is
         // static, so it reaches the receiver info through the application object rather than
         // through an instance.
-        CWinApp* cwinapp = (CWinApp*)*(int*)((int)Module1.AfxGetModuleState() + 4);
+        CWinApp* cwinapp = Module1.AfxGetApp();
 
         // The main sensor uses the receiver info at offset 0xB90 inside the object the application
         // points to. The localisation handlers use 0x38E8 in the same object, so each sensor must
@@ -139,11 +139,11 @@ internal partial class CTrimbleSensor : ITrimbleSensor
     //OnLocalisationConnectionStateChanged
     public static unsafe void OnLocalisationConnectionStateChanged(object sender, ConnectionStateChangedEventArgs e) {
 
-        CWinApp* cwinApp = (CWinApp*)*(int*)((int)Module1.AfxGetModuleState() + 4);
+        CWinApp* cwinapp = Module1.AfxGetApp();
 
         // Same lookup as the main handler but at offset 0x38E8. Mixing up the two offsets would
         // send one sensor's state to the other sensor's window.
-        OnConnectionStateChanged(sender, e, (CRecepThreadInfo*)(*(int*)((int)cwinApp + 0xBAC) + 0x38E8));
+        OnConnectionStateChanged(sender, e, (CRecepThreadInfo*)(*(int*)((int)cwinapp + 0xBAC) + 0x38E8));
     }
 
 
@@ -157,7 +157,7 @@ internal partial class CTrimbleSensor : ITrimbleSensor
     public static unsafe void OnMainNewPositioningObservations(object sender,
                                                                PositioningObservationEventArgs e) {
 
-        CWinApp* cwinapp = (CWinApp*)*(int*)((int)Module1.AfxGetModuleState() + 4);
+        CWinApp* cwinapp = Module1.AfxGetApp();
 
         // Routes positions from the main sensor to the receiver info at 0xB90.
         OnNewPositioningObservations(sender, e, (CRecepThreadInfo*)(*(int*)((int)cwinapp + 0xBAC) + 0xB90));
@@ -167,7 +167,7 @@ internal partial class CTrimbleSensor : ITrimbleSensor
     public static unsafe void OnLocalisationNewPositioningObservations(object sender,
                                                                        PositioningObservationEventArgs e) {
 
-        CWinApp* cwinapp = (CWinApp*)*(int*)((int)Module1.AfxGetModuleState() + 4);
+        CWinApp* cwinapp = Module1.AfxGetApp();
 
         // Routes positions from the localisation sensor to the receiver info at 0x38E8.
         OnNewPositioningObservations(sender, e, (CRecepThreadInfo*)(*(int*)((int)cwinapp + 0xBAC) + 0x38E8));
@@ -205,7 +205,7 @@ internal partial class CTrimbleSensor : ITrimbleSensor
     public static unsafe void OnMainTiltValueChanged(object sender,
                                                      TiltValuesChangedEventArgs e) {
 
-        CWinApp* cwinapp = (CWinApp*)*(int*)((int)Module1.AfxGetModuleState() + 4);
+        CWinApp* cwinapp = Module1.AfxGetApp();
 
         // Tilt values from the main sensor go to the receiver info at 0xB90.
         OnNewTiltValue(sender, e, (CRecepThreadInfo*)(*(int*)((int)cwinapp + 0xBAC) + 0xB90));
@@ -215,7 +215,7 @@ internal partial class CTrimbleSensor : ITrimbleSensor
     public static unsafe void OnLocalisationTiltValueChanged(object sender,
                                                              TiltValuesChangedEventArgs e) {
 
-        CWinApp* cwinapp = (CWinApp*)*(int*)((int)Module1.AfxGetModuleState() + 4);
+        CWinApp* cwinapp = Module1.AfxGetApp();
 
         // Tilt values from the localisation sensor go to the receiver info at 0x38E8.
         OnNewTiltValue(sender, e, (CRecepThreadInfo*)(*(int*)((int)cwinapp + 0xBAC) + 0x38E8));
@@ -347,7 +347,7 @@ internal partial class CTrimbleSensor : ITrimbleSensor
             return;
         }
 
-        CWinApp* cwinapp = (CWinApp*)*(int*)((int)Module1.AfxGetModuleState() + 4);
+        CWinApp* cwinapp = Module1.AfxGetApp();
 
         // Only the main sensor reports its power source (there is no localisation handler), so
         // the main receiver info at 0xB90 is told. No native field is known for the level, so the
@@ -391,7 +391,7 @@ internal partial class CTrimbleSensor : ITrimbleSensor
     //UpdateTarget
     public static unsafe void UpdateTarget(ITarget target) {
 
-        CWinApp* cwinapp = (CWinApp*)*(int*)((int)Module1.AfxGetModuleState() + 4);
+        CWinApp* cwinapp = Module1.AfxGetApp();
 
         // Targets belong to the main sensor (there is no localisation handler), so the main
         // receiver info at 0xB90 is told. No native field is known for the target, so its id
